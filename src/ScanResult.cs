@@ -1,0 +1,52 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Microsoft.VisualC;
+
+/// <summary>
+/// Owns the native DEVICE_CHANGES record for one scan; null means no record is held.
+/// </summary>
+public unsafe class ScanResult : IDisposable
+{
+	public unsafe DeviceManagement.DEVICE_CHANGES* deviceChanges;
+
+	public unsafe ScanResult()
+	{
+		deviceChanges = null;
+	}
+
+	private unsafe void ReleaseDeviceChanges()
+	{
+		global::DeviceManagement.DEVICE_CHANGES* ptr = deviceChanges;
+		if (ptr != null)
+		{
+			global::DeviceManagement.DEVICE_CHANGES* intPtr = ptr;
+			Module1.avb(intPtr);
+			Module1.delete((void*)intPtr);
+		}
+	}
+
+	/// <summary>
+	/// Frees the record only when disposing is true; a null pointer is skipped.
+	/// </summary>
+	protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			global::DeviceManagement.DEVICE_CHANGES* ptr = deviceChanges;
+			if (ptr != null)
+			{
+				global::DeviceManagement.DEVICE_CHANGES* intPtr = ptr;
+				Module1.avb(intPtr);
+				Module1.delete((void*)intPtr);
+			}
+		}
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+	}
+}

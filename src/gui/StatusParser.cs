@@ -1,0 +1,9 @@
+namespace gui
+{
+    /// <summary>
+    /// Holds no members, so creating an instance gives nothing to call or read.
+    /// </summary>
+    public class StatusParser
+    {
+    }
+}
