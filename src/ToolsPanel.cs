@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Timers;
+using IntelSSDToolbox;
 
 /// <summary>
 /// Tools panel: lists the TRIM optimizer, system configuration check and secure erase for the drive

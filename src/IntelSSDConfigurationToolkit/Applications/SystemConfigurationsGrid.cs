@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
-using IntelSSDConfigurationToolkit.Applications.Common.Properties;
 
 namespace IntelSSDConfigurationToolkit.Applications {
     /// <summary>

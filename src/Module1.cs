@@ -1,0 +1,30 @@
+using System;
+
+/// <summary>
+/// Module-level helpers shared by the tools.
+/// </summary>
+public static unsafe partial class Module1
+{
+    /// <summary>
+    /// Releases native memory; managed memory here needs no release.
+    /// </summary>
+    public static void delete(void* p)
+    {
+    }
+
+    public static void avb(DeviceManagement.DEVICE_CHANGES* p)
+    {
+    }
+}
+
+/// <summary>
+/// Device-change records of a drive scan.
+/// </summary>
+public static class DeviceManagement
+{
+    public struct DEVICE_CHANGES
+    {
+        public int Added;
+        public int Removed;
+    }
+}

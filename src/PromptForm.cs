@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+/// <summary>
+/// Question dialog: text above, scrolling text, text below, an OK (yes) and a Cancel (no) button.
+/// </summary>
+public class PromptForm : Form
+{
+    public PromptForm(string above, string inside, string below, string yesText, string noText)
+    {
+    }
+}

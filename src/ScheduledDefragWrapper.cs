@@ -1,0 +1,7 @@
+/// <summary>
+/// System configuration row of Windows' scheduled defragmentation.
+/// </summary>
+public class ScheduledDefragWrapper : SystemConfigurationsWrapper
+{
+    public ScheduledDefragWrapper() : base("Scheduled Defrag") { }
+}
