@@ -7,6 +7,11 @@ public class ATA_ATAPassthrough : ATA
 {
     Int32 PhysicalDrive = 0;
 
+    public override unsafe bool SendOpcode(byte *Data, byte *TaskFile, Int32 Flags, UInt64 Bytes, Int32 Timeout)
+    {
+        return StorageStack.AtaPassThrough(PhysicalDrive, TaskFile, TaskFile + 8, Data, (uint)Bytes, Flags);
+    }
+
     public ATA_ATAPassthrough(Int32 PhysicalDrive)
     {
         bool constructed = false;

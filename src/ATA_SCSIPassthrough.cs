@@ -7,6 +7,11 @@ public class ATA_SCSIPassthrough: ATA
 {
     Int32 PhysicalDrive = 0;
 
+    public override unsafe bool SendOpcode(byte *Data, byte *TaskFile, Int32 Flags, UInt64 Bytes, Int32 Timeout)
+    {
+        return StorageStack.ScsiAtaPassThrough(PhysicalDrive, TaskFile, TaskFile + 8, Data, (uint)Bytes, Flags);
+    }
+
     public ATA_SCSIPassthrough(Int32 PhysicalDrive)
     {
         bool constructed = false;

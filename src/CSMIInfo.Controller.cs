@@ -9,10 +9,12 @@ public unsafe partial class CSMIInfo
 
     private void GetDriverInfo()
     {
+        Info.Name = StorageStack.CsmiDriverName(Controller);
+        Info.IsValid = Info.Name != null;
     }
 
     private void GetPhyInfo()
     {
-        Info.SASAddresses = new List<long>();
+        Info.SASAddresses = StorageStack.CsmiPhyInfo(Controller);
     }
 }

@@ -8,6 +8,11 @@ public class CSMI_ATA : ATA
     Int32 Controller = 0;
     Int64 SASAddress = 0;
 
+    public override unsafe bool SendOpcode(byte *Data, byte *TaskFile, Int32 Flags, UInt64 Bytes, Int32 Timeout)
+    {
+        return StorageStack.CsmiAtaPassThrough(Controller, SASAddress, TaskFile, TaskFile + 8, Data, (uint)Bytes, Flags);
+    }
+
     public CSMI_ATA(Int32 Controller, Int64 SASAddress)
     {
         bool constructed = false;

@@ -4,6 +4,21 @@
 /// </summary>
 public class DiagnosticDataIntegrityScan : DiagnosticWrapper
 {
+    protected bool full_;
+
+    /// <summary>
+    /// Needs a volume with a letter on a drive outside a CSMI controller.
+    /// </summary>
+    public override bool CanRun()
+    {
+        return base.CanRun() && !myDrive_.Info.IsCSMI && myDrive_.SupportedFunctions.FitnessTest;
+    }
+
+    public override void Execute()
+    {
+        SetResult(myDrive_.DataIntegrityScan(full_));
+    }
+
     /// <summary>
     /// Instantiates a new DiagnosticDataIntegrityScan object
     /// </summary>
@@ -18,5 +33,6 @@ public class DiagnosticDataIntegrityScan : DiagnosticWrapper
     public DiagnosticDataIntegrityScan()
         : base(ApplicationResources.Diagnostic_DataIntegrityScan_Name)
     {
+        tooltip_ = "Writes a test file on the drive's volume, reads it back and compares.";
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 
 /// <summary>
@@ -19,8 +20,41 @@ public class DiagnosticGrid : StyledGrid
         bindingList_.Add(diagnostic);
     }
 
+    private DataGridViewTextBoxColumn Column(string property, string header, int width)
+    {
+        DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
+        column.DataPropertyName = property;
+        column.HeaderText = header;
+        column.Width = width;
+        column.ReadOnly = true;
+        return column;
+    }
+
+    /// <summary>
+    /// Status and action read green for a passed row and red for a failed one, as ToolsGrid
+    /// colours its action; the selected row takes the same colour as its background.
+    /// </summary>
+    private void ColorCells(object sender, DataGridViewCellFormattingEventArgs e)
+    {
+        string action = bindingList_[e.RowIndex].Action;
+        Color color = action == ApplicationResources.DiagnosticAction_Pass ? Color.Green
+            : string.IsNullOrEmpty(action) ? Color.RoyalBlue : Color.Red;
+        if (e.ColumnIndex > 0 && color != Color.RoyalBlue)
+            e.CellStyle.ForeColor = color;
+        e.CellStyle.SelectionBackColor = color;
+    }
+
     public DiagnosticGrid()
     {
+        Size = new Size(691, 212);
+        Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+        SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+        MultiSelect = false;
+        Columns.Add(Column("Name", "Diagnostic", 200));
+        Columns.Add(Column("Status", "Status", 200));
+        Columns.Add(Column("Action", "Action", 200));
+        Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+        CellFormatting += new DataGridViewCellFormattingEventHandler(ColorCells);
         DataSource = bindingList_;
     }
 }

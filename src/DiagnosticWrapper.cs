@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+
 /// <summary>
 /// One row of a diagnostic or tools grid: the diagnostic's name, its status and action texts, and
 /// the drive it runs on.
@@ -20,7 +22,15 @@ public class DiagnosticWrapper
     /// </summary>
     public virtual string Status
     {
-        get { return diagnosticStatus_.ToString(); }
+        get
+        {
+            // Result codes read as ToolboxFunctions words them; row states as their spaced names.
+            if (diagnosticStatus_ <= DiagnosticStatus.ERROR_INVALID_FILE)
+                return ToolboxFunctions.EvalDiagnosticStatus((int)diagnosticStatus_);
+            if (diagnosticStatus_ == DiagnosticStatus.NotExecuted)
+                return "";
+            return Regex.Replace(diagnosticStatus_.ToString(), "(?<=[a-z])([A-Z])", " $1");
+        }
     }
 
     /// <summary>
@@ -28,7 +38,22 @@ public class DiagnosticWrapper
     /// </summary>
     public virtual string Action
     {
-        get { return diagnosticAction_; }
+        get
+        {
+            // DiagnosticAction is what a failed row advises; a passed row reads as passed.
+            switch (diagnosticStatus_)
+            {
+                case DiagnosticStatus.PASSED:
+                case DiagnosticStatus.Pass:
+                case DiagnosticStatus.Success:
+                case DiagnosticStatus.Finished:
+                    return ApplicationResources.DiagnosticAction_Pass;
+                case DiagnosticStatus.Fail:
+                case DiagnosticStatus.Timeout:
+                    return diagnosticAction_;
+            }
+            return diagnosticStatus_ >= DiagnosticStatus.ERROR_FAILED && diagnosticStatus_ <= DiagnosticStatus.ERROR_INVALID_FILE ? diagnosticAction_ : "";
+        }
     }
 
     public string Tooltip
@@ -68,6 +93,15 @@ public class DiagnosticWrapper
     /// </summary>
     public virtual void Execute()
     {
+    }
+
+    /// <summary>
+    /// Keeps Stopping (set by the panel's Stop) so the panel sees the stop; else takes the result.
+    /// </summary>
+    protected void SetResult(DiagnosticStatus result)
+    {
+        if (diagnosticStatus_ != DiagnosticStatus.Stopping)
+            diagnosticStatus_ = result;
     }
 
     public DiagnosticWrapper(string name)

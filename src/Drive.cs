@@ -41,9 +41,13 @@ public unsafe partial class Drive
         stop_ = true;
     }
 
+    /// <summary>
+    /// True while the drive still answers IDENTIFY with the same serial number.
+    /// </summary>
     public bool StillValid()
     {
-        return true;
+        byte* buffer = stackalloc byte[512];
+        return IdentifyDevice(buffer) && DriveManager.AtaString(buffer, 10, 20) == Info.SerialNumber;
     }
 
     public bool StandbyImmediate()
@@ -59,35 +63,5 @@ public unsafe partial class Drive
     public bool SMART(byte code, UInt16 sectors, byte* buffer)
     {
         return commandSet_ != null && commandSet_.SMART(code, sectors, buffer);
-    }
-
-    public bool SMARTGetAttributes(List<SmartAttribute> attributes)
-    {
-        return false;
-    }
-
-    public DiagnosticStatus ReadScan(bool full)
-    {
-        return DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED;
-    }
-
-    public DiagnosticStatus DataIntegrityScan(bool full)
-    {
-        return DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED;
-    }
-
-    public DiagnosticStatus Trim(bool forceRAID)
-    {
-        return DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED;
-    }
-
-    public DiagnosticStatus RAIDCheck()
-    {
-        return DiagnosticStatus.NonRAID;
-    }
-
-    public DiagnosticStatus SecureErase()
-    {
-        return DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED;
     }
 }

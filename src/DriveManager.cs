@@ -18,14 +18,32 @@ public partial class DriveManager
         return Drives[index];
     }
 
+    /// <summary>
+    /// The drive's row of the drive list, as DriveEntry writes it ("" past the end).
+    /// </summary>
     public string ToString(int index)
     {
-        return "";
+        Drive drive = GetDrive(index);
+        if (drive == null)
+        {
+            return "";
+        }
+        DriveDescription info = drive.Info;
+        return new DriveEntry(info.Letter[0], info.Number, info.SerialNumber, info.Firmware, info.ModelNumber, info.Bus,
+            info.IsIntel, info.IsOS, info.IsConnectable, info.IsTrimmable, (Int32)info.Capacity).ToString();
     }
 
+    /// <summary>
+    /// The whole drive list, one row a line.
+    /// </summary>
     public override string ToString()
     {
-        return "";
+        List<string> rows = new List<string>();
+        for (int i = 0; i < Drives.Count; i++)
+        {
+            rows.Add(ToString(i));
+        }
+        return String.Join(Environment.NewLine, rows.ToArray());
     }
 
     public void CreateDriveCollection()
@@ -33,32 +51,149 @@ public partial class DriveManager
         CreateDriveCollection(null, null);
     }
 
+    /// <summary>
+    /// Scans the physical drives, then the drives behind each CSMI (RST) controller; the command set
+    /// follows the bus. Stops early when the BackgroundWorker sender is cancelled.
+    /// </summary>
     public void CreateDriveCollection(object sender, DoWorkEventArgs e)
     {
+        BackgroundWorker worker = sender as BackgroundWorker;
+        List<Drive> drives = new List<Drive>();
+        List<PhysicalDiskInfo> disks = StorageStack.Disks();
+
+        foreach (PhysicalDiskInfo disk in disks)
+        {
+            if (worker != null && worker.CancellationPending)
+            {
+                e.Cancel = true;
+                break;
+            }
+            // Drives behind a CSMI controller are reached through the controller below.
+            if (disk.ControllerNumber >= 0)
+            {
+                continue;
+            }
+            if (disk.BusType == "ATA" || disk.BusType == "SATA")
+            {
+                drives.Add(Describe(disk, new ATA_ATAPassthrough(disk.Number), "ATA_PASS_THROUGH"));
+            }
+            else if (disk.BusType == "USB" || disk.BusType == "1394")
+            {
+                drives.Add(Describe(disk, new ATA_SCSIPassthrough(disk.Number), "SCSI_PASS_THROUGH"));
+            }
+            else
+            {
+                drives.Add(Describe(disk, null, "None"));
+            }
+        }
+        foreach (int controller in StorageStack.CsmiControllers())
+        {
+            CSMIInfo csmi = new CSMIInfo(controller);
+            for (int i = 0; csmi.Info.IsValid && i < csmi.Info.SASAddresses.Count && !(worker != null && worker.CancellationPending); i++)
+            {
+                long sas = csmi.Info.SASAddresses[i];
+                drives.Add(Describe(disks.Find(d => d.ControllerNumber == controller && d.SASAddress == sas), new CSMI_ATA(controller, sas), "CSMI"));
+            }
+        }
+        if (worker != null && worker.CancellationPending)
+        {
+            e.Cancel = true;
+        }
+        Drives = drives;
     }
 
+    /// <summary>
+    /// ATA string of IDENTIFY data: two characters a word, the first in the high byte.
+    /// </summary>
+    public static unsafe string AtaString(byte* identify, int word, int length)
+    {
+        char[] text = new char[length];
+        for (int i = 0; i < length; i++)
+        {
+            text[i] = (char)identify[word * 2 + (i ^ 1)];
+        }
+        return new String(text).Trim();
+    }
+
+    /// <summary>
+    /// Builds a drive from what the storage stack says of it and, when its command set answers
+    /// IDENTIFY, from the identify data. Capacity is in (decimal) GB; MaxLBA is the LBA count.
+    /// </summary>
+    private unsafe Drive Describe(PhysicalDiskInfo disk, CommandSet commandSet, string method)
+    {
+        DriveDescription info = new DriveDescription();
+        Drive drive = new Drive(info, commandSet);
+        FunctionsSupported functions = drive.SupportedFunctions;
+        byte[] id = new byte[512];
+
+        info.Number = disk.Number;
+        info.Letter = disk.Letter;
+        info.HasPartition = disk.HasPartition;
+        info.StartingOffset = disk.PartitionOffset;
+        info.IsNTFS = disk.FileSystem == "NTFS";
+        info.IsDynamic = disk.IsDynamic;
+        info.IsOS = disk.IsBoot;
+        info.ControllerNumber = disk.ControllerNumber;
+        info.SASAddress = disk.SASAddress;
+        info.PortNumber = disk.Port;
+        info.Bus = disk.BusType;
+        info.IsCSMI = method == "CSMI";
+        info.IsRAIDVolume = disk.RAIDVolume != null;
+        if (info.IsRAIDVolume)
+        {
+            info.MyRAIDDescription = new RAIDDescription();
+            info.MyRAIDDescription.RAIDName = disk.RAIDVolume;
+        }
+        info.IsRST = disk.Driver.StartsWith("iaStor", StringComparison.OrdinalIgnoreCase);
+        info.IsMSAHCI = String.Equals(disk.Driver, "msahci", StringComparison.OrdinalIgnoreCase);
+        info.PassThroughMethod = method;
+        info.CommandSet = "None";
+        info.SectorSize = 512;
+        info.ModelNumber = disk.Model;
+        info.SerialNumber = disk.Serial;
+        info.Firmware = disk.Firmware;
+        info.MaxLBA = (UInt64)disk.SizeBytes / 512;
+        info.IsHDD = !disk.NoSeekPenalty;
+
+        fixed (byte* p = id)
+        {
+            info.IsConnectable = commandSet != null && commandSet.IdentifyDevice(p);
+            if (info.IsConnectable)
+            {
+                ushort[] w = new ushort[256];
+                Buffer.BlockCopy(id, 0, w, 0, 512);
+                info.CommandSet = "ATA";
+                info.ModelNumber = AtaString(p, 27, 40);
+                info.SerialNumber = AtaString(p, 10, 20);
+                info.Firmware = AtaString(p, 23, 8);
+                info.MaxLBA = (w[83] & 0x400) != 0 ? w[100] | (UInt64)w[101] << 16 | (UInt64)w[102] << 32 | (UInt64)w[103] << 48
+                                                   : w[60] | (UInt64)w[61] << 16;
+                info.IsTrimmable = (w[169] & 1) != 0;
+                info.TrimSize = (UInt16)Math.Min(w[105] * 64, 65535);
+                info.IsSecurityFrozen = (w[128] & 8) != 0;
+                info.IsHDD = w[217] != 1;
+                info.DiskCacheEnabled = (w[85] & 0x20) != 0;
+                info.QueueDepth = (UInt32)(w[75] & 0x1F) + 1;
+                functions.Smart = (w[82] & 1) != 0 && (w[85] & 1) != 0;
+                functions.SecureErase = (w[82] & 2) != 0 && !info.IsCSMI;
+            }
+        }
+        info.Capacity = info.MaxLBA * 512 / 1e9;
+        info.IsIntel = info.ModelNumber.StartsWith("INTEL", StringComparison.Ordinal);
+
+        functions.ID = info.IsConnectable;
+        functions.ReadScan = info.IsConnectable;
+        // The data-integrity scan writes files, so it needs a volume letter.
+        functions.FitnessTest = info.IsConnectable && info.Letter != " ";
+        functions.Trim = info.IsTrimmable && !info.IsCSMI && info.Letter != " " && info.IsNTFS && !info.IsDynamic;
+        return drive;
+    }
+
+    /// <summary>
+    /// True when the system holds both SSDs and hard disks.
+    /// </summary>
     public bool IsMultiDriveTypeSystem()
     {
-        return false;
-    }
-
-    public bool IsDIPMSupported()
-    {
-        return false;
-    }
-
-    public bool IsDIPMEnabled()
-    {
-        return false;
-    }
-
-    public bool EnableDIPM()
-    {
-        return false;
-    }
-
-    public bool HasIntelRSTRAIDArray()
-    {
-        return false;
+        return Drives.Exists(d => d.Info.IsHDD) && Drives.Exists(d => !d.Info.IsHDD);
     }
 }

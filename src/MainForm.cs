@@ -49,7 +49,7 @@ public class MainForm : MastheadForm
         foreach (MainFormPanel panel in Panels())
         {
             panel.Location = new Point(1, imgDivider.Bottom + 1);
-            panel.Size = new Size(ClientSize.Width - 2, imgResize.Top - imgDivider.Bottom - 1);
+            panel.Size = new Size(ClientSize.Width - 2, ClientSize.Height - imgDivider.Bottom - 2);
             panel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         }
         DisplayPanel(MainFormPanels.MainPanel);

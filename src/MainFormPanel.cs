@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 /// <summary>
@@ -6,6 +7,14 @@ using System.Windows.Forms;
 /// </summary>
 public class MainFormPanel : Panel
 {
+    /// <summary>
+    /// The panels place and anchor their controls for this size, so it is set before they do.
+    /// </summary>
+    public MainFormPanel()
+    {
+        Size = new Size(720, 300);
+    }
+
     /// <summary>
     /// The main window that holds this panel.
     /// </summary>

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Timers;
 using System.Windows.Forms;
 
-public class MastheadForm : Form
+public class MastheadForm : DropShadowForm
 {
     private IContainer components;
     public DriveComboBox cbDrive;
@@ -386,14 +386,10 @@ public class MastheadForm : Form
         (sender as Button).BackgroundImage = ApplicationResources.button50_highlight;
     }
 
-    /// <summary>
-    /// The close icon is a PictureBox, not a Button, so the cast yields null and the rollover image
-    /// is never applied to it.
-    /// </summary>
     public static void Close_MouseEnter(object sender, EventArgs e)
     {
-        Button button = null;
-        button = sender as Button;
+        Control button = null;
+        button = sender as Control;
         if (button != null)
         {
             button.BackgroundImage = ApplicationResources.icon_close_rollover;
@@ -412,8 +408,8 @@ public class MastheadForm : Form
 
     public static void Close_MouseLeave(object sender, EventArgs e)
     {
-        Button button = null;
-        button = sender as Button;
+        Control button = null;
+        button = sender as Control;
         if (button != null)
         {
             button.BackgroundImage = ApplicationResources.icon_close;

@@ -1,11 +1,10 @@
-using System.Windows.Forms;
-
 /// <summary>
 /// Question dialog: text above, scrolling text, text below, an OK (yes) and a Cancel (no) button.
 /// </summary>
-public class PromptForm : Form
+public class PromptForm : TrimPromptForm
 {
     public PromptForm(string above, string inside, string below, string yesText, string noText)
+        : base(above, inside, below, yesText, noText)
     {
     }
 }

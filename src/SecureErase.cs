@@ -3,5 +3,19 @@
 /// </summary>
 public class SecureErase : ToolsWrapper
 {
-    public SecureErase() : base(ApplicationResources.Diagnostic_SecureErase_Name, "") { }
+    public SecureErase() : base(ApplicationResources.Diagnostic_SecureErase_Name, "Erases all data of a drive without partitions") { }
+
+    public override bool CanRun()
+    {
+        return myDrive_ != null && myDrive_.SupportedFunctions.SecureErase;
+    }
+
+    public override void Execute(bool ForceRAID)
+    {
+        diagnosticStatus_ = ToolboxFunctions.RunSecureErase(myDrive_);
+        if (diagnosticStatus_ == DiagnosticStatus.PASSED)
+        {
+            diagnosticStatus_ = DiagnosticStatus.Finished;
+        }
+    }
 }

@@ -122,6 +122,12 @@ internal unsafe class ToolboxFunctions
         return myDriveMgr.ToString();
     }
 
+    /// <summary>
+    /// Progress of the scans that RunDriveReadScan and RunDriveDataIntegrityScan run; the sender
+    /// is the scan's drive, which Stop ends.
+    /// </summary>
+    public static event Drive.ProgressUpdateHandler ScanProgress;
+
     // Run Drive Read Scan
     public static DiagnosticStatus RunDriveReadScan(Int32 driveIndex,
         [MarshalAs(UnmanagedType.U1)]bool full)
@@ -148,6 +154,7 @@ internal unsafe class ToolboxFunctions
             {
                 if (driveObject.Info.IsIntel)
                 {
+                    driveObject.UpdateProgress += ScanProgress;
                     opStatus = driveObject.ReadScan(full);
                 }
                 else
@@ -207,6 +214,7 @@ internal unsafe class ToolboxFunctions
             }
             else if (driveObject.Info.IsIntel)
             {
+                driveObject.UpdateProgress += ScanProgress;
                 opStatus = driveObject.DataIntegrityScan(full);
             }
             else
@@ -519,6 +527,15 @@ internal unsafe class ToolboxFunctions
         myDriveMgr.CreateDriveCollection();
 
         driveObject = myDriveMgr.GetDrive(driveIndex);
+        return RunOptimizer(driveObject, forceRAID);
+    }
+
+    /// <summary>
+    /// The optimizer's checks and run on one drive; the Tools panel's Trimmer runs it too.
+    /// </summary>
+    public static DiagnosticStatus RunOptimizer(Drive driveObject, bool forceRAID)
+    {
+        DiagnosticStatus opStatus;
 
         //If DriveDescription object not blank, then get information
         if (!(driveObject is null))
@@ -586,6 +603,15 @@ internal unsafe class ToolboxFunctions
         myDriveMgr.CreateDriveCollection();
 
         driveObject = myDriveMgr.GetDrive(driveIndex);
+        return RunSecureErase(driveObject);
+    }
+
+    /// <summary>
+    /// The secure erase's checks and run on one drive; the Tools panel's SecureErase runs it too.
+    /// </summary>
+    public static DiagnosticStatus RunSecureErase(Drive driveObject)
+    {
+        DiagnosticStatus opStatus;
 
         //If DriveDescription object not blank, then get information
         if (!(driveObject is null))

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-public class TrimPromptForm : Form
+public class TrimPromptForm : DropShadowForm
 {
     #region Private Members
 
@@ -101,7 +101,8 @@ public class TrimPromptForm : Form
         //
         // prompt (TrimPromptPanel)
         //
-        prompt = new TrimPromptPanel(drive);
+        if (prompt == null)
+            prompt = new TrimPromptPanel(drive);
         prompt.Location = new Point(1, imgTitleBar.Bottom);
         prompt.Visible = true;
 
@@ -182,6 +183,23 @@ public class TrimPromptForm : Form
         {
             // On a failed build the form disposes what was already made, then rethrows the
             // original exception.
+            Dispose(true);
+            throw;
+        }
+    }
+
+    /// <summary>
+    /// The same dialog with the given texts instead of a drive's warning.
+    /// </summary>
+    public TrimPromptForm(string above, string inside, string below, string yesText, string noText)
+    {
+        try
+        {
+            prompt = new TrimPromptPanel(above, inside, below, yesText, noText);
+            InitializeComponent();
+        }
+        catch
+        {
             Dispose(true);
             throw;
         }

@@ -43,7 +43,8 @@ public class TrimPromptPanel : MainFormPanel
         this.txtBeforeLicense.Font = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
         this.txtBeforeLicense.Location = new System.Drawing.Point(20, 24);
         this.txtBeforeLicense.Size = new System.Drawing.Size(600, 20);
-        this.txtBeforeLicense.Text = "Warning for Drive Letter: " + drive.DriveLetter + ", Model String: " + drive.DriveDescription;
+        if (drive != null)
+            this.txtBeforeLicense.Text = "Warning for Drive Letter: " + drive.DriveLetter + ", Model String: " + drive.DriveDescription;
         this.Controls.Add(this.txtBeforeLicense);
 
         //
@@ -115,8 +116,7 @@ public class TrimPromptPanel : MainFormPanel
     {
         try
         {
-            // InitializeComponent reads drive.DriveLetter and DriveDescription, so a null drive
-            // throws here and the panel is disposed.
+            // InitializeComponent names the drive in the text above, when there is one.
             this.drive = drive;
             InitializeComponent();
         }
@@ -125,6 +125,19 @@ public class TrimPromptPanel : MainFormPanel
             Dispose(true);
             throw;
         }
+    }
+
+    /// <summary>
+    /// The same dialog with the given texts (PromptForm).
+    /// </summary>
+    public TrimPromptPanel(string above, string inside, string below, string yesText, string noText)
+        : this((DriveEntry)null)
+    {
+        txtBeforeLicense.Text = above;
+        txtLicense.Text = inside;
+        txtAfterLicense.Text = below;
+        btnContinue.Text = yesText;
+        btnCancel.Text = noText;
     }
     #endregion
 }

@@ -61,6 +61,18 @@ public class TrimScheduleWrapper
     }
 
     /// <summary>
+    /// When the task last ran, from its DateLastRun; empty when it never ran.
+    /// </summary>
+    public string LastRun
+    {
+        get
+        {
+            LastRun run = task_ == null ? null : task_.DateLastRun;
+            return run == null ? "" : new System.DateTime(run.Year, run.Month, run.Day, run.Hour, run.Minute, run.Second).ToString("g");
+        }
+    }
+
+    /// <summary>
     /// Initializes a new instance of the TrimScheduleWrapper class.
     /// </summary>
     /// <param name="drive">The drive of the schedule</param>

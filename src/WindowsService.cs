@@ -55,9 +55,6 @@ class WindowsService
         mClass = new ManagementClass("Win32_Service");
         mc = mClass.GetInstances();
         enumerator = mc.GetEnumerator();
-        // This first MoveNext skips the first instance, so a service listed first is never
-        // matched.
-        enumerator.MoveNext();
 
         while (enumerator.MoveNext())
         {

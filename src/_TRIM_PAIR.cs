@@ -9,4 +9,9 @@ using System.Runtime.InteropServices;
 public struct _TRIM_PAIR
 {
     public UInt64 Entry;
+
+    public _TRIM_PAIR(UInt64 LBA, UInt16 Sectors)
+    {
+        Entry = (LBA & 0xFFFFFFFFFFFFUL) | ((UInt64)Sectors << 48);
+    }
 }

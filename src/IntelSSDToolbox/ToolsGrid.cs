@@ -29,6 +29,8 @@ namespace IntelSSDToolbox
 
             SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             MultiSelect = false;
+            Size = new Size(691, 212);
+            Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             // 
             // nameColumn_
             // 

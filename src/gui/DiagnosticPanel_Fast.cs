@@ -1,8 +1,6 @@
 namespace gui
 {
     using Interfaces;
-    using ManagedLibrary.Strings;
-    using ManagedTDK;
     using System.Drawing;
     using System.Runtime.InteropServices;
 

@@ -44,13 +44,13 @@ namespace gui
             this.text_DataIntegrity.Text = diagnostic_text.GetString("Data Integrity");
             this.text_other_running.Text = shared_text.GetString("Other_Running");
 
-            if (diagnostic_text != null)
+            if (diagnostic_text is System.IDisposable)
             {
-                diagnostic_text.Dispose();
+                ((System.IDisposable)diagnostic_text).Dispose();
             }
-            if (shared_text != null)
+            if (shared_text is System.IDisposable)
             {
-                shared_text.Dispose();
+                ((System.IDisposable)shared_text).Dispose();
             }
 
             Size size = new Size(width, top_height + bottom_height);

@@ -1,9 +1,13 @@
 namespace gui
 {
     /// <summary>
-    /// Holds no members, so creating an instance gives nothing to call or read.
+    /// Turns a DiagnosticStatus code into the text the panels show.
     /// </summary>
     public class StatusParser
     {
+        public static string ParseStatus(int status)
+        {
+            return ToolboxFunctions.EvalDiagnosticStatus(status);
+        }
     }
 }

@@ -123,7 +123,7 @@ namespace IntelSSDConfigurationToolkit.Applications {
                     }
                 }
                 if (removeAt != -1) {
-                    gridConfig.Rows.RemoveAt(removeAt);
+                    gridConfig.Attributes.RemoveAt(removeAt); // through the bound list: Mono's Rows.RemoveAt drops the wrong row
                     IDisposable disposable = WriteCache as IDisposable;
                     if (disposable != null) {
                         disposable.Dispose();
@@ -236,10 +236,10 @@ namespace IntelSSDConfigurationToolkit.Applications {
 
                 // Each wrapper gets the manager before its initial status is reported, and the
                 // write cache check in RefreshDriveScan depends on it being set.
-                foreach (DataGridViewRow row in gridConfig.Rows) {
-                    SystemConfigurationsWrapper wrapper = (SystemConfigurationsWrapper)row.DataBoundItem;
+                // The bound list, not the grid's rows: those only exist once the window is shown.
+                foreach (SystemConfigurationsWrapper wrapper in gridConfig.Attributes) {
                     wrapper.Manager = ParentForm.Manager;
-                    ParentForm.RaiseConfigurationStatusEvent(this, row.Index, wrapper.Status);
+                    ParentForm.RaiseConfigurationStatusEvent(this, gridConfig.Attributes.IndexOf(wrapper), wrapper.Status);
                 }
 
                 gridConfig.Refresh();

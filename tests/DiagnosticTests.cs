@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+public class DiagnosticTests
+{
+    // Sample disk 0 (Intel SSD, volume E:) made small: 32 MB, the volume's first 1024 clusters used.
+    static TestMachine SmallMachine()
+    {
+        TestMachine m = new TestMachine();
+        m.SetDisk(0, "sectors", "65536");
+        m.SetDisk(0, "partition", "2048 63488");
+        m.SetDisk(0, "used", "0-1023");
+        return m;
+    }
+
+    static void Pump(Func<bool> done)
+    {
+        DateTime end = DateTime.Now.AddSeconds(60);
+        while (!done() && DateTime.Now < end)
+        {
+            Application.DoEvents();
+            Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+
+    static Button Button(Control panel, string text)
+    {
+        return panel.Controls.OfType<Button>().First(b => b.Text == text);
+    }
+
+    static IList<DiagnosticWrapper> Rows(Control panel)
+    {
+        return panel.Controls.OfType<DiagnosticGrid>().First().Diagnostics;
+    }
+
+    /// <summary>
+    /// Shows the form as a user starts it, opens the panel and presses Scan; returns when the run
+    /// has ended. onProgress runs on the scan's thread at each progress report.
+    /// </summary>
+    static void Scan(MainForm form, MainFormPanel panel, MainForm.MainFormPanels which, Drive.ProgressUpdateHandler onProgress)
+    {
+        form.Show();
+        Pump(() => form.cbDrive.SelectedIndex == 0 && form.btnRefresh.Enabled);
+        form.DisplayPanel(which);
+        form.Manager.GetDrive(0).UpdateProgress += onProgress;
+        Button(panel, ApplicationResources.btnScan_Text).PerformClick();
+        Assert.True(form.DiagnosticsRunning);
+        Pump(() => !form.DiagnosticsRunning && form.btnRefresh.Enabled);
+    }
+
+    [Fact]
+    public void FastDiagnosticScanPassesBothRowsWithTheBarMoving()
+    {
+        using (TestMachine m = SmallMachine())
+        using (MainForm form = new MainForm())
+        {
+            List<int> progress = new List<int>();
+            Scan(form, form.pnlFastDiagnostic, MainForm.MainFormPanels.FastDiagnosticPanel, (s, p) => progress.Add(p));
+
+            IList<DiagnosticWrapper> rows = Rows(form.pnlFastDiagnostic);
+            Assert.Equal(new[] { "Passed", "Passed" }, rows.Select(r => r.Status));
+            Assert.Equal(ApplicationResources.DiagnosticAction_Pass, rows[1].Action);
+            Assert.True(progress.Count > 4);
+            Assert.Equal(100, progress.Last());
+            Assert.Empty(Directory.GetFiles(m.PathOf("volumes/E")));
+            Assert.True(Button(form.pnlFastDiagnostic, ApplicationResources.btnScan_Text).Enabled);
+        }
+    }
+
+    [Fact]
+    public void StopDuringFullScanStopsItAndMarksTheRest()
+    {
+        using (TestMachine m = SmallMachine())
+        using (MainForm form = new MainForm())
+        {
+            MainFormPanel panel = form.pnlFullDiagnostic;
+            IList<DiagnosticWrapper> rows = Rows(panel);
+            int reports = 0;
+            Scan(form, panel, MainForm.MainFormPanels.FullDiagnosticPanel, (s, p) =>
+            {
+                // The first report presses Stop and waits until the panel has taken it.
+                if (reports++ == 0)
+                {
+                    form.BeginInvoke((Action)(() => Button(panel, ApplicationResources.btnStop_Text).PerformClick()));
+                    SpinWait.SpinUntil(() => rows[0].DiagnosticStatus == DiagnosticStatus.Stopping, 10000);
+                }
+            });
+
+            Assert.Equal(1, reports);
+            Assert.Equal(new[] { DiagnosticStatus.Stopping, DiagnosticStatus.Stopping }, rows.Select(r => r.DiagnosticStatus));
+            Assert.Empty(Directory.GetFiles(m.PathOf("volumes/E")));
+            Assert.True(Button(panel, ApplicationResources.btnScan_Text).Enabled);
+            Assert.True(form.cbDrive.Enabled);
+        }
+    }
+
+    [Fact]
+    public void FullScansThroughToolboxFunctionsPass()
+    {
+        using (TestMachine m = SmallMachine())
+        {
+            List<int> progress = new List<int>();
+            long largest = 0;
+            Drive.ProgressUpdateHandler watch = (s, p) =>
+            {
+                progress.Add(p);
+                foreach (string f in Directory.GetFiles(m.PathOf("volumes/E")))
+                    largest = Math.Max(largest, new FileInfo(f).Length);
+            };
+            ToolboxFunctions.ScanProgress += watch;
+            try
+            {
+                Assert.Equal(DiagnosticStatus.PASSED, ToolboxFunctions.RunDriveReadScan(0, true));
+                Assert.Equal(32, progress.Count);
+                Assert.Equal(DiagnosticStatus.PASSED, ToolboxFunctions.RunDriveDataIntegrityScan(0, true));
+            }
+            finally
+            {
+                ToolboxFunctions.ScanProgress -= watch;
+            }
+            // 90% of the 27 MB free space was written, then removed.
+            Assert.True(largest > 24L << 20, largest.ToString());
+            Assert.Empty(Directory.GetFiles(m.PathOf("volumes/E")));
+        }
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void UnreadableSectorFailsTheReadScan(bool full)
+    {
+        using (TestMachine m = SmallMachine())
+        {
+            m.SetDisk(0, "unreadable", "40000");
+            Assert.Equal(DiagnosticStatus.ERROR_FAILED, ToolboxFunctions.RunDriveReadScan(0, full));
+
+            DiagnosticFastReadScan row = new DiagnosticFastReadScan();
+            row.MyDrive = GetDrive(0);
+            row.DiagnosticAction = ApplicationResources.DiagnosticAction_Fail_Intel;
+            row.Execute();
+            Assert.Equal("ERROR - Failed", row.Status);
+            Assert.Equal(ApplicationResources.DiagnosticAction_Fail_Intel, row.Action);
+        }
+    }
+
+    [Fact]
+    public void StopEndsTheScansThroughToolboxFunctions()
+    {
+        using (TestMachine m = SmallMachine())
+        {
+            Drive.ProgressUpdateHandler stop = (s, p) => ((Drive)s).Stop();
+            ToolboxFunctions.ScanProgress += stop;
+            try
+            {
+                Assert.Equal(DiagnosticStatus.STOPPED, ToolboxFunctions.RunDriveReadScan(0, true));
+                Assert.Equal(DiagnosticStatus.STOPPED, ToolboxFunctions.RunDriveDataIntegrityScan(0, true));
+            }
+            finally
+            {
+                ToolboxFunctions.ScanProgress -= stop;
+            }
+            Assert.Empty(Directory.GetFiles(m.PathOf("volumes/E")));
+        }
+    }
+
+    [Fact]
+    public void DataIntegrityScanNeedsLetterPartitionAndFreeSpace()
+    {
+        using (TestMachine m = SmallMachine())
+        {
+            m.SetDisk(0, "used", "0-7935");
+            Assert.Equal(DiagnosticStatus.ERROR_NO_FREE_SPACE, ToolboxFunctions.RunDriveDataIntegrityScan(0, false));
+
+            m.SetDisk(0, "letter", null);
+            Assert.Equal(DiagnosticStatus.ERROR_NO_DRIVE_LETTER, ToolboxFunctions.RunDriveDataIntegrityScan(0, false));
+            DiagnosticFastDataIntegrityScan row = new DiagnosticFastDataIntegrityScan();
+            row.MyDrive = GetDrive(0);
+            Assert.False(row.CanRun());
+            Assert.True(new DiagnosticFastReadScan { MyDrive = row.MyDrive }.CanRun());
+
+            m.SetDisk(0, "partition", null);
+            Assert.Equal(DiagnosticStatus.ERROR_NO_PARTITION, ToolboxFunctions.RunDriveDataIntegrityScan(0, false));
+        }
+    }
+
+    static Drive GetDrive(int index)
+    {
+        DriveManager manager = new DriveManager();
+        manager.CreateDriveCollection();
+        return manager.GetDrive(index);
+    }
+}

@@ -1,0 +1,214 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Xunit;
+
+/// <summary>
+/// The main window as a user drives it: the pointer and button presses are sent to the X server
+/// (Xvfb) through the XTEST extension.
+/// </summary>
+public class MainFormTests
+{
+    [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+    [DllImport("libX11.so.6")] static extern int XFlush(IntPtr display);
+    [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, uint delay);
+    [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, uint delay);
+    static readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
+
+    static void Pump(int ms)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
+        while (DateTime.Now < end)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(10);
+        }
+    }
+
+    static void MoveTo(Point p)
+    {
+        XTestFakeMotionEvent(display, -1, p.X, p.Y, 0);
+        XFlush(display);
+        Pump(150);
+    }
+
+    static void Press(bool down)
+    {
+        XTestFakeButtonEvent(display, 1, down, 0);
+        XFlush(display);
+        Pump(150);
+    }
+
+    static Point Centre(Control c)
+    {
+        return c.PointToScreen(new Point(c.Width / 2, c.Height / 2));
+    }
+
+    static void ClickAt(Point p)
+    {
+        MoveTo(p);
+        Press(true);
+        Press(false);
+    }
+
+    static T Field<T>(object o, string name)
+    {
+        return (T)typeof(MastheadForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
+    }
+
+    static Button FindButton(Control parent, string text)
+    {
+        return parent.Controls.OfType<Button>().FirstOrDefault(b => b.Text == text && b.Visible);
+    }
+
+    /// <summary>
+    /// Shows the main window on the sample machine and waits for the first drive scan. xvfb-run's
+    /// screen is 640x480, smaller than the window, so it is placed to bring the part used on screen.
+    /// </summary>
+    static MainForm Open(int x, int y)
+    {
+        MainForm form = new MainForm();
+        form.Show();
+        form.Location = new Point(x, y);
+        for (int i = 0; i < 100 && !form.btnRefresh.Visible || i < 5; i++)
+        {
+            Pump(100);
+        }
+        return form;
+    }
+
+    [Fact]
+    public void WindowOpensWithMastheadDriveListAndMainMenu()
+    {
+        using (new TestMachine())
+        using (MainForm form = Open(-100, -150))
+        {
+            Assert.True(form.cbDrive.Visible && form.pnlMain.Visible);
+            Assert.Equal(1, form.Controls.OfType<MainFormPanel>().Count(p => p.Visible));
+            Assert.True(form.pnlMain.Top > form.cbDrive.Bottom && form.pnlMain.Bottom <= form.ClientSize.Height);
+            Assert.Equal("E : INTEL SSDSA2M080G2GC", form.cbDrive.Text.Trim());
+            Assert.NotNull(FindButton(form.pnlMain, ApplicationResources.btnExit_Text));
+        }
+    }
+
+    [Fact]
+    public void HoverShowsTheButtonsDescriptionAndTheMainTextReturns()
+    {
+        using (new TestMachine())
+        using (MainForm form = Open(-100, -150))
+        {
+            Func<string> shown = () => string.Join("|", form.pnlMain.Controls.OfType<StyledDisplayBox>().Where(b => b.Visible).Select(b => b.Text));
+
+            MoveTo(Centre(FindButton(form.pnlMain, ApplicationResources.btnSmartAttributes_Text)));
+            Assert.Equal(ApplicationResources.btnSmartAttributes_Description, shown());
+            MoveTo(new Point(0, 0));
+            Pump(1300);
+            Assert.Equal(ApplicationResources.DefaultDescription, shown());
+        }
+    }
+
+    [Fact]
+    public void EachButtonTheDriveAllowsOpensItsPanelAndBackReturns()
+    {
+        using (new TestMachine())
+        using (MainForm form = Open(-100, -150))
+        {
+            Button[] buttons = form.pnlMain.Controls.OfType<StyledButton210>().Where(b => b.Enabled).ToArray();
+            Assert.Equal(5, buttons.Length);
+            foreach (Button button in buttons)
+            {
+                ClickAt(Centre(button));
+                MainFormPanel panel = form.Controls.OfType<MainFormPanel>().Single(p => p.Visible);
+                Assert.NotSame(form.pnlMain, panel);
+                ClickAt(Centre(FindButton(panel, ApplicationResources.btnBack_MainMenu)));
+                Assert.True(form.pnlMain.Visible);
+            }
+        }
+    }
+
+    [Fact]
+    public void TitleBarDragMovesAndGripResizes()
+    {
+        using (new TestMachine())
+        using (MainForm form = Open(0, 0))
+        {
+            MoveTo(new Point(200, 10));
+            Press(true);
+            MoveTo(new Point(230, 30));
+            Press(false);
+            // The grabbed point stays under the cursor (the title bar's one-pixel inset aside).
+            Assert.InRange(form.Left, 30, 31);
+            Assert.InRange(form.Top, 20, 21);
+
+            form.Location = new Point(-200, -200);
+            Size size = form.Size;
+            MoveTo(Centre(Field<PictureBox>(form, "imgResize")));
+            Press(true);
+            MoveTo(new Point(form.Right + 40, form.Bottom + 20));
+            Press(false);
+            Assert.Equal(new Size(size.Width + 40, size.Height + 20), form.Size);
+        }
+    }
+
+    /// <summary>
+    /// Without a window manager X cannot maximize or minimize a window, so this runs on a form
+    /// whose window is not made yet, where the states are the form's own.
+    /// </summary>
+    [Fact]
+    public void MaximizeRestoresAndMinimizes()
+    {
+        using (new TestMachine())
+        using (MainForm form = new MainForm())
+        {
+            MethodInfo maximize = typeof(MastheadForm).GetMethod("imgMaximize_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+            maximize.Invoke(form, new object[] { null, EventArgs.Empty });
+            Assert.Equal(FormWindowState.Maximized, form.WindowState);
+            Assert.False(Field<PictureBox>(form, "imgResize").Visible);
+            maximize.Invoke(form, new object[] { null, EventArgs.Empty });
+            Assert.Equal(FormWindowState.Normal, form.WindowState);
+            typeof(MastheadForm).GetMethod("imgMinimize_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            Assert.Equal(FormWindowState.Minimized, form.WindowState);
+        }
+    }
+
+    [Fact]
+    public void ExitClosesAndTheCloseIconWaitsForTheDiagnostics()
+    {
+        using (new TestMachine())
+        {
+            MainForm form = Open(-100, -150);
+            ClickAt(Centre(FindButton(form.pnlMain, ApplicationResources.btnExit_Text)));
+            Pump(300);
+            Assert.True(form.IsDisposed);
+
+            form = Open(-100, 0);
+            form.DiagnosticsRunning = true;
+            ClickAt(Centre(form.imgClose));
+            Pump(300);
+            Assert.False(form.Visible || form.IsDisposed);
+            form.DiagnosticsRunning = false;
+            Pump(300);
+            Assert.True(form.IsDisposed);
+        }
+    }
+
+    [Fact]
+    public void PromptAnswersOkForYesAndCancelForNo()
+    {
+        foreach (bool yes in new[] { true, false })
+        {
+            using (PromptForm prompt = new PromptForm("above", "inside", "below", "Yes", "No"))
+            {
+                prompt.Show();
+                Pump(200);
+                Control panel = prompt.Controls.OfType<TrimPromptPanel>().Single();
+                Assert.Equal(new[] { "above", "inside", "below" }, panel.Controls.OfType<Control>().Where(c => !(c is Button)).Select(c => c.Text).OrderBy(t => t));
+                ClickAt(Centre(FindButton(panel, yes ? "Yes" : "No")));
+                Assert.Equal(yes ? DialogResult.OK : DialogResult.Cancel, prompt.DialogResult);
+            }
+        }
+    }
+}

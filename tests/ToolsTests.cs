@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+public unsafe class ToolsTests
+{
+    // Sample disk 0: Intel SSD, volume E: from LBA 2048, 8 sectors a cluster, clusters 0-262143 used:
+    // the last sector of the last used cluster and the first sector after it.
+    const long FreeLba = 2048 + 262144 * 8, UsedLba = FreeLba - 1;
+
+    static void WriteSector(TestMachine m, long lba)
+    {
+        using (FileStream fs = new FileStream(m.PathOf("disks/0.img"), FileMode.OpenOrCreate))
+        {
+            byte[] data = new byte[512];
+            for (int i = 0; i < 512; i++) data[i] = 0xAB;
+            fs.Seek(lba * 512, SeekOrigin.Begin);
+            fs.Write(data, 0, 512);
+        }
+    }
+
+    static byte ReadByte(TestMachine m, long lba)
+    {
+        string image = m.PathOf("disks/0.img");
+        if (!File.Exists(image)) return 0;
+        using (FileStream fs = new FileStream(image, FileMode.Open))
+        {
+            if (lba * 512 >= fs.Length) return 0;
+            fs.Seek(lba * 512, SeekOrigin.Begin);
+            return (byte)fs.ReadByte();
+        }
+    }
+
+    static Drive GetDrive(int index)
+    {
+        DriveManager manager = new DriveManager();
+        manager.CreateDriveCollection();
+        return manager.GetDrive(index);
+    }
+
+    [Fact]
+    public void OptimizerZeroesFreeRangesAndKeepsUsedOnes()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            WriteSector(m, UsedLba);
+            WriteSector(m, FreeLba);
+            Trimmer trimmer = new Trimmer();
+            trimmer.MyDrive = GetDrive(0);
+            List<int> progress = new List<int>();
+            trimmer.MyDrive.UpdateProgress += (s, p) => progress.Add(p);
+
+            Assert.True(trimmer.CanRun());
+            trimmer.Execute(false);
+
+            Assert.Equal(DiagnosticStatus.PASSED, trimmer.DiagnosticStatus);
+            Assert.Equal(0xAB, ReadByte(m, UsedLba));
+            Assert.Equal(0, ReadByte(m, FreeLba));
+            Assert.True(progress.Count > 1);
+            Assert.Equal(100, progress[progress.Count - 1]);
+        }
+    }
+
+    [Fact]
+    public void OptimizerOnRaidMemberNeedsThePromptThenTrims()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            m.SetDisk(0, "raid", "Volume0");
+            WriteSector(m, FreeLba);
+            Trimmer trimmer = new Trimmer();
+            trimmer.MyDrive = GetDrive(0);
+
+            Assert.Equal(DiagnosticStatus.RAID, trimmer.MyDrive.RAIDCheck());
+            trimmer.Execute(false);
+            Assert.Equal(DiagnosticStatus.TrimRaidPromptNeeded, trimmer.DiagnosticStatus);
+            Assert.Equal(0xAB, ReadByte(m, FreeLba));
+            Assert.Equal(DiagnosticStatus.ERROR_RAID_DETECTED, ToolboxFunctions.RunOptimizer(0, false));
+
+            trimmer.Execute(true);
+            Assert.Equal(DiagnosticStatus.PASSED, trimmer.DiagnosticStatus);
+            Assert.Equal(0, ReadByte(m, FreeLba));
+        }
+    }
+
+    [Fact]
+    public void OptimizerRefusedWhenVssIsDisabled()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            m.Set("machine.txt", "vss", "0");
+            Assert.Equal(DiagnosticStatus.ERROR_VSS_DISABLED, ToolboxFunctions.RunOptimizer(0, false));
+        }
+    }
+
+    [Fact]
+    public void SecureEraseZeroesTheImage()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            m.SetDisk(0, "partition", null);
+            m.SetDisk(0, "letter", null);
+            WriteSector(m, UsedLba);
+            SecureErase erase = new SecureErase();
+            erase.MyDrive = GetDrive(0);
+
+            Assert.True(erase.CanRun());
+            erase.Execute(false);
+
+            Assert.Equal(DiagnosticStatus.Finished, erase.DiagnosticStatus);
+            Assert.Equal(0, ReadByte(m, UsedLba));
+            Assert.False(m.Read("disks/0.txt").ContainsKey("password"));
+        }
+    }
+
+    [Fact]
+    public void SecureEraseRefusesAPartitionedDrive()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            WriteSector(m, UsedLba);
+            SecureErase erase = new SecureErase();
+            erase.MyDrive = GetDrive(0);
+            erase.Execute(false);
+
+            Assert.Equal(DiagnosticStatus.ERROR_PARTITION_FOUND, erase.DiagnosticStatus);
+            Assert.Equal(DiagnosticStatus.ERROR_PARTITION_FOUND, ToolboxFunctions.RunSecureErase(0));
+            Assert.Equal(0xAB, ReadByte(m, UsedLba));
+        }
+    }
+
+    [Fact]
+    public void SecureEraseRefusesAFrozenDriveAndSendsItToStandby()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            m.SetDisk(0, "partition", null);
+            m.SetDisk(0, "frozen", "1");
+            WriteSector(m, UsedLba);
+
+            Assert.Equal(DiagnosticStatus.ERROR_SECURITY_FROZEN, ToolboxFunctions.RunSecureErase(0));
+            Assert.Equal("1", m.Read("disks/0.txt")["standby"]);
+            Assert.Equal(0xAB, ReadByte(m, UsedLba));
+        }
+    }
+
+    [Fact]
+    public void FreeRangesAreTheRunsOfFreeClustersSplitAt65535Sectors()
+    {
+        bool[] bitmap = new bool[10010];
+        bitmap[0] = bitmap[3] = bitmap[5] = true;
+
+        List<_TRIM_PAIR> ranges = Drive.FreeRanges(bitmap, 100, 8);
+
+        Assert.Equal(new ulong[] { 108 | 16UL << 48, 132 | 8UL << 48, 148 | 65535UL << 48, (148 + 65535) | (80032 - 65535UL) << 48 },
+                     ranges.ConvertAll(r => r.Entry).ToArray());
+    }
+
+    /// <summary>
+    /// Records the entry count of each Trim call; stops the drive at the call StopAt.
+    /// </summary>
+    class Recorder : CommandSet
+    {
+        public List<int> Calls = new List<int>();
+        public Drive Drive;
+        public int StopAt = -1;
+
+        public override bool Trim(_TRIM_PAIR* trimPair, UInt16 TrimSize, UInt32 BytesPerSector, UInt64 MaxLBA)
+        {
+            Calls.Add(TrimSize);
+            if (Calls.Count == StopAt) Drive.Stop();
+            return true;
+        }
+    }
+
+    static Recorder TrimWith(ushort trimSize, int stopAt, out DiagnosticStatus status)
+    {
+        Recorder recorder = new Recorder { StopAt = stopAt };
+        recorder.Drive = new Drive(new DriveDescription { Letter = "E", TrimSize = trimSize, SectorSize = 512, MaxLBA = 156301488 }, recorder);
+        status = recorder.Drive.Trim(true);
+        return recorder;
+    }
+
+    [Fact]
+    public void TrimSendsBatchesOfAtMostTrimSizeEntries()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            long offset;
+            int spc;
+            int total = Drive.FreeRanges(StorageStack.GetVolumeBitmap("E", out offset, out spc), offset, spc).Count;
+            DiagnosticStatus status;
+
+            Recorder recorder = TrimWith(1000, -1, out status);
+            Assert.Equal(DiagnosticStatus.PASSED, status);
+            Assert.Equal((total + 999) / 1000, recorder.Calls.Count);
+            Assert.Equal(total - 1000 * (recorder.Calls.Count - 1), recorder.Calls[recorder.Calls.Count - 1]);
+            Assert.All(recorder.Calls.GetRange(0, recorder.Calls.Count - 1), n => Assert.Equal(1000, n));
+
+            // A drive that reports no batch size gets 64 entries a call.
+            Assert.Equal(64, TrimWith(0, -1, out status).Calls[0]);
+        }
+    }
+
+    [Fact]
+    public void TrimStopsBetweenBatches()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            DiagnosticStatus status;
+            Recorder recorder = TrimWith(64, 2, out status);
+
+            Assert.Equal(DiagnosticStatus.STOPPED, status);
+            Assert.Equal(2, recorder.Calls.Count);
+        }
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+public class TrimSchedulerTests
+{
+    /// <summary>
+    /// The panel in a main window whose drive list is read from the machine folder; its controls
+    /// are set and clicked as a user does, and each prompt is answered OK.
+    /// </summary>
+    private class SchedulerPanel : TrimSchedulerPanel
+    {
+        public int Prompts;
+
+        public SchedulerPanel(MainForm form) : base(form)
+        {
+        }
+
+        public static SchedulerPanel Open(MainForm form)
+        {
+            form.Show();
+            for (int i = 0; i < 200 && form.cbDrive.Items.Count == 0; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            return new SchedulerPanel(form);
+        }
+
+        public TrimScheduleGrid Grid { get { return gridScheduled; } }
+        public Color HourColor { get { return txtHour.BackColor; } }
+        public Color MinuteColor { get { return txtMinute.BackColor; } }
+        public bool DayWarning { get { return lblMissingDay.Visible; } }
+
+        /// <summary>
+        /// interval 0 daily, 1 weekly, 2 monthly; days bit 0 Sunday; week 0 first .. 4 last.
+        /// </summary>
+        public void Add(string hour, string minute, bool pm, int interval, byte days, int week, bool allDrives)
+        {
+            txtHour.Text = hour;
+            txtMinute.Text = minute;
+            (pm ? btnPM : btnAM).Checked = true;
+            new RadioButton[] { btnDaily, btnWeekly, btnMonthly }[interval].PerformClick();
+            CheckBox[] boxes = { chSunday, chMonday, chTuesday, chWednesday, chThursday, chFriday, chSaturday };
+            for (int i = 0; i < 7; i++)
+                boxes[i].Checked = (days & (1 << i)) != 0;
+            new RadioButton[] { btnFirst, btnSecond, btnThird, btnFourth, btnLast }[week].Checked = true;
+            (allDrives ? btnAllDrives : btnSelectedDrive).Checked = true;
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 50;
+                timer.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                        if (f is PromptForm && f.Visible && f.DialogResult == DialogResult.None)
+                        {
+                            Prompts++;
+                            f.DialogResult = DialogResult.OK;
+                        }
+                };
+                timer.Start();
+                btnAdd.PerformClick();
+            }
+        }
+
+        public void Remove(int row)
+        {
+            Grid.ClearSelection();
+            Grid.Rows[row].Selected = true;
+            btnRemove.PerformClick();
+        }
+    }
+
+    private static string[] Row(TrimScheduleWrapper w)
+    {
+        return new string[] { w.Drive, w.Interval, w.Time, w.Day, w.Week, w.LastRun };
+    }
+
+    private static string Days(params DayOfWeek[] days)
+    {
+        return string.Join(", ", days.Select(d => CultureInfo.CurrentCulture.DateTimeFormat.AbbreviatedDayNames[(int)d]));
+    }
+
+    [Fact]
+    public void AddsWeeklyDailyAndMonthlyTrimsAndRemovesOneForGood()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            // Besides the sample's E: a RAID member with F: (eligible, asks the RAID prompt) and a
+            // FAT32 G: (not eligible).
+            m.WriteDisk(4, "bus=SATA\nadapter=0\nport=3\ndriver=iaStor\nraid=Volume1\nmodel=INTEL SSDSA2M080G2GC\nserial=RAID1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=F\nfs=NTFS");
+            m.WriteDisk(5, "bus=SATA\nadapter=0\nport=4\ndriver=msahci\nmodel=INTEL SSDSA2M080G2GC\nserial=FAT1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=G\nfs=FAT32");
+            using (MainForm form = new MainForm())
+            {
+                SchedulerPanel panel = SchedulerPanel.Open(form);
+                panel.Add("12", "00", true, 1, 0x20, 0, true);
+                Assert.Equal(2, panel.Prompts);
+                panel.Add("3", "05", false, 0, 0x20, 0, false);
+                panel.Add("12", "30", false, 2, 0x22, 4, false);
+                Assert.Equal(new string[][] {
+                    new string[] { "E:", ApplicationResources.TrimSchedulerPanel_Text_Interval_Weekly, "12:00 PM", Days(DayOfWeek.Friday), "", "" },
+                    new string[] { "F:", ApplicationResources.TrimSchedulerPanel_Text_Interval_Weekly, "12:00 PM", Days(DayOfWeek.Friday), "", "" },
+                    new string[] { "E:", ApplicationResources.TrimSchedulerPanel_Text_Interval_Daily, "3:05 AM", "", "", "" },
+                    new string[] { "E:", ApplicationResources.TrimSchedulerPanel_Text_Interval_Monthly, "12:30 AM", Days(DayOfWeek.Monday, DayOfWeek.Friday), ApplicationResources.TrimSchedulerPanel_Text_Last, "" } },
+                    panel.Grid.Attributes.Select(Row).ToArray());
+                panel.Remove(1);
+            }
+            using (MainForm form = new MainForm())
+            {
+                Assert.Equal(new string[] { "E:", "E:", "E:" }, SchedulerPanel.Open(form).Grid.Attributes.Select(w => w.Drive).ToArray());
+            }
+        }
+    }
+
+    [Fact]
+    public void TwelveHourTimeDayBitsAndWeekAreStoredForTheTaskAndShownBack()
+    {
+        using (TestMachine m = new TestMachine())
+        using (MainForm form = new MainForm())
+        {
+            SchedulerPanel panel = SchedulerPanel.Open(form);
+            panel.Add("12", "00", false, 2, 0x41, 0, false);
+            panel.Add("12", "15", true, 2, 0x02, 1, false);
+            panel.Add("3", "59", true, 2, 0x7F, 3, false);
+            Assert.Equal(new int[] { 0, 12, 15 }, Module1.GetTasks().Select(t => t.Hour).ToArray());
+            Assert.Equal(new byte[] { 0x41, 0x02, 0x7F }, Module1.GetTasks().Select(t => t.Day).ToArray());
+            Assert.Equal(new int[] { 1, 2, 4 }, Module1.GetTasks().Select(t => t.Week).ToArray());
+            Assert.Equal(new string[] { "12:00 AM", "12:15 PM", "3:59 PM" }, panel.Grid.Attributes.Select(w => w.Time).ToArray());
+            Assert.Equal(Days(DayOfWeek.Sunday, DayOfWeek.Saturday), panel.Grid.Attributes[0].Day);
+            Assert.Equal(ApplicationResources.TrimSchedulerPanel_Text_Second, panel.Grid.Attributes[1].Week);
+        }
+    }
+
+    [Fact]
+    public void EmptyOrOutOfRangeTimeAndWeeklyWithoutDayAddNothing()
+    {
+        using (TestMachine m = new TestMachine())
+        using (MainForm form = new MainForm())
+        {
+            SchedulerPanel panel = SchedulerPanel.Open(form);
+            panel.Add("", "00", true, 0, 0, 0, false);
+            Assert.Equal(Color.Red, panel.HourColor);
+            panel.Add("13", "00", true, 0, 0, 0, false);
+            Assert.Equal(Color.Red, panel.HourColor);
+            panel.Add("11", "60", true, 0, 0, 0, false);
+            Assert.Equal(Color.Red, panel.MinuteColor);
+            panel.Add("11", "00", true, 1, 0, 0, true);
+            Assert.True(panel.DayWarning);
+            Assert.Equal(0, panel.Prompts);
+            Assert.Empty(panel.Grid.Attributes);
+            Assert.Empty(Module1.GetTasks());
+        }
+    }
+}
