@@ -89,7 +89,7 @@ public class MainFormTests
             Assert.True(form.cbDrive.Visible && form.pnlMain.Visible);
             Assert.Equal(1, form.Controls.OfType<MainFormPanel>().Count(p => p.Visible));
             Assert.True(form.pnlMain.Top > form.cbDrive.Bottom && form.pnlMain.Bottom <= form.ClientSize.Height);
-            Assert.Equal("E : INTEL SSDSA2M080G2GC", form.cbDrive.Text.Trim());
+            Assert.Equal("INTEL SSDSA2M080G2GC", form.Manager.GetDrive(form.cbDrive.SelectedIndex).Info.ModelNumber);
             Assert.NotNull(FindButton(form.pnlMain, ApplicationResources.btnExit_Text));
         }
     }
@@ -205,7 +205,7 @@ public class MainFormTests
                 prompt.Show();
                 Pump(200);
                 Control panel = prompt.Controls.OfType<TrimPromptPanel>().Single();
-                Assert.Equal(new[] { "above", "inside", "below" }, panel.Controls.OfType<Control>().Where(c => !(c is Button)).Select(c => c.Text).OrderBy(t => t));
+                Assert.Equal(new[] { "above", "below", "inside" }, panel.Controls.OfType<Control>().Where(c => !(c is Button)).Select(c => c.Text).OrderBy(t => t));
                 ClickAt(Centre(FindButton(panel, yes ? "Yes" : "No")));
                 Assert.Equal(yes ? DialogResult.OK : DialogResult.Cancel, prompt.DialogResult);
             }
