@@ -219,7 +219,7 @@ public abstract class ToolboxFunction_Diagnostic : ToolboxFunction, Interfaces.I
     /// <summary>
     /// The result a status event carries: 0 passed, 2 not run, pending or running, 1 any other end.
     /// </summary>
-    internal static int Result(DiagnosticStatus status)
+    private static int Result(DiagnosticStatus status)
     {
         if (status == DiagnosticStatus.PASSED)
             return 0;
