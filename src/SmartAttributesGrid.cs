@@ -13,6 +13,9 @@ public class SmartAttributesGrid : StyledGrid
     private void InitializeComponent()
     {
         bindingList_ = new BindingList<SmartAttributeWrapper>();
+        // Own binding context: Mono binds a grid only when it has one as DataSource is set, and
+        // the export reads the rows of a grid that may never have been shown.
+        BindingContext = new BindingContext();
         DataSource = bindingList_;
 
         SelectionMode = DataGridViewSelectionMode.FullRowSelect;

@@ -39,13 +39,16 @@ public unsafe class SmartTests
     }
 
     /// <summary>
-    /// The main window over the scanned drives of the machine folder, with drive n selected.
+    /// Opens the main window on the machine folder, waits for its drive scan and selects drive n.
     /// </summary>
     static MainForm Open(int n)
     {
+        bool scanned = false;
         MainForm form = new MainForm();
-        form.Manager.CreateDriveCollection();
-        form.cbDrive.RefreshCurrentDrives();
+        form.cbDrive.RefreshDriveScan += delegate { scanned = true; };
+        form.Show();
+        for (DateTime end = DateTime.Now.AddSeconds(30); !scanned && DateTime.Now < end; )
+            Application.DoEvents();
         form.cbDrive.SelectedIndex = n;
         return form;
     }
@@ -140,13 +143,9 @@ public unsafe class SmartTests
             string path = m.PathOf("export");
             using (MainForm form = Open(0))
             {
-                Console.WriteLine("rows0 " + SmartGrid(form).RowCount);
-                form.cbDrive.SelectedIndex = 1;
-                Console.WriteLine("rows1 " + SmartGrid(form).RowCount);
                 ((MainPanel)form.pnlMain).OutputGridsToFile(path);
             }
             string[] lines = File.ReadAllLines(path + ".csv");
-            Console.WriteLine(string.Join("\n", lines));
 
             Assert.Equal("'Property', 'Value', ", lines[0]);
             Assert.Contains("Model, INTEL SSDSA2M080G2GC, ", lines);

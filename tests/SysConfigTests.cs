@@ -19,7 +19,7 @@ public class SysConfigTests : IDisposable
     {
         // Mono's registry takes this path at its first use, so the keys written here stay in a temp folder.
         if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "ssdtb-registry-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "ssdtb-registry"));
     }
 
     /// <summary>
@@ -62,8 +62,6 @@ public class SysConfigTests : IDisposable
         for (DateTime end = DateTime.Now.AddSeconds(30); (!scanned || workers.Count > 0) && DateTime.Now < end; )
             Application.DoEvents();
         Assert.True(scanned && workers.Count == 0);
-        foreach (DataGridViewRow r in ((SystemConfigurationsGrid)Field(form.pnlSystemConfigurations, typeof(SystemConfigurationsPanel), "gridConfig")).Rows) Console.WriteLine("DBGROW " + r.Index + " " + ((SystemConfigurationsWrapper)r.DataBoundItem).Setting);
-        foreach (SystemConfigurationsWrapper w in ((SystemConfigurationsGrid)Field(form.pnlSystemConfigurations, typeof(SystemConfigurationsPanel), "gridConfig")).Attributes) Console.WriteLine("DBG " + w.Setting + " " + w.State + " " + w.Status + " " + (w.Manager == null) + " " + form.Manager.Drives.Count);
         return ((SystemConfigurationsGrid)Field(form.pnlSystemConfigurations, typeof(SystemConfigurationsPanel), "gridConfig")).Attributes;
     }
 

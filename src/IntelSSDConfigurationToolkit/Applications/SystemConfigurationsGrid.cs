@@ -41,6 +41,7 @@ namespace IntelSSDConfigurationToolkit.Applications {
         private void InitializeComponent() {
             // Declaration to create the binding list
             bindingList_ = new BindingList<SystemConfigurationsWrapper>();
+            Size = new Size(691, 212);
 
             settingColumn_ = new DataGridViewTextBoxColumn();
             settingColumn_.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
