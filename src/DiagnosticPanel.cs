@@ -297,9 +297,7 @@ public abstract class DiagnosticPanel : MainFormPanel
                     // Mark the diagnostic as in-progrss
                     d.DiagnosticStatus = DiagnosticStatus.InProgress;
                     worker.ReportProgress(0);
-                    // Runs on the worker thread and sets the control directly rather than going
-                    // through ReportProgress.
-                    progressBar.Value = 0;
+                    UpdateProgressBar(this, 0);
 
                     // Execute the diagnostic
                     d.Execute();
@@ -531,6 +529,11 @@ public abstract class DiagnosticPanel : MainFormPanel
     *************************************************************************************************/
     protected void UpdateProgressBar(object sender, int ProgressValue) 
     {
+        // Reported on the scan's thread; the bar is set on the UI thread.
+        if (InvokeRequired) {
+            BeginInvoke(new Drive.ProgressUpdateHandler(UpdateProgressBar), sender, ProgressValue);
+            return;
+        }
         // Clamps to 0..100 because ProgressBar.Value throws outside Minimum..Maximum; for example
         // 130 shows as 100 and -5 as 0.
         if (ProgressValue > 100) {

@@ -26,7 +26,6 @@ public unsafe partial class Drive
                 OnUpdateProgress((int)((lba + sectors) * 100 / total));
             }
         }
-        OnUpdateProgress(100);
         return DiagnosticStatus.PASSED;
     }
 

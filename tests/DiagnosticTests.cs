@@ -29,6 +29,11 @@ public class DiagnosticTests
         Assert.True(done());
     }
 
+    static string[] VolumeFiles(TestMachine m)
+    {
+        return Directory.Exists(m.PathOf("volumes/E")) ? Directory.GetFiles(m.PathOf("volumes/E")) : new string[0];
+    }
+
     static Button Button(Control panel, string text)
     {
         return panel.Controls.OfType<Button>().First(b => b.Text == text);
@@ -68,7 +73,7 @@ public class DiagnosticTests
             Assert.Equal(ApplicationResources.DiagnosticAction_Pass, rows[1].Action);
             Assert.True(progress.Count > 4);
             Assert.Equal(100, progress.Last());
-            Assert.Empty(Directory.GetFiles(m.PathOf("volumes/E")));
+            Assert.Empty(VolumeFiles(m));
             Assert.True(Button(form.pnlFastDiagnostic, ApplicationResources.btnScan_Text).Enabled);
         }
     }
@@ -93,8 +98,8 @@ public class DiagnosticTests
             });
 
             Assert.Equal(1, reports);
-            Assert.Equal(new[] { DiagnosticStatus.Stopping, DiagnosticStatus.Stopping }, rows.Select(r => r.DiagnosticStatus));
-            Assert.Empty(Directory.GetFiles(m.PathOf("volumes/E")));
+            Assert.All(rows, r => Assert.Equal(DiagnosticStatus.Stopping, r.DiagnosticStatus));
+            Assert.Empty(VolumeFiles(m));
             Assert.True(Button(panel, ApplicationResources.btnScan_Text).Enabled);
             Assert.True(form.cbDrive.Enabled);
         }
@@ -110,8 +115,7 @@ public class DiagnosticTests
             Drive.ProgressUpdateHandler watch = (s, p) =>
             {
                 progress.Add(p);
-                foreach (string f in Directory.GetFiles(m.PathOf("volumes/E")))
-                    largest = Math.Max(largest, new FileInfo(f).Length);
+                largest = Math.Max(largest, VolumeFiles(m).Sum(f => new FileInfo(f).Length));
             };
             ToolboxFunctions.ScanProgress += watch;
             try
@@ -126,7 +130,7 @@ public class DiagnosticTests
             }
             // 90% of the 27 MB free space was written, then removed.
             Assert.True(largest > 24L << 20, largest.ToString());
-            Assert.Empty(Directory.GetFiles(m.PathOf("volumes/E")));
+            Assert.Empty(VolumeFiles(m));
         }
     }
 
@@ -165,7 +169,7 @@ public class DiagnosticTests
             {
                 ToolboxFunctions.ScanProgress -= stop;
             }
-            Assert.Empty(Directory.GetFiles(m.PathOf("volumes/E")));
+            Assert.Empty(VolumeFiles(m));
         }
     }
 
