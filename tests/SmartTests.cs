@@ -123,7 +123,7 @@ public unsafe class SmartTests
             DataGridView grid = ((DriveInformationPanel)form.pnlDriveInformation).driveInformationGrid;
             Func<string, string> value = p => grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == p).Cells[1].Value as string;
             Assert.Equal("INTEL SSDSA2M080G2GC", value("Model"));
-            Assert.Equal("156301488", value("LBA Count"));
+            Assert.Equal("4194304", value("LBA Count"));
             Assert.Equal("E", value("Drive Letter"));
             Assert.Equal("Yes", value("TRIM Supported"));
             Assert.Equal("No", value("Security Frozen"));

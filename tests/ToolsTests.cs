@@ -9,6 +9,13 @@ public unsafe class ToolsTests
     // the last sector of the last used cluster and the first sector after it.
     const long FreeLba = 2048 + 262144 * 8, UsedLba = FreeLba - 1;
 
+    // An 80 GB volume with many free ranges: more than one batch of TRIM entries.
+    static void LargeVolume(TestMachine m)
+    {
+        m.SetDisk(0, "sectors", "156301488");
+        m.SetDisk(0, "partition", "2048 156299440");
+    }
+
     static void WriteSector(TestMachine m, long lba)
     {
         using (FileStream fs = new FileStream(m.PathOf("disks/0.img"), FileMode.OpenOrCreate))
@@ -44,6 +51,7 @@ public unsafe class ToolsTests
     {
         using (TestMachine m = new TestMachine())
         {
+            LargeVolume(m);
             WriteSector(m, UsedLba);
             WriteSector(m, FreeLba);
             Trimmer trimmer = new Trimmer();
@@ -187,6 +195,7 @@ public unsafe class ToolsTests
     {
         using (TestMachine m = new TestMachine())
         {
+            LargeVolume(m);
             long offset;
             int spc;
             int total = Drive.FreeRanges(StorageStack.GetVolumeBitmap("E", out offset, out spc), offset, spc).Count;
@@ -208,6 +217,7 @@ public unsafe class ToolsTests
     {
         using (TestMachine m = new TestMachine())
         {
+            LargeVolume(m);
             DiagnosticStatus status;
             Recorder recorder = TrimWith(64, 2, out status);
 
