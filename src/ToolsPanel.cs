@@ -184,7 +184,7 @@ public class ToolsPanel : MainFormPanel
             driveDescr = ParentForm.Manager.GetDrive((int)e.Argument).Info;
 
             currentDiagnostic_ = diag;
-            progressBar.Value = 0;
+            UpdateProgressBar(this, 0);
             diag.DiagnosticStatus = DiagnosticStatus.Executing;
             // Every ReportProgress(0) only makes the grid repaint so the status column shows the
             // latest status; the value is unused.
@@ -558,6 +558,12 @@ public class ToolsPanel : MainFormPanel
     /// </summary>
     protected void UpdateProgressBar(Object sender, int ProgressValue)
     {
+        // Reported on the tool's thread; the bar is set on the UI thread.
+        if (InvokeRequired)
+        {
+            BeginInvoke(new Drive.ProgressUpdateHandler(UpdateProgressBar), sender, ProgressValue);
+            return;
+        }
         if (ProgressValue > 100)
         {
             progressBar.Value = 100;
