@@ -8,16 +8,6 @@ using Xunit;
 
 public class DiagnosticTests
 {
-    // Sample disk 0 (Intel SSD, volume E:) made small: 32 MB, the volume's first 1024 clusters used.
-    static TestMachine SmallMachine()
-    {
-        TestMachine m = new TestMachine();
-        m.SetDisk(0, "sectors", "65536");
-        m.SetDisk(0, "partition", "2048 63488");
-        m.SetDisk(0, "used", "0-1023");
-        return m;
-    }
-
     static void Pump(Func<bool> done)
     {
         DateTime end = DateTime.Now.AddSeconds(60);
@@ -62,7 +52,7 @@ public class DiagnosticTests
     [Fact]
     public void FastDiagnosticScanPassesBothRowsWithTheBarMoving()
     {
-        using (TestMachine m = SmallMachine())
+        using (TestMachine m = TestMachine.Small())
         using (MainForm form = new MainForm())
         {
             List<int> progress = new List<int>();
@@ -81,7 +71,7 @@ public class DiagnosticTests
     [Fact]
     public void StopDuringFullScanStopsItAndMarksTheRest()
     {
-        using (TestMachine m = SmallMachine())
+        using (TestMachine m = TestMachine.Small())
         using (MainForm form = new MainForm())
         {
             MainFormPanel panel = form.pnlFullDiagnostic;
@@ -108,7 +98,7 @@ public class DiagnosticTests
     [Fact]
     public void FullScansThroughToolboxFunctionsPass()
     {
-        using (TestMachine m = SmallMachine())
+        using (TestMachine m = TestMachine.Small())
         {
             List<int> progress = new List<int>();
             long largest = 0;
@@ -139,7 +129,7 @@ public class DiagnosticTests
     [InlineData(true)]
     public void UnreadableSectorFailsTheReadScan(bool full)
     {
-        using (TestMachine m = SmallMachine())
+        using (TestMachine m = TestMachine.Small())
         {
             m.SetDisk(0, "unreadable", "40000");
             Assert.Equal(DiagnosticStatus.ERROR_FAILED, ToolboxFunctions.RunDriveReadScan(0, full));
@@ -156,7 +146,7 @@ public class DiagnosticTests
     [Fact]
     public void StopEndsTheScansThroughToolboxFunctions()
     {
-        using (TestMachine m = SmallMachine())
+        using (TestMachine m = TestMachine.Small())
         {
             Drive.ProgressUpdateHandler stop = (s, p) => ((Drive)s).Stop();
             ToolboxFunctions.ScanProgress += stop;
@@ -176,7 +166,7 @@ public class DiagnosticTests
     [Fact]
     public void DataIntegrityScanNeedsLetterPartitionAndFreeSpace()
     {
-        using (TestMachine m = SmallMachine())
+        using (TestMachine m = TestMachine.Small())
         {
             m.SetDisk(0, "used", "0-7935");
             Assert.Equal(DiagnosticStatus.ERROR_NO_FREE_SPACE, ToolboxFunctions.RunDriveDataIntegrityScan(0, false));

@@ -7,16 +7,6 @@ using Xunit;
 
 public class GuiTests
 {
-    // Sample disk 0 (Intel SSD, volume E:) made small: 32 MB, the volume's first 1024 clusters used.
-    static TestMachine SmallMachine()
-    {
-        TestMachine m = new TestMachine();
-        m.SetDisk(0, "sectors", "65536");
-        m.SetDisk(0, "partition", "2048 63488");
-        m.SetDisk(0, "used", "0-1023");
-        return m;
-    }
-
     static DriveManager Drives()
     {
         DriveManager manager = new DriveManager();
@@ -43,7 +33,7 @@ public class GuiTests
     [Fact]
     public void QuickPanelRunsBothScansToPassed()
     {
-        using (SmallMachine())
+        using (TestMachine.Small())
         using (Form form = new Form())
         {
             gui.FastDiagnosticPanel panel = new gui.FastDiagnosticPanel(new ToolboxFunction_Diagnostic_Fast(Drives(), 0), false, null, "SSD", "E:", 534, 100, 342);
@@ -60,7 +50,7 @@ public class GuiTests
     [Fact]
     public void StopEndsTheRunningScanAndMarksTheRest()
     {
-        using (SmallMachine())
+        using (TestMachine.Small())
         {
             ToolboxFunction_Diagnostic_Full diagnostic = new ToolboxFunction_Diagnostic_Full(Drives(), 0);
             int last = 0;

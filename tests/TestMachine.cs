@@ -17,6 +17,19 @@ public sealed class TestMachine : IDisposable
     public readonly string Folder;
     private readonly string previous_;
 
+    /// <summary>
+    /// The sample with disk 0 (Intel SSD, volume E:) made small: 32 MB, the volume's first 1024
+    /// clusters used.
+    /// </summary>
+    public static TestMachine Small()
+    {
+        TestMachine m = new TestMachine();
+        m.SetDisk(0, "sectors", "65536");
+        m.SetDisk(0, "partition", "2048 63488");
+        m.SetDisk(0, "used", "0-1023");
+        return m;
+    }
+
     public TestMachine()
     {
         Folder = Path.Combine(Path.GetTempPath(), "ssdtb-" + Guid.NewGuid().ToString("N"));
