@@ -4,11 +4,11 @@ using System.IO;
 public static partial class Module1
 {
     /// <summary>
-    /// Whether the volume shadow copy service is enabled (the machine's vss setting).
+    /// Whether the volume shadow copy service (VSS) is enabled.
     /// </summary>
     public static bool IsVSSEnabled()
     {
-        return Machine.Get(Machine.Read("machine.txt"), "vss", "0") == "1";
+        return new WindowsService("VSS").serviceStatus() == "Enabled";
     }
 
     public static bool IsXPwithVSS(string DriveLetter)

@@ -98,7 +98,7 @@ public class SysConfigTests : IDisposable
             Assert.Equal(ApplicationResources.ConfigurationEnabled, rows[2].State);
             Assert.Equal(ApplicationResources.Diagnostic_systemConfig_status_optimal, ToolsRow(form));
         }
-        Assert.Equal(new[] { "SysMain Disabled Stopped", "EMDMgmt Disabled Stopped" }, Machine.Lines("services.txt").ToArray());
+        Assert.Equal(new[] { "SysMain Disabled Stopped", "EMDMgmt Disabled Stopped", "VSS Manual Stopped" }, Machine.Lines("services.txt").ToArray());
         Assert.Equal(0, Registry.GetValue(Prefetch, "EnableSuperfetch", null));
         Assert.Equal(0, Registry.GetValue(Prefetch, "EnablePrefetcher", null));
         Assert.Equal(1, Registry.GetValue(RstPort0, "DIPM", null));

@@ -97,7 +97,7 @@ public unsafe class ToolsTests
     {
         using (TestMachine m = new TestMachine())
         {
-            m.Set("machine.txt", "vss", "0");
+            File.WriteAllText(m.PathOf("services.txt"), "VSS Disabled Stopped\n");
             Assert.Equal(DiagnosticStatus.ERROR_VSS_DISABLED, ToolboxFunctions.RunOptimizer(0, false));
         }
     }
