@@ -16,11 +16,11 @@ public unsafe class DriveTests
     {
         using (TestMachine m = new TestMachine())
         {
-            Assert.Equal(String.Join(Environment.NewLine, new string[] { "E : INTEL SSDSA2M080G2GC", "No Partition : WDC WD5000AAKS-00V1A0",
-                "No Partition : SEAGATE ST3300657SS", "No Partition : INTEL SSDSA2CW120G3" }), ToolboxFunctions.DriveManagerDriveList());
-            m.WriteDisk(4, "bus=USB\nmodel=INTEL SSDSA2M040G2GC\nserial=X1\nsectors=78165360\nssd=1\npartition=2048 78163312\nletter=F\nfs=FAT32\n");
+            Assert.Equal(String.Join(Environment.NewLine, new string[] { "E : INTEL SAMPLE SSD 080", "No Partition : SAMPLE HDD 500",
+                "No Partition : SAMPLE SAS 300", "No Partition : INTEL SAMPLE SSD 120" }), ToolboxFunctions.DriveManagerDriveList());
+            m.WriteDisk(4, "bus=USB\nmodel=INTEL SAMPLE SSD 040\nserial=X1\nsectors=78165360\nssd=1\npartition=2048 78163312\nletter=F\nfs=FAT32\n");
             DriveManager manager = Scan();
-            Assert.Equal("F : INTEL SSDSA2M040G2GC", manager.ToString(3));
+            Assert.Equal("F : INTEL SAMPLE SSD 040", manager.ToString(3));
             Assert.Null(manager.GetDrive(5));
             Assert.Equal("", manager.ToString(5));
         }
@@ -55,14 +55,14 @@ public unsafe class DriveTests
     {
         using (TestMachine m = new TestMachine())
         {
-            m.SetDisk(0, "model", "INTEL SSDSA2M080G2GC");
+            m.SetDisk(0, "model", "INTEL SAMPLE SSD 080");
             m.SetDisk(0, "serial", "SER");
             m.SetDisk(0, "sectors", "6000000000");
             DriveManager manager = Scan();
             DriveDescription ssd = manager.GetDrive(0).Info, hdd = manager.GetDrive(1).Info, raid = manager.GetDrive(3).Info;
-            Assert.Equal(new object[] { "INTEL SSDSA2M080G2GC", "SER", "2CV102HD", 6000000000UL, 3072.0, true, false, true, false, (UInt16)512, true, "E" },
+            Assert.Equal(new object[] { "INTEL SAMPLE SSD 080", "SER", "FW001", 6000000000UL, 3072.0, true, false, true, false, (UInt16)512, true, "E" },
                 new object[] { ssd.ModelNumber, ssd.SerialNumber, ssd.Firmware, ssd.MaxLBA, ssd.Capacity, ssd.IsIntel, ssd.IsHDD, ssd.IsTrimmable, ssd.IsSecurityFrozen, ssd.TrimSize, ssd.IsMSAHCI, ssd.Letter });
-            Assert.Equal(new object[] { "WD-WMAWF1234567", 976773168UL, false, true, false, true, " ", false },
+            Assert.Equal(new object[] { "HDD0000001", 976773168UL, false, true, false, true, " ", false },
                 new object[] { hdd.SerialNumber, hdd.MaxLBA, hdd.IsIntel, hdd.IsHDD, hdd.IsTrimmable, hdd.IsSecurityFrozen, hdd.Letter, hdd.HasPartition });
             Assert.Equal(new object[] { true, true, "Volume0", 0, 0x4433221102000000L },
                 new object[] { raid.IsRST, raid.IsRAIDVolume, raid.MyRAIDDescription.RAIDName, raid.ControllerNumber, raid.SASAddress });
@@ -100,7 +100,7 @@ public unsafe class DriveTests
         {
             byte* id = stackalloc byte[512], data = stackalloc byte[512], thresholds = stackalloc byte[512];
             Assert.Equal(DiagnosticStatus.PASSED, ToolboxFunctions.GetIdentifyDeviceInfo(3, id));
-            Assert.Equal("INTEL SSDSA2CW120G3", DriveManager.AtaString(id, 27, 40));
+            Assert.Equal("INTEL SAMPLE SSD 120", DriveManager.AtaString(id, 27, 40));
             Assert.Equal(DiagnosticStatus.PASSED, ToolboxFunctions.GetSMARTInfo(0, data, thresholds));
             // 7th attribute of disk 0: E1, raw 51200; 11th: E8 with threshold 10
             Assert.Equal(new int[] { 0xE1, 51200, 0xE8, 10 }, new int[] { data[2 + 6 * 12], data[2 + 6 * 12 + 5] | data[2 + 6 * 12 + 6] << 8, thresholds[2 + 10 * 12], thresholds[2 + 10 * 12 + 1] });

@@ -89,7 +89,7 @@ public class MainFormTests
             Assert.True(form.cbDrive.Visible && form.pnlMain.Visible);
             Assert.Equal(1, form.Controls.OfType<MainFormPanel>().Count(p => p.Visible));
             Assert.True(form.pnlMain.Top > form.cbDrive.Bottom && form.pnlMain.Bottom <= form.ClientSize.Height);
-            Assert.Equal("INTEL SSDSA2M080G2GC", form.Manager.GetDrive(form.cbDrive.SelectedIndex).Info.ModelNumber);
+            Assert.Equal("INTEL SAMPLE SSD 080", form.Manager.GetDrive(form.cbDrive.SelectedIndex).Info.ModelNumber);
             Assert.NotNull(FindButton(form.pnlMain, ApplicationResources.btnExit_Text));
         }
     }

@@ -122,14 +122,14 @@ public unsafe class SmartTests
         {
             DataGridView grid = ((DriveInformationPanel)form.pnlDriveInformation).driveInformationGrid;
             Func<string, string> value = p => grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == p).Cells[1].Value as string;
-            Assert.Equal("INTEL SSDSA2M080G2GC", value("Model"));
+            Assert.Equal("INTEL SAMPLE SSD 080", value("Model"));
             Assert.Equal("4194304", value("LBA Count"));
             Assert.Equal("E", value("Drive Letter"));
             Assert.Equal("Yes", value("TRIM Supported"));
             Assert.Equal("No", value("Security Frozen"));
 
             form.cbDrive.SelectedIndex = 1;
-            Assert.Equal("WDC WD5000AAKS-00V1A0", value("Model"));
+            Assert.Equal("SAMPLE HDD 500", value("Model"));
             Assert.Equal("No", value("TRIM Supported"));
             Assert.Equal("Yes", value("Security Frozen"));
         }
@@ -148,7 +148,7 @@ public unsafe class SmartTests
             string[] lines = File.ReadAllLines(path + ".csv");
 
             Assert.Equal("'Property', 'Value', ", lines[0]);
-            Assert.Contains("Model, INTEL SSDSA2M080G2GC, ", lines);
+            Assert.Contains("Model, INTEL SAMPLE SSD 080, ", lines);
             Assert.Contains("'ID', 'Description', 'Status', 'Value', 'Threshold', 'Raw', ", lines);
             Assert.Contains(lines, l => l.StartsWith("09, " + ApplicationResources.SMART_Attribute_Name_0x09 + ", 0032, 100, 0, 1234"));
         }

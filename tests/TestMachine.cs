@@ -2,7 +2,7 @@
 //   using (TestMachine m = new TestMachine()) { ... }  copies stubs/sample to a temp folder and sets
 //   SSDTOOLBOX_MACHINE to it (Dispose restores the variable and deletes the folder).
 //   m.Folder, m.PathOf("disks/0.txt"); m.Set("machine.txt", "os", "WIN7") (null removes a key);
-//   m.SetDisk(0, "frozen", "1"); m.WriteDisk(4, "bus=SATA\nmodel=INTEL SSDSA2M040G2GC\n..."); m.RemoveDisk(3);
+//   m.SetDisk(0, "frozen", "1"); m.WriteDisk(4, "bus=SATA\nmodel=INTEL SAMPLE SSD 040\n..."); m.RemoveDisk(3);
 //   m.Read("disks/0.txt") -> key/value dictionary.
 using System;
 using System.Collections.Generic;
@@ -18,7 +18,7 @@ public sealed class TestMachine : IDisposable
     private readonly string previous_;
 
     /// <summary>
-    /// The sample with disk 0 (Intel SSD, volume E:) made small: 32 MB, the volume's first 1024
+    /// The sample with disk 0 (IsIntel SSD, volume E:) made small: 32 MB, the volume's first 1024
     /// clusters used.
     /// </summary>
     public static TestMachine Small()

@@ -5,7 +5,7 @@ using Xunit;
 
 public unsafe class ToolsTests
 {
-    // Sample disk 0: Intel SSD, volume E: from LBA 2048, 8 sectors a cluster, clusters 0-262143 used:
+    // Sample disk 0: IsIntel SSD, volume E: from LBA 2048, 8 sectors a cluster, clusters 0-262143 used:
     // the last sector of the last used cluster and the first sector after it.
     const long FreeLba = 2048 + 262144 * 8, UsedLba = FreeLba - 1;
 

@@ -91,8 +91,8 @@ public class TrimSchedulerTests
         {
             // Besides the sample's E: a RAID member with F: (eligible, asks the RAID prompt) and a
             // FAT32 G: (not eligible).
-            m.WriteDisk(4, "bus=SATA\nadapter=0\nport=3\ndriver=iaStor\nraid=Volume1\nmodel=INTEL SSDSA2M080G2GC\nserial=RAID1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=F\nfs=NTFS");
-            m.WriteDisk(5, "bus=SATA\nadapter=0\nport=4\ndriver=msahci\nmodel=INTEL SSDSA2M080G2GC\nserial=FAT1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=G\nfs=FAT32");
+            m.WriteDisk(4, "bus=SATA\nadapter=0\nport=3\ndriver=iaStor\nraid=Volume1\nmodel=INTEL SAMPLE SSD 080\nserial=RAID1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=F\nfs=NTFS");
+            m.WriteDisk(5, "bus=SATA\nadapter=0\nport=4\ndriver=msahci\nmodel=INTEL SAMPLE SSD 080\nserial=FAT1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=G\nfs=FAT32");
             using (MainForm form = new MainForm())
             {
                 SchedulerPanel panel = SchedulerPanel.Open(form);
