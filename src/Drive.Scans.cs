@@ -38,10 +38,6 @@ public unsafe partial class Drive
         const int block = 64 * 1024;
         ulong totalBytes, freeBytes;
         stop_ = false;
-        if (Info.Letter == " ")
-            return DiagnosticStatus.ERROR_NO_DRIVE_LETTER;
-        if (!Info.HasPartition)
-            return DiagnosticStatus.ERROR_NO_PARTITION;
         if (!StorageStack.GetDiskFreeSpace(Info.Letter, out totalBytes, out freeBytes) || freeBytes < block)
             return DiagnosticStatus.ERROR_NO_FREE_SPACE;
         long blocks = (long)(full ? freeBytes / 10 * 9 : Math.Min(freeBytes / 2, 8UL << 20)) / block;

@@ -79,9 +79,7 @@ public unsafe partial class Drive
             for (UInt64 left = (UInt64)(end - start) * (UInt64)sectorsPerCluster, count; left > 0; left -= count, lba += count)
             {
                 count = Math.Min(left, 0xFFFF);
-                _TRIM_PAIR pair;
-                pair.Entry = lba | (count << 48);
-                ranges.Add(pair);
+                ranges.Add(new _TRIM_PAIR(lba, (UInt16)count));
             }
         }
         return ranges;

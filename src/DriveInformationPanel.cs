@@ -52,7 +52,7 @@ public unsafe class DriveInformationPanel : MainFormPanel
 
     /// <summary>
     /// Model, serial, firmware, capacity, LBA count, bus, letter and partition come from the drive's
-    /// description; the feature words from a fresh IDENTIFY DEVICE. The grid stays empty when no
+    /// description; security support from a fresh IDENTIFY DEVICE. The grid stays empty when no
     /// drive is selected or the identify fails.
     /// </summary>
     private void RefreshInformation(object sender, EventArgs e)
@@ -71,7 +71,7 @@ public unsafe class DriveInformationPanel : MainFormPanel
                 identified = SelectedDrive.IdentifyDevice(data);
             }
 
-            // Feature words: 82 bit 0 SMART, 169 bit 0 TRIM, 128 bit 0 security, bit 3 frozen.
+            // Word 128 bit 0: security supported.
             if (identified)
             {
                 AddRow("Model", SelectedDrive.Info.ModelNumber);
@@ -82,10 +82,10 @@ public unsafe class DriveInformationPanel : MainFormPanel
                 AddRow("Bus", SelectedDrive.Info.Bus);
                 AddRow("Drive Letter", SelectedDrive.Info.Letter);
                 AddRow("Partition", YesNo(SelectedDrive.Info.HasPartition));
-                AddRow("SMART Supported", YesNo((identify[164] & 0x01) != 0));
-                AddRow("TRIM Supported", YesNo((identify[338] & 0x01) != 0));
+                AddRow("SMART Supported", YesNo(SelectedDrive.SupportedFunctions.Smart));
+                AddRow("TRIM Supported", YesNo(SelectedDrive.Info.IsTrimmable));
                 AddRow("Security Supported", YesNo((identify[256] & 0x01) != 0));
-                AddRow("Security Frozen", YesNo((identify[256] & 0x08) != 0));
+                AddRow("Security Frozen", YesNo(SelectedDrive.Info.IsSecurityFrozen));
             }
         }
     }

@@ -172,8 +172,6 @@ public partial class DriveManager
                 info.TrimSize = (UInt16)Math.Min(w[105] * 64, 65535);
                 info.IsSecurityFrozen = (w[128] & 8) != 0;
                 info.IsHDD = w[217] != 1;
-                info.DiskCacheEnabled = (w[85] & 0x20) != 0;
-                info.QueueDepth = (UInt32)(w[75] & 0x1F) + 1;
                 functions.Smart = (w[82] & 1) != 0 && (w[85] & 1) != 0;
                 functions.SecureErase = (w[82] & 2) != 0 && !info.IsCSMI;
             }

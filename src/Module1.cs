@@ -24,7 +24,5 @@ public static class DeviceManagement
 {
     public struct DEVICE_CHANGES
     {
-        public int Added;
-        public int Removed;
     }
 }

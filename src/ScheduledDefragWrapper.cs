@@ -1,7 +1,7 @@
 /// <summary>
 /// System configuration row of Windows' scheduled defragmentation.
 /// </summary>
-public class ScheduledDefragWrapper : SystemConfigurationsWrapper
+public class ScheduledDefragWrapper : WindowsServiceWrapper
 {
     private ScheduledDefrag defrag_ = new ScheduledDefrag();
 
@@ -25,7 +25,7 @@ public class ScheduledDefragWrapper : SystemConfigurationsWrapper
     /// </summary>
     public override void updateState()
     {
-        string tmpState = "NA";
+        string tmpState = "Not applicable";
 
         if ((Module1.getOS() == "VISTA" || Module1.getOS() == "SERVER2008") &&
             (Manager == null || !Manager.IsMultiDriveTypeSystem()))
@@ -33,26 +33,6 @@ public class ScheduledDefragWrapper : SystemConfigurationsWrapper
             tmpState = defrag_.defragTaskStatus();
         }
 
-        if (tmpState == "Enabled")
-        {
-            State = ApplicationResources.ConfigurationEnabled;
-            ActionLink = ApplicationResources.SysConfig_Optimize;
-            recommendedAction_ = "Disable the scheduled defragmentation task";
-            Status = DiagnosticStatus.ServiceDisabled;
-        }
-        else if (tmpState == "Disabled")
-        {
-            State = ApplicationResources.ConfigurationDisabled;
-            ActionLink = string.Empty;
-            recommendedAction_ = ApplicationResources.SysConfig_no_action;
-            Status = DiagnosticStatus.Pass;
-        }
-        else // not applicable, or no task
-        {
-            State = ApplicationResources.Configuration_None;
-            ActionLink = string.Empty;
-            recommendedAction_ = (tmpState == "NA") ? "Not applicable" : tmpState;
-            Status = DiagnosticStatus.NotApplicable;
-        }
+        setState(tmpState, "Disable the scheduled defragmentation task");
     }
 }

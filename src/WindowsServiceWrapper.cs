@@ -10,6 +10,8 @@ public class WindowsServiceWrapper : SystemConfigurationsWrapper
         service_ = new WindowsService(serviceName);
     }
 
+    protected WindowsServiceWrapper(string settingName) : base(settingName) { }
+
     /// <summary>
     /// Disables the service and returns the new state.
     /// </summary>
@@ -20,19 +22,23 @@ public class WindowsServiceWrapper : SystemConfigurationsWrapper
         return State;
     }
 
-    /// <summary>
-    /// An enabled service is offered for optimizing and reports ServiceDisabled, the status that
-    /// makes the tools grid read not optimal.
-    /// </summary>
     public override void updateState()
     {
-        string tmpState = service_.serviceStatus();
+        setState(service_.serviceStatus(), "Disable " + Setting);
+    }
 
+    /// <summary>
+    /// An enabled setting is offered for optimizing and reports ServiceDisabled, the status that
+    /// makes the tools grid read not optimal; any other state than Enabled/Disabled is shown as
+    /// the recommended action.
+    /// </summary>
+    protected void setState(string tmpState, string disableAction)
+    {
         if (tmpState == "Enabled")
         {
             State = ApplicationResources.ConfigurationEnabled;
             ActionLink = ApplicationResources.SysConfig_Optimize;
-            recommendedAction_ = "Disable " + Setting;
+            recommendedAction_ = disableAction;
             Status = DiagnosticStatus.ServiceDisabled;
         }
         else if (tmpState == "Disabled")
@@ -42,7 +48,7 @@ public class WindowsServiceWrapper : SystemConfigurationsWrapper
             recommendedAction_ = ApplicationResources.SysConfig_no_action;
             Status = DiagnosticStatus.Pass;
         }
-        else // service not found
+        else // service or task not found, not applicable
         {
             State = ApplicationResources.Configuration_None;
             ActionLink = string.Empty;

@@ -11,7 +11,6 @@ public class PhysicalDiskInfo
 {
     public int Number;
     public string BusType;
-    public int Adapter;
     public int Port;
     public string Driver;
     public int ControllerNumber = -1;
@@ -78,7 +77,6 @@ public static unsafe partial class StorageStack
             PhysicalDiskInfo p = new PhysicalDiskInfo();
             p.Number = n;
             p.BusType = Machine.Get(d, "bus", "SATA");
-            p.Adapter = int.Parse(Machine.Get(d, "adapter", "0"));
             p.Port = int.Parse(Machine.Get(d, "port", "0"));
             p.Driver = Machine.Get(d, "driver", "msahci");
             p.ControllerNumber = int.Parse(Machine.Get(d, "csmi", "-1"));
@@ -174,19 +172,6 @@ public static unsafe partial class StorageStack
             }
         }
         return null;
-    }
-
-    public static List<string> CsmiRaidVolumes(int controller)
-    {
-        List<string> volumes = new List<string>();
-        foreach (PhysicalDiskInfo p in Disks())
-        {
-            if (p.ControllerNumber == controller && p.RAIDVolume != null && !volumes.Contains(p.RAIDVolume))
-            {
-                volumes.Add(p.RAIDVolume);
-            }
-        }
-        return volumes;
     }
 
     public static bool CsmiAtaPassThrough(int controller, long sasAddress, byte* previousTaskFile, byte* currentTaskFile, byte* data, uint dataBytes, int flags)

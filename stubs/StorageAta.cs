@@ -100,20 +100,6 @@ internal static unsafe class AtaDevice
             case 0xE0: // STANDBY IMMEDIATE
                 Machine.Set(file, "standby", "1");
                 return true;
-            case 0xEF: // SET FEATURES: 02 enable / 82 disable write cache
-                if (cur[0] != 0x02 && cur[0] != 0x82)
-                {
-                    return false;
-                }
-                Machine.Set(file, "writecache", cur[0] == 0x02 ? "1" : "0");
-                return true;
-            case 0xF5: // SECURITY FREEZE LOCK
-                if (!security)
-                {
-                    return false;
-                }
-                Machine.Set(file, "frozen", "1");
-                return true;
         }
         // SECURITY SET PASSWORD / UNLOCK / ERASE PREPARE / ERASE UNIT / DISABLE PASSWORD
         if (!security || frozen || cur[6] < 0xF1 || cur[6] > 0xF6)
@@ -129,9 +115,8 @@ internal static unsafe class AtaDevice
         {
             return false;
         }
-        bool master = (data[0] & 1) != 0;
         string password = Encoding.ASCII.GetString(Bytes(data + 2, 32)).TrimEnd('\0');
-        bool match = password == Machine.Get(d, master ? "master" : "password", null);
+        bool match = password == Machine.Get(d, "password", null);
         switch (cur[6])
         {
             case 0xF1:
@@ -139,7 +124,7 @@ internal static unsafe class AtaDevice
                 {
                     return false;
                 }
-                Machine.Set(file, master ? "master" : "password", password);
+                Machine.Set(file, "password", password);
                 return true;
             case 0xF2:
                 if (match)
@@ -251,32 +236,20 @@ internal static unsafe class AtaDevice
         ushort[] w = new ushort[256];
         long sectors = StorageStack.ParseLong(Machine.Get(d, "sectors", "0"));
         bool smart = Flag(d, "smart"), security = Flag(d, "security"), trim = Flag(d, "trim");
-        w[0] = 0x0040;
         PutString(w, 10, 20, Machine.Get(d, "serial", ""));
         PutString(w, 23, 8, Machine.Get(d, "firmware", ""));
         PutString(w, 27, 40, Machine.Get(d, "model", ""));
-        w[47] = 0x8001;
-        w[49] = 0x0300;
-        w[53] = 0x0006;
         w[60] = (ushort)Math.Min(sectors, 0x0FFFFFFF);
         w[61] = (ushort)(Math.Min(sectors, 0x0FFFFFFF) >> 16);
-        w[63] = 0x0007;
-        w[75] = 31;
-        w[80] = 0x01F0;
-        w[82] = (ushort)((smart ? 1 : 0) | (security ? 2 : 0) | 0x20);
+        w[82] = (ushort)((smart ? 1 : 0) | (security ? 2 : 0));
         w[83] = 0x4400;
-        w[84] = 0x4000;
-        w[85] = (ushort)((smart ? 1 : 0) | (d.ContainsKey("password") ? 2 : 0) | (Machine.Get(d, "writecache", "1") == "1" ? 0x20 : 0));
-        w[86] = 0x0400;
-        w[87] = 0x4000;
-        w[88] = 0x007F;
+        w[85] = (ushort)((smart ? 1 : 0) | (d.ContainsKey("password") ? 2 : 0));
         w[89] = (ushort)(security ? 1 : 0);
         for (int i = 0; i < 4; i++)
         {
             w[100 + i] = (ushort)(sectors >> (16 * i));
         }
         w[105] = (ushort)(trim ? 8 : 0);
-        w[106] = 0x4000;
         w[128] = (ushort)(security ? 1 | (d.ContainsKey("password") ? 2 : 0) | (Flag(d, "locked") ? 4 : 0) | (Flag(d, "frozen") ? 8 : 0) : 0);
         w[169] = (ushort)(trim ? 1 : 0);
         w[217] = (ushort)(Flag(d, "ssd") ? 1 : int.Parse(Machine.Get(d, "rpm", "7200")));
@@ -308,7 +281,6 @@ internal static unsafe class AtaDevice
             return false;
         }
         byte[] table = new byte[512];
-        table[0] = 0x10;
         bool exceeded = false;
         string[] attrs = Machine.Get(d, "attr", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < attrs.Length && i < 30; i++)
@@ -341,11 +313,6 @@ internal static unsafe class AtaDevice
                 if (bytes < 512)
                 {
                     return false;
-                }
-                if (cur[0] == 0xD0)
-                {
-                    table[368] = 0x03;
-                    table[370] = 0x01;
                 }
                 Checksum(table);
                 Marshal.Copy(table, 0, (IntPtr)data, 512);

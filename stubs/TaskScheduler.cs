@@ -10,7 +10,6 @@ namespace TaskScheduler
 
     public interface IRegisteredTask
     {
-        string Path { get; }
         bool Enabled { get; set; }
     }
 
@@ -37,8 +36,6 @@ namespace TaskScheduler
         private class DefragTask : IRegisteredTask
         {
             public const string TaskPath = @"\Microsoft\Windows\Defrag\ScheduledDefrag";
-
-            public string Path { get { return TaskPath; } }
 
             public bool Enabled
             {

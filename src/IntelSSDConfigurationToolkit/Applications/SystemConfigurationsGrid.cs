@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
-
 namespace IntelSSDConfigurationToolkit.Applications {
     /// <summary>
     /// SystemConfigurationsGrid class used to create a grid object to

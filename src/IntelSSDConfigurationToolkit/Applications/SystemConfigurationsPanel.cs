@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-
 namespace IntelSSDConfigurationToolkit.Applications {
     public class WriteCacheWrapper : SystemConfigurationsWrapper {
         public WriteCacheWrapper() : base(ApplicationResources.Configurations_WriteCache_Name) { }
