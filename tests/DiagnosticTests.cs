@@ -5,28 +5,13 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static TestMachine;
 
 public class DiagnosticTests
 {
-    static void Pump(Func<bool> done)
-    {
-        DateTime end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end)
-        {
-            Application.DoEvents();
-            Thread.Sleep(5);
-        }
-        Assert.True(done());
-    }
-
     static string[] VolumeFiles(TestMachine m)
     {
         return Directory.Exists(m.PathOf("volumes/E")) ? Directory.GetFiles(m.PathOf("volumes/E")) : new string[0];
-    }
-
-    static Button Button(Control panel, string text)
-    {
-        return panel.Controls.OfType<Button>().First(b => b.Text == text);
     }
 
     static IList<DiagnosticWrapper> Rows(Control panel)
@@ -40,11 +25,10 @@ public class DiagnosticTests
     /// </summary>
     static void Scan(MainForm form, MainFormPanel panel, MainForm.MainFormPanels which, Drive.ProgressUpdateHandler onProgress)
     {
-        form.Show();
-        Pump(() => form.cbDrive.SelectedIndex == 0 && form.btnRefresh.Enabled);
+        Scanned(form);
         form.DisplayPanel(which);
         form.Manager.GetDrive(0).UpdateProgress += onProgress;
-        Button(panel, ApplicationResources.btnScan_Text).PerformClick();
+        FindButton(panel, ApplicationResources.btnScan_Text).PerformClick();
         Assert.True(form.DiagnosticsRunning);
         Pump(() => !form.DiagnosticsRunning && form.btnRefresh.Enabled);
     }
@@ -64,7 +48,7 @@ public class DiagnosticTests
             Assert.True(progress.Count > 4);
             Assert.Equal(100, progress.Last());
             Assert.Empty(VolumeFiles(m));
-            Assert.True(Button(form.pnlFastDiagnostic, ApplicationResources.btnScan_Text).Enabled);
+            Assert.True(FindButton(form.pnlFastDiagnostic, ApplicationResources.btnScan_Text).Enabled);
         }
     }
 
@@ -82,7 +66,7 @@ public class DiagnosticTests
                 // The first report presses Stop and waits until the panel has taken it.
                 if (reports++ == 0)
                 {
-                    form.BeginInvoke((Action)(() => Button(panel, ApplicationResources.btnStop_Text).PerformClick()));
+                    form.BeginInvoke((Action)(() => FindButton(panel, ApplicationResources.btnStop_Text).PerformClick()));
                     SpinWait.SpinUntil(() => rows[0].DiagnosticStatus == DiagnosticStatus.Stopping, 10000);
                 }
             });
@@ -90,7 +74,7 @@ public class DiagnosticTests
             Assert.Equal(1, reports);
             Assert.All(rows, r => Assert.Equal(DiagnosticStatus.Stopping, r.DiagnosticStatus));
             Assert.Empty(VolumeFiles(m));
-            Assert.True(Button(panel, ApplicationResources.btnScan_Text).Enabled);
+            Assert.True(FindButton(panel, ApplicationResources.btnScan_Text).Enabled);
             Assert.True(form.cbDrive.Enabled);
         }
     }
@@ -135,7 +119,7 @@ public class DiagnosticTests
             Assert.Equal(DiagnosticStatus.ERROR_FAILED, ToolboxFunctions.RunDriveReadScan(0, full));
 
             DiagnosticFastReadScan row = new DiagnosticFastReadScan();
-            row.MyDrive = GetDrive(0);
+            row.MyDrive = Drives().GetDrive(0);
             row.DiagnosticAction = ApplicationResources.DiagnosticAction_Fail_Intel;
             row.Execute();
             Assert.Equal("ERROR - Failed", row.Status);
@@ -174,19 +158,12 @@ public class DiagnosticTests
             m.SetDisk(0, "letter", null);
             Assert.Equal(DiagnosticStatus.ERROR_NO_DRIVE_LETTER, ToolboxFunctions.RunDriveDataIntegrityScan(0, false));
             DiagnosticFastDataIntegrityScan row = new DiagnosticFastDataIntegrityScan();
-            row.MyDrive = GetDrive(0);
+            row.MyDrive = Drives().GetDrive(0);
             Assert.False(row.CanRun());
             Assert.True(new DiagnosticFastReadScan { MyDrive = row.MyDrive }.CanRun());
 
             m.SetDisk(0, "partition", null);
             Assert.Equal(DiagnosticStatus.ERROR_NO_PARTITION, ToolboxFunctions.RunDriveDataIntegrityScan(0, false));
         }
-    }
-
-    static Drive GetDrive(int index)
-    {
-        DriveManager manager = new DriveManager();
-        manager.CreateDriveCollection();
-        return manager.GetDrive(index);
     }
 }

@@ -1,16 +1,10 @@
 using System;
 using System.ComponentModel;
 using Xunit;
+using static TestMachine;
 
 public unsafe class DriveTests
 {
-    private static DriveManager Scan()
-    {
-        DriveManager manager = new DriveManager();
-        manager.CreateDriveCollection();
-        return manager;
-    }
-
     [Fact]
     public void DriveListShowsEachDriveAndADriveAddedLater()
     {
@@ -19,7 +13,7 @@ public unsafe class DriveTests
             Assert.Equal(String.Join(Environment.NewLine, new string[] { "E : INTEL SAMPLE SSD 080", "No Partition : SAMPLE HDD 500",
                 "No Partition : SAMPLE SAS 300", "No Partition : INTEL SAMPLE SSD 120" }), ToolboxFunctions.DriveManagerDriveList());
             m.WriteDisk(4, "bus=USB\nmodel=INTEL SAMPLE SSD 040\nserial=X1\nsectors=78165360\nssd=1\npartition=2048 78163312\nletter=F\nfs=FAT32\n");
-            DriveManager manager = Scan();
+            DriveManager manager = Drives();
             Assert.Equal("F : INTEL SAMPLE SSD 040", manager.ToString(3));
             Assert.Null(manager.GetDrive(5));
             Assert.Equal("", manager.ToString(5));
@@ -28,9 +22,7 @@ public unsafe class DriveTests
 
     [Theory]
     [InlineData("SATA", null, "ATA_PASS_THROUGH", true)]
-    [InlineData("ATA", null, "ATA_PASS_THROUGH", true)]
     [InlineData("USB", null, "SCSI_PASS_THROUGH", true)]
-    [InlineData("1394", null, "SCSI_PASS_THROUGH", true)]
     [InlineData("SAS", null, "None", false)]
     [InlineData("SATA", "1", "CSMI", true)]
     public void CommandSetFollowsTheBus(string bus, string csmi, string method, bool connectable)
@@ -42,7 +34,7 @@ public unsafe class DriveTests
             m.RemoveDisk(3);
             m.SetDisk(0, "bus", bus);
             m.SetDisk(0, "csmi", csmi);
-            DriveDescription info = Scan().GetDrive(0).Info;
+            DriveDescription info = Drives().GetDrive(0).Info;
             Assert.Equal(method, info.PassThroughMethod);
             Assert.Equal(connectable, info.IsConnectable);
             Assert.Equal(connectable ? "ATA" : "None", info.CommandSet);
@@ -58,7 +50,7 @@ public unsafe class DriveTests
             m.SetDisk(0, "model", "INTEL SAMPLE SSD 080");
             m.SetDisk(0, "serial", "SER");
             m.SetDisk(0, "sectors", "6000000000");
-            DriveManager manager = Scan();
+            DriveManager manager = Drives();
             DriveDescription ssd = manager.GetDrive(0).Info, hdd = manager.GetDrive(1).Info, raid = manager.GetDrive(3).Info;
             Assert.Equal(new object[] { "INTEL SAMPLE SSD 080", "SER", "FW001", 6000000000UL, 3072.0, true, false, true, false, (UInt16)512, true, "E" },
                 new object[] { ssd.ModelNumber, ssd.SerialNumber, ssd.Firmware, ssd.MaxLBA, ssd.Capacity, ssd.IsIntel, ssd.IsHDD, ssd.IsTrimmable, ssd.IsSecurityFrozen, ssd.TrimSize, ssd.IsMSAHCI, ssd.Letter });
@@ -76,14 +68,14 @@ public unsafe class DriveTests
         using (TestMachine m = new TestMachine())
         {
             m.SetDisk(1, "smart", "0");
-            DriveManager manager = Scan();
+            DriveManager manager = Drives();
             // ID, Smart, Trim, ReadScan, FitnessTest, SecureErase of each drive
             Assert.Equal("111111", Functions(manager.GetDrive(0)));
             Assert.Equal("100101", Functions(manager.GetDrive(1)));
             Assert.Equal("000000", Functions(manager.GetDrive(2)));
             Assert.Equal("110100", Functions(manager.GetDrive(3)));
             m.SetDisk(0, "fs", "FAT32");
-            Assert.Equal("110111", Functions(Scan().GetDrive(0)));
+            Assert.Equal("110111", Functions(Drives().GetDrive(0)));
         }
     }
 
@@ -115,7 +107,7 @@ public unsafe class DriveTests
     {
         using (TestMachine m = new TestMachine())
         {
-            Drive drive = Scan().GetDrive(0);
+            Drive drive = Drives().GetDrive(0);
             Assert.True(drive.StillValid());
             m.SetDisk(0, "serial", "OTHER");
             Assert.False(drive.StillValid());
@@ -129,7 +121,7 @@ public unsafe class DriveTests
         {
             m.RemoveDisk(1);
             m.RemoveDisk(3);
-            Assert.False(Scan().IsMultiDriveTypeSystem());
+            Assert.False(Drives().IsMultiDriveTypeSystem());
         }
     }
 

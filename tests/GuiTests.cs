@@ -4,46 +4,30 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static TestMachine;
 
 public class GuiTests
 {
-    static DriveManager Drives()
-    {
-        DriveManager manager = new DriveManager();
-        manager.CreateDriveCollection();
-        return manager;
-    }
-
     static IEnumerable<Control> All(Control control)
     {
         return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
     }
 
-    static void Pump(Func<bool> done)
-    {
-        DateTime end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end)
-        {
-            Application.DoEvents();
-            Thread.Sleep(5);
-        }
-        Assert.True(done());
-    }
-
-    [Fact]
-    public void QuickPanelRunsBothScansToPassed()
+    [Theory]
+    [InlineData(typeof(gui.FastDiagnosticPanel), typeof(ToolboxFunction_Diagnostic_Fast))]
+    [InlineData(typeof(gui.FullDiagnosticPanel), typeof(ToolboxFunction_Diagnostic_Full))]
+    [InlineData(typeof(gui.DiagnosticPanel_Full), typeof(ToolboxFunction_Diagnostic_Full))]
+    public void PanelRunsBothScansToPassed(Type panelType, Type scanType)
     {
         using (TestMachine.Small())
         using (Form form = new Form())
         {
-            gui.FastDiagnosticPanel panel = new gui.FastDiagnosticPanel(new ToolboxFunction_Diagnostic_Fast(Drives(), 0), false, null, "SSD", "E:", 534, 100, 342);
+            Control panel = (Control)Activator.CreateInstance(panelType, Activator.CreateInstance(scanType, Drives(), 0), false, null, "SSD", "E:", 534, 100, 342);
             form.Controls.Add(panel);
             form.Show();
             All(panel).OfType<controls.Button_Activity>().First(b => b.Text == "Start").PerformClick();
-            List<RichTextBox> rows = All(panel).OfType<RichTextBox>().Where(r => r.Name.EndsWith("_status")).ToList();
-            Pump(() => rows.Count == 2 && rows.All(r => r.Text == "Passed"));
+            Pump(() => All(panel).OfType<RichTextBox>().Count(r => r.Text == "Passed" && r.ForeColor == System.Drawing.Color.Green) == 2);
             Assert.All(All(panel).OfType<controls.CustomProgressBar>(), bar => Assert.Equal(100, bar.Percent));
-            Assert.All(rows, r => Assert.Equal(System.Drawing.Color.Green, r.ForeColor));
         }
     }
 
@@ -78,18 +62,34 @@ public class GuiTests
         }
     }
 
-    [Fact]
-    public void SecureErasePromptYesGivesOkAndNoCancel()
+    [Theory]
+    [InlineData(typeof(gui.SecureErasePrompt))]
+    [InlineData(typeof(gui.SecureEraseStillFrozenPrompt))]
+    public void ErasePromptsGiveOkForYesAndCancelForNo(Type type)
     {
-        using (gui.SecureErasePrompt prompt = new gui.SecureErasePrompt())
+        using (Form prompt = (Form)Activator.CreateInstance(type))
         {
             prompt.Show();
-            All(prompt).OfType<Button>().First(b => b.Text == "Yes").PerformClick();
+            controls.Prompt p = All(prompt).OfType<controls.Prompt>().Single();
+            All(p).OfType<Button>().First(b => b.Text == p.YesText).PerformClick();
             Assert.Equal(DialogResult.OK, prompt.DialogResult);
-            All(prompt).OfType<Button>().First(b => b.Text == "No").PerformClick();
+            All(p).OfType<Button>().First(b => b.Text == p.NoText).PerformClick();
             Assert.Equal(DialogResult.Cancel, prompt.DialogResult);
         }
     }
+
+    [Fact]
+    public void RescanPromptShowsItsTextsUntilClosed()
+    {
+        using (Form prompt = new gui.SecureEraseRescanPrompt())
+        {
+            string[] texts = null;
+            Assert.Equal(1, Answer(() => prompt.ShowDialog(), f => { texts = All(f).Select(c => c.Text).ToArray(); f.Close(); }));
+            Assert.Contains("Secure Erase", texts);
+            Assert.Contains(texts, t => t.StartsWith("The drive has been erased."));
+        }
+    }
+
     [Fact]
     public void StatusParserGivesTheDiagnosticStatusText()
     {

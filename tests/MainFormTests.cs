@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
+using static TestMachine;
 
 /// <summary>
 /// The main window as a user drives it: the pointer and button presses are sent to the X server
@@ -17,16 +18,6 @@ public class MainFormTests
     [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, uint delay);
     [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, uint delay);
     static readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
-
-    static void Pump(int ms)
-    {
-        DateTime end = DateTime.Now.AddMilliseconds(ms);
-        while (DateTime.Now < end)
-        {
-            Application.DoEvents();
-            System.Threading.Thread.Sleep(10);
-        }
-    }
 
     static void MoveTo(Point p)
     {
@@ -59,24 +50,15 @@ public class MainFormTests
         return (T)typeof(MastheadForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
     }
 
-    static Button FindButton(Control parent, string text)
-    {
-        return parent.Controls.OfType<Button>().FirstOrDefault(b => b.Text == text && b.Visible);
-    }
-
     /// <summary>
     /// Shows the main window on the sample machine and waits for the first drive scan. xvfb-run's
     /// screen is 640x480, smaller than the window, so it is placed to bring the part used on screen.
     /// </summary>
     static MainForm Open(int x, int y)
     {
-        MainForm form = new MainForm();
-        form.Show();
+        MainForm form = Scanned(new MainForm());
         form.Location = new Point(x, y);
-        for (int i = 0; i < 100 && !form.btnRefresh.Visible || i < 5; i++)
-        {
-            Pump(100);
-        }
+        Pump(500);
         return form;
     }
 
@@ -91,6 +73,23 @@ public class MainFormTests
             Assert.True(form.pnlMain.Top > form.cbDrive.Bottom && form.pnlMain.Bottom <= form.ClientSize.Height);
             Assert.Equal("INTEL SAMPLE SSD 080", form.Manager.GetDrive(form.cbDrive.SelectedIndex).Info.ModelNumber);
             Assert.NotNull(FindButton(form.pnlMain, ApplicationResources.btnExit_Text));
+        }
+    }
+
+    [Fact]
+    public void RefreshShowsTheIndicatorWhileScanningAndListsANewDrive()
+    {
+        using (TestMachine m = new TestMachine())
+        using (MainForm form = Open(-100, -150))
+        {
+            m.WriteDisk(4, "bus=USB\nmodel=INTEL SAMPLE SSD 040\nsectors=78165360\nssd=1\n");
+            bool indicator = false;
+            form.cbDrive.BeginDriveScan += delegate { indicator = form.progressIndicator.Visible && !form.btnRefresh.Visible; };
+            ClickAt(Centre(form.btnRefresh));
+            Pump(() => form.cbDrive.Items.Count == 5 && form.btnRefresh.Visible);
+            Assert.True(indicator);
+            Assert.False(form.progressIndicator.Visible);
+            Assert.Equal("No Partition : INTEL SAMPLE SSD 040", form.Manager.ToString(3));
         }
     }
 

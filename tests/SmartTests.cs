@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static TestMachine;
 
 public unsafe class SmartTests
 {
@@ -36,21 +37,6 @@ public unsafe class SmartTests
     static Drive NewDrive(Tables tables)
     {
         return new Drive(new DriveDescription(), tables);
-    }
-
-    /// <summary>
-    /// Opens the main window on the machine folder, waits for its drive scan and selects drive n.
-    /// </summary>
-    static MainForm Open(int n)
-    {
-        bool scanned = false;
-        MainForm form = new MainForm();
-        form.cbDrive.RefreshDriveScan += delegate { scanned = true; };
-        form.Show();
-        for (DateTime end = DateTime.Now.AddSeconds(30); !scanned && DateTime.Now < end; )
-            Application.DoEvents();
-        form.cbDrive.SelectedIndex = n;
-        return form;
     }
 
     static void Replace(TestMachine m, string from, string to)
@@ -95,7 +81,7 @@ public unsafe class SmartTests
         using (TestMachine m = new TestMachine())
         {
             Replace(m, "attr=E1 0032 200 200 000 51200", "attr=E1 0032 200 200 000 100");
-            using (MainForm form = Open(0))
+            using (MainForm form = Scanned(new MainForm()))
             {
                 IList<SmartAttributeWrapper> rows = SmartGrid(form).Attributes;
                 Assert.Equal("3.13 " + ApplicationResources.ColorDriveComboBox_Text_Gigabyte, rows.Single(a => a.Name == "E1").Raw);
@@ -118,7 +104,7 @@ public unsafe class SmartTests
     public void DriveInformationFollowsTheSelectedDrive()
     {
         using (TestMachine m = new TestMachine())
-        using (MainForm form = Open(0))
+        using (MainForm form = Scanned(new MainForm()))
         {
             DataGridView grid = ((DriveInformationPanel)form.pnlDriveInformation).driveInformationGrid;
             Func<string, string> value = p => grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == p).Cells[1].Value as string;
@@ -135,15 +121,24 @@ public unsafe class SmartTests
         }
     }
 
-    [Fact]
-    public void ExportWritesBothGridsToACsvFile()
+    [Theory]
+    [InlineData(MainForm.MainFormPanels.MainPanel)]
+    [InlineData(MainForm.MainFormPanels.SmartAttributePanel)]
+    public void ExportWritesBothGridsToTheCsvFileChosen(MainForm.MainFormPanels which)
     {
         using (TestMachine m = new TestMachine())
         {
             string path = m.PathOf("export");
-            using (MainForm form = Open(0))
+            using (MainForm form = Scanned(new MainForm()))
             {
-                ((MainPanel)form.pnlMain).OutputGridsToFile(path);
+                form.DisplayPanel(which);
+                MainFormPanel panel = form.Controls.OfType<MainFormPanel>().Single(p => p.Visible);
+                // Mono's save dialog: the file name box, then Save.
+                Answer(FindButton(panel, ApplicationResources.btnExport_Text).PerformClick, f =>
+                {
+                    f.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = path;
+                    FindButton(f, "Save").PerformClick();
+                });
             }
             string[] lines = File.ReadAllLines(path + ".csv");
 

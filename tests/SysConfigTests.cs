@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using IntelSSDConfigurationToolkit.Applications;
 using Microsoft.Win32;
 using Xunit;
+using static TestMachine;
 
 public class SysConfigTests : IDisposable
 {
@@ -55,13 +56,9 @@ public class SysConfigTests : IDisposable
     /// </summary>
     static IList<SystemConfigurationsWrapper> ScanAndShowRows(MainForm form)
     {
-        bool scanned = false;
-        form.cbDrive.RefreshDriveScan += delegate { scanned = true; };
-        form.Show();
+        Scanned(form);
         IDictionary workers = (IDictionary)Field(form.pnlSystemConfigurations, typeof(SystemConfigurationsPanel), "Workers");
-        for (DateTime end = DateTime.Now.AddSeconds(30); (!scanned || workers.Count > 0) && DateTime.Now < end; )
-            Application.DoEvents();
-        Assert.True(scanned && workers.Count == 0);
+        Pump(() => workers.Count == 0);
         return ((SystemConfigurationsGrid)Field(form.pnlSystemConfigurations, typeof(SystemConfigurationsPanel), "gridConfig")).Attributes;
     }
 

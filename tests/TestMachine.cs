@@ -4,10 +4,14 @@
 //   m.Folder, m.PathOf("disks/0.txt"); m.Set("machine.txt", "os", "WIN7") (null removes a key);
 //   m.SetDisk(0, "frozen", "1"); m.WriteDisk(4, "bus=SATA\nmodel=INTEL SAMPLE SSD 040\n..."); m.RemoveDisk(3);
 //   m.Read("disks/0.txt") -> key/value dictionary.
+// Shared helpers (tests import them with `using static TestMachine;`): Drives(), Pump(), Scanned(),
+// FindButton(), Answer().
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -96,5 +100,74 @@ public sealed class TestMachine : IDisposable
         catch (IOException)
         {
         }
+    }
+
+    /// <summary>
+    /// A fresh DriveManager that has scanned the machine folder's drives.
+    /// </summary>
+    public static DriveManager Drives()
+    {
+        DriveManager manager = new DriveManager();
+        manager.CreateDriveCollection();
+        return manager;
+    }
+
+    /// <summary>
+    /// Runs the message loop until done() holds (at most 60 s) and asserts it.
+    /// </summary>
+    public static void Pump(Func<bool> done)
+    {
+        DateTime end = DateTime.Now.AddSeconds(60);
+        while (!done() && DateTime.Now < end)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+
+    public static void Pump(int ms)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
+        Pump(() => DateTime.Now >= end);
+    }
+
+    /// <summary>
+    /// Shows the main window and waits until the drive scan that it starts has ended.
+    /// </summary>
+    public static MainForm Scanned(MainForm form)
+    {
+        form.Show();
+        Pump(() => form.cbDrive.Items.Count > 0 && form.btnRefresh.Enabled);
+        return form;
+    }
+
+    public static Button FindButton(Control parent, string text)
+    {
+        return parent.Controls.OfType<Button>().FirstOrDefault(b => b.Text == text && b.Visible);
+    }
+
+    /// <summary>
+    /// Runs action while a timer hands each modal form that opens to answer (which must close it);
+    /// returns how many were answered.
+    /// </summary>
+    public static int Answer(Action action, Action<Form> answer)
+    {
+        int answered = 0;
+        using (Timer timer = new Timer())
+        {
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None).ToArray())
+                {
+                    answered++;
+                    answer(f);
+                }
+            };
+            timer.Start();
+            action();
+        }
+        return answered;
     }
 }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
+using static TestMachine;
 
 public unsafe class ToolsTests
 {
@@ -39,11 +42,52 @@ public unsafe class ToolsTests
         }
     }
 
-    static Drive GetDrive(int index)
+    /// <summary>
+    /// Opens the Tools panel, selects the tool's row and presses Run, answering the confirmation;
+    /// returns the row when the run has ended.
+    /// </summary>
+    static ToolsWrapper Run(MainForm form, int tool, DialogResult answer)
     {
-        DriveManager manager = new DriveManager();
-        manager.CreateDriveCollection();
-        return manager.GetDrive(index);
+        form.DisplayPanel(MainForm.MainFormPanels.ToolsPanel);
+        IntelSSDToolbox.ToolsGrid grid = form.pnlTools.Controls.OfType<IntelSSDToolbox.ToolsGrid>().Single();
+        grid.Rows[tool].Selected = true;
+        Assert.Equal(1, Answer(FindButton(form.pnlTools, ApplicationResources.btnRun_Text).PerformClick, f => f.DialogResult = answer));
+        Pump(() => !form.DiagnosticsRunning);
+        return grid.Diagnostics[tool];
+    }
+
+    [Fact]
+    public void OptimizerInTheToolsPanelRunsOnlyWhenConfirmed()
+    {
+        using (TestMachine m = new TestMachine())
+        using (MainForm form = Scanned(new MainForm()))
+        {
+            WriteSector(m, FreeLba);
+            Assert.Equal(DiagnosticStatus.TrimAbortedByUser, Run(form, 0, DialogResult.Cancel).DiagnosticStatus);
+            Assert.Equal(0xAB, ReadByte(m, FreeLba));
+            Assert.Equal("Passed", Run(form, 0, DialogResult.OK).Status);
+            Assert.Equal(0, ReadByte(m, FreeLba));
+        }
+    }
+
+    [Fact]
+    public void SecureEraseInTheToolsPanelErasesAndRebuildsTheDriveList()
+    {
+        using (TestMachine m = new TestMachine())
+        {
+            m.SetDisk(0, "partition", null);
+            m.SetDisk(0, "letter", null);
+            WriteSector(m, UsedLba);
+            using (MainForm form = Scanned(new MainForm()))
+            {
+                List<int> selected = new List<int>();
+                form.cbDrive.SelectedIndexChanged += delegate { selected.Add(form.cbDrive.SelectedIndex); };
+                Run(form, 2, DialogResult.OK);
+                Assert.Equal(0, ReadByte(m, UsedLba));
+                Assert.Equal(new[] { -1, 0 }, selected);
+                Assert.Equal(4, form.cbDrive.Items.Count);
+            }
+        }
     }
 
     [Fact]
@@ -55,7 +99,7 @@ public unsafe class ToolsTests
             WriteSector(m, UsedLba);
             WriteSector(m, FreeLba);
             Trimmer trimmer = new Trimmer();
-            trimmer.MyDrive = GetDrive(0);
+            trimmer.MyDrive = Drives().GetDrive(0);
             List<int> progress = new List<int>();
             trimmer.MyDrive.UpdateProgress += (s, p) => progress.Add(p);
 
@@ -78,7 +122,7 @@ public unsafe class ToolsTests
             m.SetDisk(0, "raid", "Volume0");
             WriteSector(m, FreeLba);
             Trimmer trimmer = new Trimmer();
-            trimmer.MyDrive = GetDrive(0);
+            trimmer.MyDrive = Drives().GetDrive(0);
 
             Assert.Equal(DiagnosticStatus.RAID, trimmer.MyDrive.RAIDCheck());
             trimmer.Execute(false);
@@ -111,7 +155,7 @@ public unsafe class ToolsTests
             m.SetDisk(0, "letter", null);
             WriteSector(m, UsedLba);
             SecureErase erase = new SecureErase();
-            erase.MyDrive = GetDrive(0);
+            erase.MyDrive = Drives().GetDrive(0);
 
             Assert.True(erase.CanRun());
             erase.Execute(false);
@@ -129,7 +173,7 @@ public unsafe class ToolsTests
         {
             WriteSector(m, UsedLba);
             SecureErase erase = new SecureErase();
-            erase.MyDrive = GetDrive(0);
+            erase.MyDrive = Drives().GetDrive(0);
             erase.Execute(false);
 
             Assert.Equal(DiagnosticStatus.ERROR_PARTITION_FOUND, erase.DiagnosticStatus);

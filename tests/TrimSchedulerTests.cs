@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using static TestMachine;
 
 public class TrimSchedulerTests
 {
@@ -21,13 +22,7 @@ public class TrimSchedulerTests
 
         public static SchedulerPanel Open(MainForm form)
         {
-            form.Show();
-            for (int i = 0; i < 200 && form.cbDrive.Items.Count == 0; i++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-            }
-            return new SchedulerPanel(form);
+            return new SchedulerPanel(Scanned(form));
         }
 
         public TrimScheduleGrid Grid { get { return gridScheduled; } }
@@ -49,21 +44,7 @@ public class TrimSchedulerTests
                 boxes[i].Checked = (days & (1 << i)) != 0;
             new RadioButton[] { btnFirst, btnSecond, btnThird, btnFourth, btnLast }[week].Checked = true;
             (allDrives ? btnAllDrives : btnSelectedDrive).Checked = true;
-            using (Timer timer = new Timer())
-            {
-                timer.Interval = 50;
-                timer.Tick += delegate
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                        if (f is PromptForm && f.Visible && f.DialogResult == DialogResult.None)
-                        {
-                            Prompts++;
-                            f.DialogResult = DialogResult.OK;
-                        }
-                };
-                timer.Start();
-                btnAdd.PerformClick();
-            }
+            Prompts += Answer(btnAdd.PerformClick, f => f.DialogResult = DialogResult.OK);
         }
 
         public void Remove(int row)
@@ -91,8 +72,8 @@ public class TrimSchedulerTests
         {
             // Besides the sample's E: a RAID member with F: (eligible, asks the RAID prompt) and a
             // FAT32 G: (not eligible).
-            m.WriteDisk(4, "bus=SATA\nadapter=0\nport=3\ndriver=iaStor\nraid=Volume1\nmodel=INTEL SAMPLE SSD 080\nserial=RAID1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=F\nfs=NTFS");
-            m.WriteDisk(5, "bus=SATA\nadapter=0\nport=4\ndriver=msahci\nmodel=INTEL SAMPLE SSD 080\nserial=FAT1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=G\nfs=FAT32");
+            m.WriteDisk(4, "bus=SATA\nport=3\ndriver=iaStor\nraid=Volume1\nmodel=INTEL SAMPLE SSD 080\nserial=RAID1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=F\nfs=NTFS");
+            m.WriteDisk(5, "bus=SATA\nport=4\ndriver=msahci\nmodel=INTEL SAMPLE SSD 080\nserial=FAT1\nsectors=1000000\nssd=1\ntrim=1\nsmart=1\npartition=2048 990000\nletter=G\nfs=FAT32");
             using (MainForm form = new MainForm())
             {
                 SchedulerPanel panel = SchedulerPanel.Open(form);
