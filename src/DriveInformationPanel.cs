@@ -17,7 +17,7 @@ public unsafe class DriveInformationPanel : MainFormPanel
     {
         base.OnPaint(e);
 
-        e.Graphics.DrawRectangle(Pens.LightGray, driveInformationGrid.Left - 1, driveInformationGrid.Top, driveInformationGrid.Width, driveInformationGrid.Height);
+        e.Graphics.DrawRectangle(Pens.LightGray, driveInformationGrid.Left - 1, driveInformationGrid.Top, driveInformationGrid.Width + 1, driveInformationGrid.Height);
     }
 
     private void InitializeComponent()

@@ -455,7 +455,8 @@ public class MastheadForm : DropShadowForm
     private void imgTitleBar_MouseDown(object sender, MouseEventArgs e)
     {
         isFormMoving_ = true;
-        mouseDownPosition_ = new Point(e.X, e.Y);
+        // The press position is taken in form coordinates: the title bar sits at (1,1).
+        mouseDownPosition_ = new Point(e.X + imgTitleBar.Left, e.Y + imgTitleBar.Top);
     }
 
     private void imgTitleBar_MouseMove(object sender, MouseEventArgs e)
@@ -463,8 +464,8 @@ public class MastheadForm : DropShadowForm
         if (isFormMoving_ && e.Button == System.Windows.Forms.MouseButtons.Left)
         {
             Point ptCurrentMouse = Control.MousePosition;
-            // The press offset inside the title bar is subtracted so the grabbed point stays under
-            // the cursor. The title bar sits at (1,1), so the window lands about one pixel off.
+            // The press offset inside the form is subtracted so the grabbed point stays under
+            // the cursor.
             Point ptMove = new Point(Control.MousePosition.X - mouseDownPosition_.X, ptCurrentMouse.Y - mouseDownPosition_.Y);
             this.Location = ptMove;
         }

@@ -259,7 +259,7 @@ public class TrimPromptForm : DropShadowForm
         rubberBandRectangle_ = new Rectangle(new Point(this.Left, this.Top), new Size(this.Width, this.Height));
         DrawRubberBand();
 
-        mouseDownPosition_ = new Point(e.X, e.Y);
+        mouseDownPosition_ = new Point(e.X + imgTitleBar.Left, e.Y + imgTitleBar.Top);
     }
 
     /// <summary>

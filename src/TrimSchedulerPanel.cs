@@ -47,8 +47,8 @@ public partial class TrimSchedulerPanel : MainFormPanel
 	{
 		if(txtHour.Text != "" && txtMinute.Text != "")
 		{
-			int hours = Convert.ToInt32(txtHour.Text);
-			int minutes = Convert.ToInt32(txtMinute.Text);
+			int hours = ParseTimeText(txtHour.Text);
+			int minutes = ParseTimeText(txtMinute.Text);
 			
 			if(hours <= 12 && hours > 0 && minutes >= 0 && minutes <= 59)
 			{
@@ -127,8 +127,8 @@ public partial class TrimSchedulerPanel : MainFormPanel
 
 		if(txtHour.Text != "" && txtMinute.Text != "")
 		{
-			int hours = Convert.ToInt32(txtHour.Text);
-			int minutes = Convert.ToInt32(txtMinute.Text);
+			int hours = ParseTimeText(txtHour.Text);
+			int minutes = ParseTimeText(txtMinute.Text);
 			
 			if(hours <= 12 && hours > 0 && minutes >= 0 && minutes <= 59)
 			{
@@ -206,11 +206,10 @@ public partial class TrimSchedulerPanel : MainFormPanel
 								{
 									if (drive.Info.Letter != " " && drive.Info.IsNTFS == true)
 									{
-                                        // Returning here stops the loop at this drive. Drives
-                                        // after it are not scheduled, and the grid is not
-                                        // refreshed.
+                                        // A drive with shadow copies on XP or Server 2003 is
+                                        // skipped; the drives after it are still scheduled.
                                         if (Module1.IsXPwithVSS(drive.Info.Letter) || Module1.Is2003withVSS(drive.Info.Letter))
-                                            return;
+                                            continue;
 
 										DiagnosticStatus RAIDstatus = drive.RAIDCheck();
 									
@@ -255,8 +254,8 @@ public partial class TrimSchedulerPanel : MainFormPanel
 	{
 		base.OnPaint(e);
 
-		// Draws a light-gray border around the grid, shifted one pixel to the left.
-		e.Graphics.DrawRectangle(Pens.LightGray, gridScheduled.Left - 1, gridScheduled.Top, gridScheduled.Width, gridScheduled.Height);
+		// Draws a light-gray border around the grid.
+		e.Graphics.DrawRectangle(Pens.LightGray, gridScheduled.Left - 1, gridScheduled.Top, gridScheduled.Width + 1, gridScheduled.Height);
 	}
 	#endregion Go back to tools panel
 
@@ -329,6 +328,21 @@ public partial class TrimSchedulerPanel : MainFormPanel
 	}
 	
 	/// <summary>
+	/// Reads a time box. Text that is not a number, such as pasted letters, gives -1, which no
+	/// hour or minute check accepts.
+	/// </summary>
+	protected int ParseTimeText(string text)
+	{
+		int value = 0;
+
+		if(!int.TryParse(text, out value))
+		{
+			value = -1;
+		}
+		return value;
+	}
+
+	/// <summary>
 	/// Colors the box red when it is empty or the hour is outside 1-12. It only signals the
 	/// problem; AddTrim_Clicked checks the value again.
 	/// </summary>
@@ -336,9 +350,7 @@ public partial class TrimSchedulerPanel : MainFormPanel
 	{
 		if(txtHour.Text != "")
 		{
-			// Convert.ToInt32 throws on text that is not an integer. Input is assumed to be
-			// limited to digits by NumericTextBox and MaxLength 2.
-			int hours = Convert.ToInt32(txtHour.Text);
+			int hours = ParseTimeText(txtHour.Text);
 			if(hours <= 0 || hours > 12)
 				txtHour.BackColor = Color.Red;
 			else
@@ -352,7 +364,7 @@ public partial class TrimSchedulerPanel : MainFormPanel
 	{
 		if(txtMinute.Text != "")
 		{
-			int minutes = Convert.ToInt32(txtMinute.Text);
+			int minutes = ParseTimeText(txtMinute.Text);
 			if(minutes < 0 || minutes >= 60)
 				txtMinute.BackColor = Color.Red;
 			else

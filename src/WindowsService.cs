@@ -127,9 +127,9 @@ class WindowsService
         {
             path = @"HKEY_LOCAL_MACHINE\System\CurrentControlSet\Control\Session Manager\Memory Management\PrefetchParameters";
 
-            // EnableSuperfetch is written only on WIN7 and VISTA, while EnablePrefetcher is
+            // EnableSuperfetch is written on the OS list that reads it, while EnablePrefetcher is
             // written on every OS.
-            if (Module1.getOS() == "WIN7" || Module1.getOS() == "VISTA")
+            if (Module1.getOS() == "VISTA" || Module1.getOS() == "WIN7" || Module1.getOS() == "SERVER2008")
             {
                 Registry.SetValue(path, "EnableSuperfetch", value);
             }

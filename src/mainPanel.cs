@@ -244,15 +244,9 @@ public class MainPanel : MainFormPanel
                 btnFastDiagnostic.Text = ApplicationResources.btnFastDiagnostic_Text;
                 btnFullDiagnostic.Text = ApplicationResources.btnFullDiagnostic_Text;
                 btnManage.Text = ApplicationResources.btnManage_Text;
-                
-                // An IsIntel drive that is not connectable leaves the Enabled state of these three
-                // buttons unchanged here.
-                if (SelectedDrive.Info.IsConnectable)
-                {
-                    btnFastDiagnostic.Enabled = true;
-                    btnFullDiagnostic.Enabled = true;
-                    btnManage.Enabled = true;
-                }
+                btnFastDiagnostic.Enabled = SelectedDrive.Info.IsConnectable;
+                btnFullDiagnostic.Enabled = SelectedDrive.Info.IsConnectable;
+                btnManage.Enabled = SelectedDrive.Info.IsConnectable;
             }
             else
             {
@@ -311,8 +305,7 @@ public class MainPanel : MainFormPanel
     {
         DataGridView gridTest = null;
         
-        // The check is case-sensitive, so a name ending in ".CSV" still gets ".csv" appended.
-        if (!filename.EndsWith(".csv"))
+        if (!filename.EndsWith(".csv", StringComparison.OrdinalIgnoreCase))
             filename += ".csv";
 
         //need to output to file selected by user

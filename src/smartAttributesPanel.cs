@@ -35,7 +35,7 @@ public class SmartAttributesPanel : MainFormPanel
     {
         base.OnPaint(e);
         
-        e.Graphics.DrawRectangle(Pens.LightGray, smartAttributesGrid.Left - 1, smartAttributesGrid.Top, smartAttributesGrid.Width, smartAttributesGrid.Height);
+        e.Graphics.DrawRectangle(Pens.LightGray, smartAttributesGrid.Left - 1, smartAttributesGrid.Top, smartAttributesGrid.Width + 1, smartAttributesGrid.Height);
     }
     
     private void InitializeComponent()

@@ -57,11 +57,11 @@ namespace IntelSSDToolbox
 
         public string GetSysConfigStatus()
         {
-            // A single ServiceDisabled entry is enough to make the result not optimal. An empty
-            // dictionary gives optimal.
+            // A single row that offers Optimize (ServiceDisabled or Warn) is enough to make the
+            // result not optimal. An empty dictionary gives optimal.
             foreach (DiagnosticStatus status in ConfigurationStatus.Values)
             {
-                if (status == DiagnosticStatus.ServiceDisabled)
+                if (status == DiagnosticStatus.ServiceDisabled || status == DiagnosticStatus.Warn)
                     return ApplicationResources.Diagnostic_systemConfig_status_NOToptimal;
             }
             return ApplicationResources.Diagnostic_systemConfig_status_optimal;

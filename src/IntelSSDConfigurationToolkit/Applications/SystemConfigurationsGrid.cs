@@ -113,12 +113,15 @@ namespace IntelSSDConfigurationToolkit.Applications {
                 // stay in the grid even though it is never shown. The cast assumes the bound
                 // Status value boxes as an Int32-compatible value; a null or differently typed
                 // value would throw here.
+                // Pass needs no action; ServiceDisabled and Warn offer Optimize.
                 if ((Int32)this.Rows[e.RowIndex].Cells["status_"].Value ==
-                         (Int32)DiagnosticStatus.Success) {
+                         (Int32)DiagnosticStatus.Pass) {
                     e.CellStyle.ForeColor = Color.Green;
                 }
                 else if ((Int32)this.Rows[e.RowIndex].Cells["status_"].Value ==
-                         (Int32)DiagnosticStatus.Fail) {
+                         (Int32)DiagnosticStatus.ServiceDisabled ||
+                         (Int32)this.Rows[e.RowIndex].Cells["status_"].Value ==
+                         (Int32)DiagnosticStatus.Warn) {
                     e.CellStyle.ForeColor = Color.Red;
                 }
                 else {

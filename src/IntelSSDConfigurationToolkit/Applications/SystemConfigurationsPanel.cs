@@ -94,7 +94,7 @@ namespace IntelSSDConfigurationToolkit.Applications {
             e.Graphics.DrawRectangle(
                 Pens.LightGray,
                 gridConfig.Left - 1, gridConfig.Top,
-                gridConfig.Width, gridConfig.Height);
+                gridConfig.Width + 1, gridConfig.Height);
         }
         #endregion
 
