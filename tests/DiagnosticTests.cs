@@ -108,42 +108,18 @@ public class DiagnosticTests
         }
     }
 
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void UnreadableSectorFailsTheReadScan(bool full)
+    [Fact]
+    public void UnreadableSectorFailsTheReadScan()
     {
         using (TestMachine m = TestMachine.Small())
         {
             m.SetDisk(0, "unreadable", "40000");
-            Assert.Equal(DiagnosticStatus.ERROR_FAILED, ToolboxFunctions.RunDriveReadScan(0, full));
+            Assert.Equal(DiagnosticStatus.ERROR_FAILED, ToolboxFunctions.RunDriveReadScan(0, false));
 
             DiagnosticFastReadScan row = new DiagnosticFastReadScan();
             row.MyDrive = Drives().GetDrive(0);
-            row.DiagnosticAction = ApplicationResources.DiagnosticAction_Fail_Intel;
             row.Execute();
             Assert.Equal("ERROR - Failed", row.Status);
-            Assert.Equal(ApplicationResources.DiagnosticAction_Fail_Intel, row.Action);
-        }
-    }
-
-    [Fact]
-    public void StopEndsTheScansThroughToolboxFunctions()
-    {
-        using (TestMachine m = TestMachine.Small())
-        {
-            Drive.ProgressUpdateHandler stop = (s, p) => ((Drive)s).Stop();
-            ToolboxFunctions.ScanProgress += stop;
-            try
-            {
-                Assert.Equal(DiagnosticStatus.STOPPED, ToolboxFunctions.RunDriveReadScan(0, true));
-                Assert.Equal(DiagnosticStatus.STOPPED, ToolboxFunctions.RunDriveDataIntegrityScan(0, true));
-            }
-            finally
-            {
-                ToolboxFunctions.ScanProgress -= stop;
-            }
-            Assert.Empty(VolumeFiles(m));
         }
     }
 

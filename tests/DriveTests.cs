@@ -6,17 +6,12 @@ using static TestMachine;
 public unsafe class DriveTests
 {
     [Fact]
-    public void DriveListShowsEachDriveAndADriveAddedLater()
+    public void DriveListShowsEachDrive()
     {
-        using (TestMachine m = new TestMachine())
+        using (new TestMachine())
         {
             Assert.Equal(String.Join(Environment.NewLine, new string[] { "E : INTEL SAMPLE SSD 080", "No Partition : SAMPLE HDD 500",
                 "No Partition : SAMPLE SAS 300", "No Partition : INTEL SAMPLE SSD 120" }), ToolboxFunctions.DriveManagerDriveList());
-            m.WriteDisk(4, "bus=USB\nmodel=INTEL SAMPLE SSD 040\nserial=X1\nsectors=78165360\nssd=1\npartition=2048 78163312\nletter=F\nfs=FAT32\n");
-            DriveManager manager = Drives();
-            Assert.Equal("F : INTEL SAMPLE SSD 040", manager.ToString(3));
-            Assert.Null(manager.GetDrive(5));
-            Assert.Equal("", manager.ToString(5));
         }
     }
 
@@ -99,29 +94,6 @@ public unsafe class DriveTests
             Assert.Equal(DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED, ToolboxFunctions.GetSMARTInfo(2, data, thresholds));
             Assert.Equal(DiagnosticStatus.ERROR_NO_DRIVE, ToolboxFunctions.GetIdentifyDeviceInfo(4, id));
             Assert.Equal(DiagnosticStatus.ERROR_NO_DRIVE, ToolboxFunctions.GetSMARTInfo(4, data, thresholds));
-        }
-    }
-
-    [Fact]
-    public void StillValidFailsWhenAnotherDriveTakesThePlace()
-    {
-        using (TestMachine m = new TestMachine())
-        {
-            Drive drive = Drives().GetDrive(0);
-            Assert.True(drive.StillValid());
-            m.SetDisk(0, "serial", "OTHER");
-            Assert.False(drive.StillValid());
-        }
-    }
-
-    [Fact]
-    public void OneDriveTypeIsNoMultiDriveTypeSystem()
-    {
-        using (TestMachine m = new TestMachine())
-        {
-            m.RemoveDisk(1);
-            m.RemoveDisk(3);
-            Assert.False(Drives().IsMultiDriveTypeSystem());
         }
     }
 

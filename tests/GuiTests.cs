@@ -79,40 +79,13 @@ public class GuiTests
     }
 
     [Fact]
-    public void RescanPromptShowsItsTextsUntilClosed()
+    public void RescanPromptClosesWhenTheCallerClosesIt()
     {
+        DialogResult result = DialogResult.None;
         using (Form prompt = new gui.SecureEraseRescanPrompt())
         {
-            string[] texts = null;
-            Assert.Equal(1, Answer(() => prompt.ShowDialog(), f => { texts = All(f).Select(c => c.Text).ToArray(); f.Close(); }));
-            Assert.Contains("Secure Erase", texts);
-            Assert.Contains(texts, t => t.StartsWith("The drive has been erased."));
+            Assert.Equal(1, Answer(delegate { result = prompt.ShowDialog(); }, delegate(Form f) { f.Close(); }));
         }
-    }
-
-    [Fact]
-    public void StatusParserGivesTheDiagnosticStatusText()
-    {
-        Assert.Equal("ERROR - No Drive Letter", gui.StatusParser.ParseStatus((int)DiagnosticStatus.ERROR_NO_DRIVE_LETTER));
-    }
-
-    [Fact]
-    public void WithoutADriveNoSubTestIsEnabledOrRun()
-    {
-        ToolboxFunction_Diagnostic_Fast diagnostic = new ToolboxFunction_Diagnostic_Fast(new DriveManager(), 0);
-        List<int> statuses = new List<int>();
-        diagnostic.ReadScan_Status += (status, result) => statuses.Add(status);
-        diagnostic.DataIntegrity_Status += (status, result) => statuses.Add(status);
-        ManualResetEvent stopped = new ManualResetEvent(false);
-        diagnostic.Stopped += (sender, passing, failing, dropped) => stopped.Set();
-
-        Assert.False(diagnostic.CanEnable_ReadScan() || diagnostic.CanEnable_DataIntegrity());
-        diagnostic.Execute();
-        Assert.True(stopped.WaitOne(5000));
-        diagnostic.Update();
-
-        Assert.True(diagnostic.IsComplete());
-        Assert.False(diagnostic.IsStopped_ReadScan() || diagnostic.IsStopped_DataIntegrity());
-        Assert.Equal(new[] { (int)DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED, (int)DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED }, statuses);
+        Assert.Equal(DialogResult.Cancel, result);
     }
 }

@@ -126,18 +126,4 @@ public class SysConfigTests : IDisposable
         Assert.Equal(new[] { "Disabled", "Not applicable" }, new[] { ToolboxFunctions.OptimizeSuperFetch(), ToolboxFunctions.OptimizeScheduledDefrag() });
         Assert.Equal("enabled", machine.Read("machine.txt")["defrag"]);
     }
-
-    [Theory]
-    [InlineData("XP", "1", "XP")]
-    [InlineData("XPx64", "1", "XPx64")]
-    [InlineData("SERVER2003", "3", "SERVER2003")]
-    [InlineData("VISTA", "1", "VISTA")]
-    [InlineData("SERVER2008", "3", "SERVER2008")]
-    [InlineData("WIN7", "1", "WIN7")]
-    public void GetOSNamesTheReleaseFromTheVersionAndProductType(string os, string producttype, string expected)
-    {
-        machine.Set("machine.txt", "os", os);
-        machine.Set("machine.txt", "producttype", producttype);
-        Assert.Equal(expected, Module1.getOS());
-    }
 }

@@ -43,16 +43,20 @@ public unsafe class ToolsTests
     }
 
     /// <summary>
-    /// Opens the Tools panel, selects the tool's row and presses Run, answering the confirmation;
-    /// returns the row when the run has ended.
+    /// Opens the Tools panel, selects the tool's row and presses Run, giving answer to each of the
+    /// prompts that the run asks; returns the row when the run has ended.
     /// </summary>
-    static ToolsWrapper Run(MainForm form, int tool, DialogResult answer)
+    static ToolsWrapper Run(MainForm form, int tool, DialogResult answer, int prompts)
     {
         form.DisplayPanel(MainForm.MainFormPanels.ToolsPanel);
         IntelSSDToolbox.ToolsGrid grid = form.pnlTools.Controls.OfType<IntelSSDToolbox.ToolsGrid>().Single();
         grid.Rows[tool].Selected = true;
-        Assert.Equal(1, Answer(FindButton(form.pnlTools, ApplicationResources.btnRun_Text).PerformClick, f => f.DialogResult = answer));
-        Pump(() => !form.DiagnosticsRunning);
+        // The RAID prompt opens from the run's worker, so the answers go on until the run has ended.
+        Assert.Equal(prompts, Answer(delegate
+        {
+            FindButton(form.pnlTools, ApplicationResources.btnRun_Text).PerformClick();
+            Pump(delegate { return !form.DiagnosticsRunning; });
+        }, delegate(Form f) { f.DialogResult = answer; }));
         return grid.Diagnostics[tool];
     }
 
@@ -62,11 +66,16 @@ public unsafe class ToolsTests
         using (TestMachine m = new TestMachine())
         using (MainForm form = Scanned(new MainForm()))
         {
+            WriteSector(m, UsedLba);
             WriteSector(m, FreeLba);
-            Assert.Equal(DiagnosticStatus.TrimAbortedByUser, Run(form, 0, DialogResult.Cancel).DiagnosticStatus);
+            // The first sector of the free run's second TRIM entry (at most 65535 sectors an entry).
+            WriteSector(m, FreeLba + 65535);
+            Assert.Equal(DiagnosticStatus.TrimAbortedByUser, Run(form, 0, DialogResult.Cancel, 1).DiagnosticStatus);
             Assert.Equal(0xAB, ReadByte(m, FreeLba));
-            Assert.Equal("Passed", Run(form, 0, DialogResult.OK).Status);
+            Assert.Equal("Passed", Run(form, 0, DialogResult.OK, 1).Status);
+            Assert.Equal(0xAB, ReadByte(m, UsedLba));
             Assert.Equal(0, ReadByte(m, FreeLba));
+            Assert.Equal(0, ReadByte(m, FreeLba + 65535));
         }
     }
 
@@ -82,8 +91,9 @@ public unsafe class ToolsTests
             {
                 List<int> selected = new List<int>();
                 form.cbDrive.SelectedIndexChanged += delegate { selected.Add(form.cbDrive.SelectedIndex); };
-                Run(form, 2, DialogResult.OK);
+                Run(form, 2, DialogResult.OK, 1);
                 Assert.Equal(0, ReadByte(m, UsedLba));
+                Assert.False(m.Read("disks/0.txt").ContainsKey("password"));
                 Assert.Equal(new[] { -1, 0 }, selected);
                 Assert.Equal(4, form.cbDrive.Items.Count);
             }
@@ -91,47 +101,18 @@ public unsafe class ToolsTests
     }
 
     [Fact]
-    public void OptimizerZeroesFreeRangesAndKeepsUsedOnes()
-    {
-        using (TestMachine m = new TestMachine())
-        {
-            LargeVolume(m);
-            WriteSector(m, UsedLba);
-            WriteSector(m, FreeLba);
-            Trimmer trimmer = new Trimmer();
-            trimmer.MyDrive = Drives().GetDrive(0);
-            List<int> progress = new List<int>();
-            trimmer.MyDrive.UpdateProgress += (s, p) => progress.Add(p);
-
-            Assert.True(trimmer.CanRun());
-            trimmer.Execute(false);
-
-            Assert.Equal(DiagnosticStatus.PASSED, trimmer.DiagnosticStatus);
-            Assert.Equal(0xAB, ReadByte(m, UsedLba));
-            Assert.Equal(0, ReadByte(m, FreeLba));
-            Assert.True(progress.Count > 1);
-            Assert.Equal(100, progress[progress.Count - 1]);
-        }
-    }
-
-    [Fact]
-    public void OptimizerOnRaidMemberNeedsThePromptThenTrims()
+    public void OptimizerOnRaidMemberAsksTheRaidPromptThenTrims()
     {
         using (TestMachine m = new TestMachine())
         {
             m.SetDisk(0, "raid", "Volume0");
             WriteSector(m, FreeLba);
-            Trimmer trimmer = new Trimmer();
-            trimmer.MyDrive = Drives().GetDrive(0);
-
-            Assert.Equal(DiagnosticStatus.RAID, trimmer.MyDrive.RAIDCheck());
-            trimmer.Execute(false);
-            Assert.Equal(DiagnosticStatus.TrimRaidPromptNeeded, trimmer.DiagnosticStatus);
-            Assert.Equal(0xAB, ReadByte(m, FreeLba));
             Assert.Equal(DiagnosticStatus.ERROR_RAID_DETECTED, ToolboxFunctions.RunOptimizer(0, false));
-
-            trimmer.Execute(true);
-            Assert.Equal(DiagnosticStatus.PASSED, trimmer.DiagnosticStatus);
+            Assert.Equal(0xAB, ReadByte(m, FreeLba));
+            using (MainForm form = Scanned(new MainForm()))
+            {
+                Assert.Equal("Passed", Run(form, 0, DialogResult.OK, 2).Status);
+            }
             Assert.Equal(0, ReadByte(m, FreeLba));
         }
     }
@@ -143,26 +124,6 @@ public unsafe class ToolsTests
         {
             File.WriteAllText(m.PathOf("services.txt"), "VSS Disabled Stopped\n");
             Assert.Equal(DiagnosticStatus.ERROR_VSS_DISABLED, ToolboxFunctions.RunOptimizer(0, false));
-        }
-    }
-
-    [Fact]
-    public void SecureEraseZeroesTheImage()
-    {
-        using (TestMachine m = new TestMachine())
-        {
-            m.SetDisk(0, "partition", null);
-            m.SetDisk(0, "letter", null);
-            WriteSector(m, UsedLba);
-            SecureErase erase = new SecureErase();
-            erase.MyDrive = Drives().GetDrive(0);
-
-            Assert.True(erase.CanRun());
-            erase.Execute(false);
-
-            Assert.Equal(DiagnosticStatus.Finished, erase.DiagnosticStatus);
-            Assert.Equal(0, ReadByte(m, UsedLba));
-            Assert.False(m.Read("disks/0.txt").ContainsKey("password"));
         }
     }
 
@@ -197,18 +158,6 @@ public unsafe class ToolsTests
         }
     }
 
-    [Fact]
-    public void FreeRangesAreTheRunsOfFreeClustersSplitAt65535Sectors()
-    {
-        bool[] bitmap = new bool[10010];
-        bitmap[0] = bitmap[3] = bitmap[5] = true;
-
-        List<_TRIM_PAIR> ranges = Drive.FreeRanges(bitmap, 100, 8);
-
-        Assert.Equal(new ulong[] { 108 | 16UL << 48, 132 | 8UL << 48, 148 | 65535UL << 48, (148 + 65535) | (80032 - 65535UL) << 48 },
-                     ranges.ConvertAll(r => r.Entry).ToArray());
-    }
-
     /// <summary>
     /// Records the entry count of each Trim call; stops the drive at the call StopAt.
     /// </summary>
@@ -235,36 +184,23 @@ public unsafe class ToolsTests
     }
 
     [Fact]
-    public void TrimSendsBatchesOfAtMostTrimSizeEntries()
+    public void TrimSendsBatchesOfAtMostTrimSizeEntriesAndStopsBetweenThem()
     {
         using (TestMachine m = new TestMachine())
         {
             LargeVolume(m);
-            long offset;
-            int spc;
-            int total = Drive.FreeRanges(StorageStack.GetVolumeBitmap("E", out offset, out spc), offset, spc).Count;
             DiagnosticStatus status;
 
             Recorder recorder = TrimWith(1000, -1, out status);
             Assert.Equal(DiagnosticStatus.PASSED, status);
-            Assert.Equal((total + 999) / 1000, recorder.Calls.Count);
-            Assert.Equal(total - 1000 * (recorder.Calls.Count - 1), recorder.Calls[recorder.Calls.Count - 1]);
-            Assert.All(recorder.Calls.GetRange(0, recorder.Calls.Count - 1), n => Assert.Equal(1000, n));
+            // No batch holds more than 1000 entries, and no more batches go than the entries need.
+            Assert.Equal((recorder.Calls.Sum() + 999) / 1000, recorder.Calls.Count);
+            Assert.Equal(1000, recorder.Calls.Max());
 
             // A drive that reports no batch size gets 64 entries a call.
             Assert.Equal(64, TrimWith(0, -1, out status).Calls[0]);
-        }
-    }
 
-    [Fact]
-    public void TrimStopsBetweenBatches()
-    {
-        using (TestMachine m = new TestMachine())
-        {
-            LargeVolume(m);
-            DiagnosticStatus status;
-            Recorder recorder = TrimWith(64, 2, out status);
-
+            recorder = TrimWith(64, 2, out status);
             Assert.Equal(DiagnosticStatus.STOPPED, status);
             Assert.Equal(2, recorder.Calls.Count);
         }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using static TestMachine;
@@ -9,49 +10,61 @@ using static TestMachine;
 public class TrimSchedulerTests
 {
     /// <summary>
-    /// The panel in a main window whose drive list is read from the machine folder; its controls
-    /// are set and clicked as a user does, and each prompt is answered OK.
+    /// The main window's Trim Scheduler panel once the drive list is read from the machine folder;
+    /// its controls are set and clicked as a user does, and each prompt is answered OK.
     /// </summary>
-    private class SchedulerPanel : TrimSchedulerPanel
+    private class SchedulerPanel
     {
         public int Prompts;
-
-        public SchedulerPanel(MainForm form) : base(form)
-        {
-        }
+        private MainFormPanel panel_;
 
         public static SchedulerPanel Open(MainForm form)
         {
-            return new SchedulerPanel(Scanned(form));
+            SchedulerPanel panel = new SchedulerPanel();
+
+            Scanned(form).DisplayPanel(MainForm.MainFormPanels.TrimSchedulerPanel);
+            panel.panel_ = form.pnlTrimScheduler;
+            return panel;
         }
 
-        public TrimScheduleGrid Grid { get { return gridScheduled; } }
-        public Color HourColor { get { return txtHour.BackColor; } }
-        public Color MinuteColor { get { return txtMinute.BackColor; } }
-        public bool DayWarning { get { return lblMissingDay.Visible; } }
+        /// <summary>
+        /// One of the panel's controls, by the name of its field.
+        /// </summary>
+        private T Field<T>(string name)
+        {
+            return (T)typeof(TrimSchedulerPanel).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel_);
+        }
+
+        public TrimScheduleGrid Grid { get { return Field<TrimScheduleGrid>("gridScheduled"); } }
+        public Color HourColor { get { return Field<TextBox>("txtHour").BackColor; } }
+        public Color MinuteColor { get { return Field<TextBox>("txtMinute").BackColor; } }
+        public bool DayWarning { get { return Field<Label>("lblMissingDay").Visible; } }
 
         /// <summary>
         /// interval 0 daily, 1 weekly, 2 monthly; days bit 0 Sunday; week 0 first .. 4 last.
         /// </summary>
         public void Add(string hour, string minute, bool pm, int interval, byte days, int week, bool allDrives)
         {
-            txtHour.Text = hour;
-            txtMinute.Text = minute;
-            (pm ? btnPM : btnAM).Checked = true;
-            new RadioButton[] { btnDaily, btnWeekly, btnMonthly }[interval].PerformClick();
-            CheckBox[] boxes = { chSunday, chMonday, chTuesday, chWednesday, chThursday, chFriday, chSaturday };
+            string[] boxes = { "chSunday", "chMonday", "chTuesday", "chWednesday", "chThursday", "chFriday", "chSaturday" };
+
+            Field<TextBox>("txtHour").Text = hour;
+            Field<TextBox>("txtMinute").Text = minute;
+            Field<RadioButton>(pm ? "btnPM" : "btnAM").Checked = true;
+            Field<RadioButton>(new string[] { "btnDaily", "btnWeekly", "btnMonthly" }[interval]).PerformClick();
             for (int i = 0; i < 7; i++)
-                boxes[i].Checked = (days & (1 << i)) != 0;
-            new RadioButton[] { btnFirst, btnSecond, btnThird, btnFourth, btnLast }[week].Checked = true;
-            (allDrives ? btnAllDrives : btnSelectedDrive).Checked = true;
-            Prompts += Answer(btnAdd.PerformClick, f => f.DialogResult = DialogResult.OK);
+            {
+                Field<CheckBox>(boxes[i]).Checked = (days & (1 << i)) != 0;
+            }
+            Field<RadioButton>(new string[] { "btnFirst", "btnSecond", "btnThird", "btnFourth", "btnLast" }[week]).Checked = true;
+            Field<RadioButton>(allDrives ? "btnAllDrives" : "btnSelectedDrive").Checked = true;
+            Prompts += Answer(Field<Button>("btnAdd").PerformClick, delegate(Form f) { f.DialogResult = DialogResult.OK; });
         }
 
         public void Remove(int row)
         {
             Grid.ClearSelection();
             Grid.Rows[row].Selected = true;
-            btnRemove.PerformClick();
+            Field<Button>("btnRemove").PerformClick();
         }
     }
 
@@ -97,31 +110,13 @@ public class TrimSchedulerTests
     }
 
     [Fact]
-    public void TwelveHourTimeDayBitsAndWeekAreStoredForTheTaskAndShownBack()
+    public void BadInputAddsNothingAndTwelveHourTimeDayBitsAndWeekAreStoredForTheTask()
     {
         using (TestMachine m = new TestMachine())
         using (MainForm form = new MainForm())
         {
             SchedulerPanel panel = SchedulerPanel.Open(form);
-            panel.Add("12", "00", false, 2, 0x41, 0, false);
-            panel.Add("12", "15", true, 2, 0x02, 1, false);
-            panel.Add("3", "59", true, 2, 0x7F, 3, false);
-            Assert.Equal(new int[] { 0, 12, 15 }, Module1.GetTasks().Select(t => t.Hour).ToArray());
-            Assert.Equal(new byte[] { 0x41, 0x02, 0x7F }, Module1.GetTasks().Select(t => t.Day).ToArray());
-            Assert.Equal(new int[] { 1, 2, 4 }, Module1.GetTasks().Select(t => t.Week).ToArray());
-            Assert.Equal(new string[] { "12:00 AM", "12:15 PM", "3:59 PM" }, panel.Grid.Attributes.Select(w => w.Time).ToArray());
-            Assert.Equal(Days(DayOfWeek.Sunday, DayOfWeek.Saturday), panel.Grid.Attributes[0].Day);
-            Assert.Equal(ApplicationResources.TrimSchedulerPanel_Text_Second, panel.Grid.Attributes[1].Week);
-        }
-    }
-
-    [Fact]
-    public void EmptyOrOutOfRangeTimeAndWeeklyWithoutDayAddNothing()
-    {
-        using (TestMachine m = new TestMachine())
-        using (MainForm form = new MainForm())
-        {
-            SchedulerPanel panel = SchedulerPanel.Open(form);
+            // An empty or out-of-range time, and weekly without a day, add nothing.
             panel.Add("", "00", true, 0, 0, 0, false);
             Assert.Equal(Color.Red, panel.HourColor);
             panel.Add("13", "00", true, 0, 0, 0, false);
@@ -133,6 +128,16 @@ public class TrimSchedulerTests
             Assert.Equal(0, panel.Prompts);
             Assert.Empty(panel.Grid.Attributes);
             Assert.Empty(Module1.GetTasks());
+
+            panel.Add("12", "00", false, 2, 0x41, 0, false);
+            panel.Add("12", "15", true, 2, 0x02, 1, false);
+            panel.Add("3", "59", true, 2, 0x7F, 3, false);
+            Assert.Equal(new int[] { 0, 12, 15 }, Module1.GetTasks().Select(t => t.Hour).ToArray());
+            Assert.Equal(new byte[] { 0x41, 0x02, 0x7F }, Module1.GetTasks().Select(t => t.Day).ToArray());
+            Assert.Equal(new int[] { 1, 2, 4 }, Module1.GetTasks().Select(t => t.Week).ToArray());
+            Assert.Equal(new string[] { "12:00 AM", "12:15 PM", "3:59 PM" }, panel.Grid.Attributes.Select(w => w.Time).ToArray());
+            Assert.Equal(Days(DayOfWeek.Sunday, DayOfWeek.Saturday), panel.Grid.Attributes[0].Day);
+            Assert.Equal(ApplicationResources.TrimSchedulerPanel_Text_Second, panel.Grid.Attributes[1].Week);
         }
     }
 }
