@@ -112,18 +112,24 @@ public class MainFormTests
     [Fact]
     public void EachButtonTheDriveAllowsOpensItsPanelAndBackReturns()
     {
-        using (new TestMachine())
-        using (MainForm form = Open(-100, -150))
+        using (TestMachine m = new TestMachine())
         {
-            Button[] buttons = form.pnlMain.Controls.OfType<StyledButton210>().Where(b => b.Enabled).ToArray();
-            Assert.Equal(5, buttons.Length);
-            foreach (Button button in buttons)
+            m.SetDisk(3, "model", "INTEL SAMPLE SAS 300");
+            using (MainForm form = Open(-100, -150))
             {
-                ClickAt(Centre(button));
-                MainFormPanel panel = form.Controls.OfType<MainFormPanel>().Single(p => p.Visible);
-                Assert.NotSame(form.pnlMain, panel);
-                ClickAt(Centre(FindButton(panel, ApplicationResources.btnBack_MainMenu)));
-                Assert.True(form.pnlMain.Visible);
+                Button[] buttons = form.pnlMain.Controls.OfType<StyledButton210>().Where(b => b.Enabled).ToArray();
+                Assert.Equal(5, buttons.Length);
+                foreach (Button button in buttons)
+                {
+                    ClickAt(Centre(button));
+                    MainFormPanel panel = form.Controls.OfType<MainFormPanel>().Single(p => p.Visible);
+                    Assert.NotSame(form.pnlMain, panel);
+                    ClickAt(Centre(FindButton(panel, ApplicationResources.btnBack_MainMenu)));
+                    Assert.True(form.pnlMain.Visible);
+                }
+                // An IsIntel drive that is not connectable (the SAS disk, after a connectable one) allows none.
+                form.cbDrive.SelectedIndex = 2;
+                Assert.Empty(form.pnlMain.Controls.OfType<StyledButton210>().Where(b => b.Enabled));
             }
         }
     }
@@ -138,9 +144,7 @@ public class MainFormTests
             Press(true);
             MoveTo(new Point(230, 30));
             Press(false);
-            // The grabbed point stays under the cursor (the title bar's one-pixel inset aside).
-            Assert.InRange(form.Left, 30, 31);
-            Assert.InRange(form.Top, 20, 21);
+            Assert.Equal(new Point(30, 20), form.Location);
 
             form.Location = new Point(-200, -200);
             Size size = form.Size;
@@ -205,6 +209,13 @@ public class MainFormTests
                 Pump(200);
                 Control panel = prompt.Controls.OfType<TrimPromptPanel>().Single();
                 Assert.Equal(new[] { "above", "below", "inside" }, panel.Controls.OfType<Control>().Where(c => !(c is Button)).Select(c => c.Text).OrderBy(t => t));
+                // The title-bar drag moves the prompt by the pointer's move.
+                prompt.Location = new Point(0, 0);
+                MoveTo(new Point(100, 10));
+                Press(true);
+                MoveTo(new Point(130, 30));
+                Press(false);
+                Assert.Equal(new Point(30, 20), prompt.Location);
                 ClickAt(Centre(FindButton(panel, yes ? "Yes" : "No")));
                 Assert.Equal(yes ? DialogResult.OK : DialogResult.Cancel, prompt.DialogResult);
             }

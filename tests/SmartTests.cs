@@ -128,7 +128,8 @@ public unsafe class SmartTests
     {
         using (TestMachine m = new TestMachine())
         {
-            string path = m.PathOf("export");
+            // A name that ends in .CSV keeps it; another gets .csv.
+            string path = m.PathOf(which == MainForm.MainFormPanels.MainPanel ? "export" : "export.CSV");
             using (MainForm form = Scanned(new MainForm()))
             {
                 form.DisplayPanel(which);
@@ -140,7 +141,7 @@ public unsafe class SmartTests
                     FindButton(f, "Save").PerformClick();
                 });
             }
-            string[] lines = File.ReadAllLines(path + ".csv");
+            string[] lines = File.ReadAllLines(which == MainForm.MainFormPanels.MainPanel ? path + ".csv" : path);
 
             Assert.Equal("'Property', 'Value', ", lines[0]);
             Assert.Contains("Model, INTEL SAMPLE SSD 080, ", lines);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -67,10 +68,21 @@ public class SysConfigTests : IDisposable
         return ((IntelSSDToolbox.SystemConfigurations)Field(form.pnlTools, typeof(ToolsPanel), "SystemConfigurator")).Status;
     }
 
-    [Fact]
-    public void OptimizeOnAPortableVistaMachineAppliesEachRowAndTheToolsRowTurnsOptimal()
+    /// <summary>
+    /// The colour that the grid gives a row's recommended action.
+    /// </summary>
+    static Color ActionColour(MainForm form, int row)
     {
-        Setup("VISTA", "1", 1, true);
+        SystemConfigurationsGrid grid = (SystemConfigurationsGrid)Field(form.pnlSystemConfigurations, typeof(SystemConfigurationsPanel), "gridConfig");
+        DataGridViewCellFormattingEventArgs e = new DataGridViewCellFormattingEventArgs(grid.Columns["recommendedAction_"].Index, row, null, typeof(string), new DataGridViewCellStyle());
+        typeof(SystemConfigurationsGrid).GetMethod("StyledGrid_CellFormatting", Hidden).Invoke(grid, new object[] { grid, e });
+        return e.CellStyle.ForeColor;
+    }
+
+    [Fact]
+    public void OptimizeOnAPortableServer2008MachineAppliesEachRowAndTheToolsRowTurnsOptimal()
+    {
+        Setup("SERVER2008", "3", 1, true);
         machine.RemoveDisk(2);
         using (MainForm form = new MainForm())
         {
@@ -81,14 +93,18 @@ public class SysConfigTests : IDisposable
             Assert.Equal(new[] { ApplicationResources.ConfigurationEnabled, ApplicationResources.ConfigurationEnabled,
                 ApplicationResources.ConfigurationDisabled, ApplicationResources.ConfigurationEnabled },
                 new[] { rows[0].State, rows[1].State, rows[2].State, rows[3].State });
-            Assert.Equal(ApplicationResources.Diagnostic_systemConfig_status_NOToptimal, ToolsRow(form));
 
             MethodInfo click = typeof(SystemConfigurationsPanel).GetMethod("lnkOptimize_Click", Hidden);
-            for (int i = 0; i < rows.Count; i++)
+            // DIPM last: its row (Warn) alone keeps the tools row not optimal. A row that offers
+            // Optimize reads red, and green once applied.
+            foreach (int i in new[] { 0, 1, 3, 2 })
             {
+                Assert.Equal(ApplicationResources.Diagnostic_systemConfig_status_NOToptimal, ToolsRow(form));
                 Assert.Equal(ApplicationResources.SysConfig_Optimize, rows[i].ActionLink);
+                Assert.Equal(Color.Red, ActionColour(form, i));
                 click.Invoke(form.pnlSystemConfigurations, new object[] { null, new DataGridViewCellEventArgs(3, i) });
                 Assert.Equal(string.Empty, rows[i].ActionLink);
+                Assert.Equal(Color.Green, ActionColour(form, i));
             }
 
             Assert.Equal(ApplicationResources.ConfigurationDisabled, rows[0].State);

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -102,9 +103,16 @@ public class TrimSchedulerTests
                     panel.Grid.Attributes.Select(Row).ToArray());
                 panel.Remove(1);
             }
+            // On XP a volume with shadow copies (E:) is skipped, and the drives after it are still scheduled.
+            m.Set("machine.txt", "os", "XP");
+            Directory.CreateDirectory(m.PathOf("volumes/E/System Volume Information"));
+            File.WriteAllText(m.PathOf("volumes/E/System Volume Information/copy{3808876b-c176-4e48-b7ae-04046e6cc752}"), "");
             using (MainForm form = new MainForm())
             {
-                Assert.Equal(new string[] { "E:", "E:", "E:" }, SchedulerPanel.Open(form).Grid.Attributes.Select(w => w.Drive).ToArray());
+                SchedulerPanel panel = SchedulerPanel.Open(form);
+                Assert.Equal(new string[] { "E:", "E:", "E:" }, panel.Grid.Attributes.Select(w => w.Drive).ToArray());
+                panel.Add("12", "00", true, 1, 0x20, 0, true);
+                Assert.Equal(new string[] { "E:", "E:", "E:", "F:" }, panel.Grid.Attributes.Select(w => w.Drive).ToArray());
             }
         }
     }
@@ -122,6 +130,9 @@ public class TrimSchedulerTests
             panel.Add("13", "00", true, 0, 0, 0, false);
             Assert.Equal(Color.Red, panel.HourColor);
             panel.Add("11", "60", true, 0, 0, 0, false);
+            Assert.Equal(Color.Red, panel.MinuteColor);
+            panel.Add("a", "b", true, 0, 0, 0, false);
+            Assert.Equal(Color.Red, panel.HourColor);
             Assert.Equal(Color.Red, panel.MinuteColor);
             panel.Add("11", "00", true, 1, 0, 0, true);
             Assert.True(panel.DayWarning);
