@@ -33,6 +33,6 @@ public class DiagnosticDataIntegrityScan : DiagnosticWrapper
     public DiagnosticDataIntegrityScan()
         : base(ApplicationResources.Diagnostic_DataIntegrityScan_Name)
     {
-        tooltip_ = "Writes a test file on the drive's volume, reads it back and compares.";
+        tooltip_ = ApplicationResources.Diagnostic_DataIntegrityScan_Tooltip;
     }
 }

@@ -5,9 +5,9 @@ public class DiagnosticFastReadScan : DiagnosticWrapper
 {
     protected bool full_;
 
-    public DiagnosticFastReadScan() : base("Read Scan")
+    public DiagnosticFastReadScan() : base(ApplicationResources.Diagnostic_ReadScan_Name)
     {
-        tooltip_ = "Reads a sample of the drive's sectors.";
+        tooltip_ = ApplicationResources.Diagnostic_FastReadScan_Tooltip;
     }
 
     public override bool CanRun()
@@ -36,7 +36,7 @@ public class DiagnosticFullReadScan : DiagnosticFastReadScan
     public DiagnosticFullReadScan()
     {
         full_ = true;
-        tooltip_ = "Reads every sector of the drive.";
+        tooltip_ = ApplicationResources.Diagnostic_FullReadScan_Tooltip;
     }
 }
 

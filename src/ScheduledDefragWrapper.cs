@@ -5,7 +5,7 @@ public class ScheduledDefragWrapper : WindowsServiceWrapper
 {
     private ScheduledDefrag defrag_ = new ScheduledDefrag();
 
-    public ScheduledDefragWrapper() : base("Scheduled Defrag") { }
+    public ScheduledDefragWrapper() : base(ApplicationResources.Configurations_ScheduledDefrag_Name) { }
 
     /// <summary>
     /// Disables the scheduled defragmentation task and returns the new state.
@@ -14,7 +14,9 @@ public class ScheduledDefragWrapper : WindowsServiceWrapper
     {
         updateState();
         if (Status == DiagnosticStatus.ServiceDisabled)
+        {
             defrag_.disableSetting();
+        }
         updateState();
         return State;
     }
@@ -25,7 +27,7 @@ public class ScheduledDefragWrapper : WindowsServiceWrapper
     /// </summary>
     public override void updateState()
     {
-        string tmpState = "Not applicable";
+        string tmpState = ApplicationResources.Configuration_NotApplicable;
 
         if ((Module1.getOS() == "VISTA" || Module1.getOS() == "SERVER2008") &&
             (Manager == null || !Manager.IsMultiDriveTypeSystem()))
@@ -33,6 +35,6 @@ public class ScheduledDefragWrapper : WindowsServiceWrapper
             tmpState = defrag_.defragTaskStatus();
         }
 
-        setState(tmpState, "Disable the scheduled defragmentation task");
+        setState(tmpState, ApplicationResources.Configurations_ScheduledDefrag_RecommendedAction);
     }
 }

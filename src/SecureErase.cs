@@ -3,7 +3,7 @@
 /// </summary>
 public class SecureErase : ToolsWrapper
 {
-    public SecureErase() : base(ApplicationResources.Diagnostic_SecureErase_Name, "Erases all data of a drive without partitions") { }
+    public SecureErase() : base(ApplicationResources.Diagnostic_SecureErase_Name, ApplicationResources.Diagnostic_SecureErase_Description) { }
 
     public override bool CanRun()
     {

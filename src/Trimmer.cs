@@ -3,7 +3,7 @@
 /// </summary>
 public class Trimmer : ToolsWrapper
 {
-    public Trimmer() : base(ApplicationResources.Diagnostic_Trimmer_Name, "Sends TRIM for the free space of the drive's volume") { }
+    public Trimmer() : base(ApplicationResources.Diagnostic_Trimmer_Name, ApplicationResources.Diagnostic_Trimmer_Description) { }
 
     public override bool CanRun()
     {

@@ -24,7 +24,7 @@ public class WindowsServiceWrapper : SystemConfigurationsWrapper
 
     public override void updateState()
     {
-        setState(service_.serviceStatus(), "Disable " + Setting);
+        setState(service_.serviceStatus(), ApplicationResources.Configurations_Disable + Setting);
     }
 
     /// <summary>
