@@ -20,16 +20,6 @@ public class DiagnosticGrid : StyledGrid
         bindingList_.Add(diagnostic);
     }
 
-    private DataGridViewTextBoxColumn Column(string property, string header, int width)
-    {
-        DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
-        column.DataPropertyName = property;
-        column.HeaderText = header;
-        column.Width = width;
-        column.ReadOnly = true;
-        return column;
-    }
-
     /// <summary>
     /// Status and action read green for a passed row and red for a failed one, as ToolsGrid
     /// colours its action; the selected row takes the same colour as its background.
@@ -37,10 +27,21 @@ public class DiagnosticGrid : StyledGrid
     private void ColorCells(object sender, DataGridViewCellFormattingEventArgs e)
     {
         string action = bindingList_[e.RowIndex].Action;
-        Color color = action == ApplicationResources.DiagnosticAction_Pass ? Color.Green
-            : string.IsNullOrEmpty(action) ? Color.RoyalBlue : Color.Red;
+        Color color = Color.RoyalBlue;
+
+        if (action == ApplicationResources.DiagnosticAction_Pass)
+        {
+            color = Color.Green;
+        }
+        else if (!string.IsNullOrEmpty(action))
+        {
+            color = Color.Red;
+        }
+        // The name column and a row without an action keep the default text colour.
         if (e.ColumnIndex > 0 && color != Color.RoyalBlue)
+        {
             e.CellStyle.ForeColor = color;
+        }
         e.CellStyle.SelectionBackColor = color;
     }
 
@@ -50,9 +51,9 @@ public class DiagnosticGrid : StyledGrid
         Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         MultiSelect = false;
-        Columns.Add(Column("Name", "Diagnostic", 200));
-        Columns.Add(Column("Status", "Status", 200));
-        Columns.Add(Column("Action", "Action", 200));
+        Columns.Add(NewColumn("nameColumn_", "Name", ApplicationResources.DiagnosticGrid_Text_Name, 200));
+        Columns.Add(NewColumn("statusColumn_", "Status", ApplicationResources.ToolsGrid_Text_Status, 200));
+        Columns.Add(NewColumn("actionColumn_", "Action", ApplicationResources.ToolsGrid_Text_Action, 200));
         Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
         CellFormatting += new DataGridViewCellFormattingEventHandler(ColorCells);
         DataSource = bindingList_;

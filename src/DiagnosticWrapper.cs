@@ -26,9 +26,13 @@ public class DiagnosticWrapper
         {
             // Result codes read as ToolboxFunctions words them; row states as their spaced names.
             if (diagnosticStatus_ <= DiagnosticStatus.ERROR_INVALID_FILE)
+            {
                 return ToolboxFunctions.EvalDiagnosticStatus((int)diagnosticStatus_);
+            }
             if (diagnosticStatus_ == DiagnosticStatus.NotExecuted)
+            {
                 return "";
+            }
             return Regex.Replace(diagnosticStatus_.ToString(), "(?<=[a-z])([A-Z])", " $1");
         }
     }
@@ -52,14 +56,17 @@ public class DiagnosticWrapper
                 case DiagnosticStatus.Timeout:
                     return diagnosticAction_;
             }
-            return diagnosticStatus_ >= DiagnosticStatus.ERROR_FAILED && diagnosticStatus_ <= DiagnosticStatus.ERROR_INVALID_FILE ? diagnosticAction_ : "";
+            if (diagnosticStatus_ >= DiagnosticStatus.ERROR_FAILED && diagnosticStatus_ <= DiagnosticStatus.ERROR_INVALID_FILE)
+            {
+                return diagnosticAction_;
+            }
+            return "";
         }
     }
 
     public string Tooltip
     {
         get { return tooltip_; }
-        set { tooltip_ = value; }
     }
 
     public DiagnosticStatus DiagnosticStatus
@@ -101,7 +108,9 @@ public class DiagnosticWrapper
     protected void SetResult(DiagnosticStatus result)
     {
         if (diagnosticStatus_ != DiagnosticStatus.Stopping)
+        {
             diagnosticStatus_ = result;
+        }
     }
 
     public DiagnosticWrapper(string name)

@@ -12,8 +12,10 @@ public class SmartAttributeWrapper
     private string threshold_;
     private string worst_;
     private string raw_;
-    private bool isIntel_;
 
+    /// <summary>
+    /// The panel also passes isIntel, which no column shows, so it is not kept.
+    /// </summary>
     public SmartAttributeWrapper(string name, string description, UInt16 status, string value, string threshold, string worst, string raw, bool isIntel)
     {
         name_ = name;
@@ -23,22 +25,68 @@ public class SmartAttributeWrapper
         threshold_ = threshold;
         worst_ = worst;
         raw_ = raw;
-        isIntel_ = isIntel;
     }
 
-    public string Name { get { return name_; } }
+    public string Name
+    {
+        get
+        {
+            string ret_obj = name_;
+            return ret_obj;
+        }
+    }
 
-    public string Description { get { return description_; } }
+    public string Description
+    {
+        get
+        {
+            string ret_obj = description_;
+            return ret_obj;
+        }
+    }
 
-    public string Status { get { return status_.ToString("X4"); } }
+    public string Status
+    {
+        get
+        {
+            string ret_obj = status_.ToString("X4");
+            return ret_obj;
+        }
+    }
 
-    public string Value { get { return value_; } }
+    public string Value
+    {
+        get
+        {
+            string ret_obj = value_;
+            return ret_obj;
+        }
+    }
 
-    public string Threshold { get { return threshold_; } }
+    public string Threshold
+    {
+        get
+        {
+            string ret_obj = threshold_;
+            return ret_obj;
+        }
+    }
 
-    public string Worst { get { return worst_; } }
+    public string Worst
+    {
+        get
+        {
+            string ret_obj = worst_;
+            return ret_obj;
+        }
+    }
 
-    public string Raw { get { return raw_; } }
-
-    public bool IsIntel { get { return isIntel_; } }
+    public string Raw
+    {
+        get
+        {
+            string ret_obj = raw_;
+            return ret_obj;
+        }
+    }
 }

@@ -8,43 +8,7 @@ using System.Windows.Forms;
 /// </summary>
 public class SmartAttributesGrid : StyledGrid
 {
-    private BindingList<SmartAttributeWrapper> bindingList_;
-
-    private void InitializeComponent()
-    {
-        bindingList_ = new BindingList<SmartAttributeWrapper>();
-        // Own binding context: Mono binds a grid only when it has one as DataSource is set, and
-        // the export reads the rows of a grid that may never have been shown.
-        BindingContext = new BindingContext();
-        DataSource = bindingList_;
-
-        SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-        MultiSelect = false;
-
-        Columns.AddRange(new DataGridViewColumn[]
-                             {
-                                 NewColumn("nameColumn_", "Name", "ID", 40),
-                                 NewColumn("descriptionColumn_", "Description", "Description", 185),
-                                 NewColumn("statusColumn_", "Status", "Status", 50),
-                                 NewColumn("valueColumn_", "Value", "Value", 50),
-                                 NewColumn("thresholdColumn_", "Threshold", "Threshold", 50),
-                                 NewColumn("worstColumn_", "Worst", "Worst", 50),
-                                 NewColumn("rawColumn_", "Raw", "Raw", 80)
-                             });
-        Columns["rawColumn_"].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-    }
-
-    private DataGridViewTextBoxColumn NewColumn(string name, string property, string header, int minimumWidth)
-    {
-        DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
-        column.DataPropertyName = property;
-        column.MinimumWidth = minimumWidth;
-        column.HeaderText = header;
-        column.Name = name;
-        column.ReadOnly = true;
-        column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.TopLeft;
-        return column;
-    }
+    private BindingList<SmartAttributeWrapper> bindingList_ = new BindingList<SmartAttributeWrapper>();
 
     public IList<SmartAttributeWrapper> Attributes
     {
@@ -53,17 +17,23 @@ public class SmartAttributesGrid : StyledGrid
 
     public SmartAttributesGrid()
     {
-        bool bFailed = true;
-        try
-        {
-            InitializeComponent();
-            bFailed = false;
-        }
-        finally
-        {
-            if (bFailed)
-                Dispose(true);
-        }
+        // Own binding context: Mono binds a grid only when it has one as DataSource is set, and
+        // the export reads the rows of a grid that may never have been shown.
+        BindingContext = new BindingContext();
+        DataSource = bindingList_;
+
+        SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+        MultiSelect = false;
+        DefaultCellStyle.Alignment = DataGridViewContentAlignment.TopLeft;
+
+        Columns.Add(NewColumn("nameColumn_", "Name", "ID", 40));
+        Columns.Add(NewColumn("descriptionColumn_", "Description", "Description", 185));
+        Columns.Add(NewColumn("statusColumn_", "Status", "Status", 50));
+        Columns.Add(NewColumn("valueColumn_", "Value", "Value", 50));
+        Columns.Add(NewColumn("thresholdColumn_", "Threshold", "Threshold", 50));
+        Columns.Add(NewColumn("worstColumn_", "Worst", "Worst", 50));
+        Columns.Add(NewColumn("rawColumn_", "Raw", "Raw", 80));
+        Columns["rawColumn_"].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
     }
 
     public void Add(SmartAttributeWrapper attribute)

@@ -31,7 +31,26 @@ public class StyledGrid : DataGridView
         }
         finally
         {
-            if (!success) Dispose(true);
+            if (!success)
+            {
+                Dispose(true);
+            }
         }
+    }
+
+    /// <summary>
+    /// A read-only text column named name that shows the rows' property under header, at least
+    /// minimumWidth pixels wide.
+    /// </summary>
+    protected DataGridViewTextBoxColumn NewColumn(string name, string property, string header, int minimumWidth)
+    {
+        DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
+
+        column.Name = name;
+        column.DataPropertyName = property;
+        column.HeaderText = header;
+        column.MinimumWidth = minimumWidth;
+        column.ReadOnly = true;
+        return column;
     }
 }
