@@ -88,6 +88,7 @@ public unsafe class SmartTests
                 Assert.Equal(ApplicationResources.SMART_Attribute_Name_0x09, rows.Single(a => a.Name == "09").Description);
                 Assert.DoesNotContain(rows, a => a.Name == "E2" || a.Name == "E3" || a.Name == "E4");
                 Assert.False(SmartGrid(form).Columns.Contains("worstColumn_"));
+                AssertRightBorder(form.pnlSmartAttributes, SmartGrid(form));
 
                 Replace(m, "attr=09 0032 100 100 000 1234", "attr=09 0032 100 100 000 1300");
                 typeof(SmartAttributesPanel).GetMethod("RefreshAttributes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form.pnlSmartAttributes, new object[] { null, EventArgs.Empty });
@@ -113,6 +114,7 @@ public unsafe class SmartTests
             Assert.Equal("E", value("Drive Letter"));
             Assert.Equal("Yes", value("TRIM Supported"));
             Assert.Equal("No", value("Security Frozen"));
+            AssertRightBorder(form.pnlDriveInformation, grid);
 
             form.cbDrive.SelectedIndex = 1;
             Assert.Equal("SAMPLE HDD 500", value("Model"));

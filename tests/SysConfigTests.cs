@@ -88,6 +88,7 @@ public class SysConfigTests : IDisposable
         {
             IList<SystemConfigurationsWrapper> rows = ScanAndShowRows(form);
 
+            AssertRightBorder(form.pnlSystemConfigurations, (Control)Field(form.pnlSystemConfigurations, typeof(SystemConfigurationsPanel), "gridConfig"));
             // No RST RAID array: the write cache row is gone; SuperFetch, ReadyBoost, DIPM, defrag remain.
             Assert.Equal(4, rows.Count);
             Assert.Equal(new[] { ApplicationResources.ConfigurationEnabled, ApplicationResources.ConfigurationEnabled,

@@ -5,7 +5,7 @@
 //   m.SetDisk(0, "frozen", "1"); m.WriteDisk(4, "bus=SATA\nmodel=INTEL SAMPLE SSD 040\n..."); m.RemoveDisk(3);
 //   m.Read("disks/0.txt") -> key/value dictionary.
 // Shared helpers (tests import them with `using static TestMachine;`): Drives(), Pump(), Scanned(),
-// FindButton(), Answer().
+// FindButton(), Answer(), AssertRightBorder().
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -140,6 +140,18 @@ public sealed class TestMachine : IDisposable
         form.Show();
         Pump(() => form.cbDrive.Items.Count > 0 && form.btnRefresh.Enabled);
         return form;
+    }
+
+    /// <summary>
+    /// The light-gray border that a panel draws around its grid has its right edge.
+    /// </summary>
+    public static void AssertRightBorder(Control panel, Control grid)
+    {
+        using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(panel.Width, panel.Height))
+        {
+            panel.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, panel.Width, panel.Height));
+            Assert.Equal(System.Drawing.Color.LightGray.ToArgb(), shot.GetPixel(grid.Right, grid.Top + 5).ToArgb());
+        }
     }
 
     public static Button FindButton(Control parent, string text)

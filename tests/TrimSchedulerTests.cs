@@ -124,6 +124,7 @@ public class TrimSchedulerTests
         using (MainForm form = new MainForm())
         {
             SchedulerPanel panel = SchedulerPanel.Open(form);
+            AssertRightBorder(form.pnlTrimScheduler, panel.Grid);
             // An empty or out-of-range time, and weekly without a day, add nothing.
             panel.Add("", "00", true, 0, 0, 0, false);
             Assert.Equal(Color.Red, panel.HourColor);
