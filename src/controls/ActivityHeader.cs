@@ -54,9 +54,9 @@ namespace controls
             label_name.SetBounds(12, 48, 380, 20);
             label_name.ForeColor = Color.White;
             link_help.SetBounds(12, 72, 100, 20);
-            link_help.Text = "Help";
+            link_help.Text = ApplicationResources.ActivityHeader_Text_Help;
             link_help.LinkColor = Color.White;
-            link_help.LinkClicked += delegate { if (HelpClicked != null) HelpClicked(); };
+            link_help.LinkClicked += link_help_LinkClicked;
             picture_drive.SetBounds(430, 8, 60, 50);
             picture_drive.BackgroundImageLayout = ImageLayout.Zoom;
             label_drive.SetBounds(400, 62, 120, 20);
@@ -65,6 +65,14 @@ namespace controls
             panel_top.Controls.AddRange(new Control[] { label_header, label_name, link_help, picture_drive, label_drive });
             Controls.Add(panel_bottom);
             Controls.Add(panel_top);
+        }
+
+        private void link_help_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            if (HelpClicked != null)
+            {
+                HelpClicked();
+            }
         }
     }
 }

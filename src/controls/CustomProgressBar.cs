@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 
 namespace controls
 {
@@ -11,13 +10,21 @@ namespace controls
         public int Percent
         {
             get { return Value; }
-            set
+            set { SetPercent(value); }
+        }
+
+        /// <summary>
+        /// Sets Percent; it fits a progress event as its handler.
+        /// </summary>
+        public void SetPercent(int percent)
+        {
+            // Progress is reported on the scan's thread; the bar is set on its own.
+            if (InvokeRequired)
             {
-                if (InvokeRequired)
-                    BeginInvoke((MethodInvoker)delegate { Percent = value; });
-                else
-                    Value = Math.Max(0, Math.Min(100, value));
+                BeginInvoke(new ToolboxFunction.ProgressHandler(SetPercent), percent);
+                return;
             }
+            Value = Math.Max(0, Math.Min(100, percent));
         }
     }
 }

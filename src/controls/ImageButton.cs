@@ -24,14 +24,18 @@ namespace controls
         {
             base.OnClick(e);
             if (Clicked != null)
+            {
                 Clicked(this);
+            }
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.Clear(Parent != null ? Parent.BackColor : BackColor);
             using (Brush brush = new SolidBrush(Enabled ? Color.FromArgb(0, 113, 197) : Color.LightGray))
+            {
                 e.Graphics.FillRectangle(brush, 2, 2, Width - 4, Height - 4);
+            }
             TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Color.White);
         }
     }

@@ -23,19 +23,62 @@ namespace controls
         public delegate void SelectionHandler(bool passed);
         public event SelectionHandler Selection;
 
-        public string HeaderText { get { return label_header.Text; } set { label_header.Text = value; } }
-        public string InstructionText { get { return text_instruction.Text; } set { text_instruction.Text = value; } }
-        public string WarningText { get { return label_warning.Text; } set { label_warning.Text = value; } }
-        public string YesText { get { return button_yes.Text; } set { button_yes.Text = value; } }
-        public string NoText { get { return button_no.Text; } set { button_no.Text = value; } }
-        public string DriveText { get { return label_drive.Text; } set { label_drive.Text = value; } }
-        public string DriveDescription { get { return label_description.Text; } set { label_description.Text = value; } }
-        public Image DriveImage { get { return picture_drive.BackgroundImage; } set { picture_drive.BackgroundImage = value; } }
+        public string HeaderText
+        {
+            get { return label_header.Text; }
+            set { label_header.Text = value; }
+        }
+
+        public string InstructionText
+        {
+            get { return text_instruction.Text; }
+            set { text_instruction.Text = value; }
+        }
+
+        public string WarningText
+        {
+            get { return label_warning.Text; }
+            set { label_warning.Text = value; }
+        }
+
+        public string YesText
+        {
+            get { return button_yes.Text; }
+            set { button_yes.Text = value; }
+        }
+
+        public string NoText
+        {
+            get { return button_no.Text; }
+            set { button_no.Text = value; }
+        }
+
+        public string DriveText
+        {
+            get { return label_drive.Text; }
+            set { label_drive.Text = value; }
+        }
+
+        public string DriveDescription
+        {
+            get { return label_description.Text; }
+            set { label_description.Text = value; }
+        }
+
+        public Image DriveImage
+        {
+            get { return picture_drive.BackgroundImage; }
+            set { picture_drive.BackgroundImage = value; }
+        }
 
         /// <summary>
         /// A message needs no choice: only the Yes button shows.
         /// </summary>
-        public bool MessageOnly { get { return !button_no.Visible; } set { button_no.Visible = !value; } }
+        public bool MessageOnly
+        {
+            get { return !button_no.Visible; }
+            set { button_no.Visible = !value; }
+        }
 
         public Prompt()
         {
@@ -66,9 +109,10 @@ namespace controls
             flow_buttons.Dock = DockStyle.Bottom;
             flow_buttons.Height = 40;
             flow_buttons.FlowDirection = FlowDirection.RightToLeft;
-            button_no.Size = button_yes.Size = new Size(85, 29);
-            button_yes.Clicked += delegate { if (Selection != null) Selection(true); };
-            button_no.Clicked += delegate { if (Selection != null) Selection(false); };
+            button_yes.Size = new Size(85, 29);
+            button_no.Size = button_yes.Size;
+            button_yes.Clicked += button_Clicked;
+            button_no.Clicked += button_Clicked;
             flow_buttons.Controls.Add(button_no);
             flow_buttons.Controls.Add(button_yes);
             Controls.Add(text_instruction);
@@ -76,6 +120,15 @@ namespace controls
             Controls.Add(label_warning);
             Controls.Add(panel_drive);
             Controls.Add(label_header);
+        }
+
+        private void button_Clicked(ImageButton e)
+        {
+            // Yes answers true, No false.
+            if (Selection != null)
+            {
+                Selection(e == button_yes);
+            }
         }
     }
 }

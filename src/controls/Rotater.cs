@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -15,8 +16,14 @@ namespace controls
         public Rotater()
         {
             timer_.Interval = 100;
-            timer_.Tick += delegate { angle_ = (angle_ + 30) % 360; Invalidate(); };
+            timer_.Tick += timer_Tick;
             timer_.Start();
+        }
+
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            angle_ = (angle_ + 30) % 360;
+            Invalidate();
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -24,13 +31,17 @@ namespace controls
             base.OnPaint(e);
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
             using (Pen pen = new Pen(Color.FromArgb(0, 113, 197), 3))
+            {
                 e.Graphics.DrawArc(pen, 3, 3, Width - 7, Height - 7, angle_, 270);
+            }
         }
 
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
                 timer_.Dispose();
+            }
             base.Dispose(disposing);
         }
     }
