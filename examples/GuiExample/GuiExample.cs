@@ -38,9 +38,9 @@ static class GuiExample
 
         FlowLayoutPanel buttons = new FlowLayoutPanel();
         buttons.SetBounds(0, 460, 540, 30);
-        buttons.Controls.Add(PromptButton("Erase prompt", () => new gui.SecureErasePrompt()));
-        buttons.Controls.Add(PromptButton("Still frozen prompt", () => new gui.SecureEraseStillFrozenPrompt()));
-        buttons.Controls.Add(PromptButton("Rescan prompt", () => new gui.SecureEraseRescanPrompt()));
+        buttons.Controls.Add(PromptButton("Erase prompt", ShowDrive(new gui.SecureErasePrompt().prompt_erase, image, name)));
+        buttons.Controls.Add(PromptButton("Still frozen prompt", ShowDrive(new gui.SecureEraseStillFrozenPrompt().prompt, image, name)));
+        buttons.Controls.Add(PromptButton("Rescan prompt", new gui.SecureEraseRescanPrompt()));
         form.Controls.Add(buttons);
         Application.Run(form);
     }
@@ -53,26 +53,53 @@ static class GuiExample
     }
 
     /// <summary>
+    /// Fills a prompt's drive strip as the host does, with what the diagnostic screens show, and
+    /// gives the prompt's form.
+    /// </summary>
+    static Form ShowDrive(controls.Prompt prompt, Image image, string name)
+    {
+        prompt.DriveImage = image;
+        prompt.DriveText = "SSD";
+        prompt.DriveDescription = name;
+        return prompt.ParentForm;
+    }
+
+    /// <summary>
     /// A button that shows the prompt as a dialog and prints the answer.
     /// </summary>
-    static Button PromptButton(string text, Func<Form> create)
+    static Button PromptButton(string text, Form prompt)
     {
         Button button = new Button();
         button.Text = text;
         button.AutoSize = true;
-        button.Click += delegate
-        {
-            using (Form prompt = create())
-            {
-                Timer timer = new Timer();
-                timer.Interval = 3000;
-                timer.Tick += delegate { timer.Stop(); prompt.Close(); };
-                if (!prompt.ControlBox)
-                    timer.Start();
-                Console.WriteLine(text + ": " + prompt.ShowDialog());
-                timer.Dispose();
-            }
-        };
+        button.Tag = prompt;
+        button.Click += ShowPrompt;
         return button;
+    }
+
+    /// <summary>
+    /// Shows the button's prompt; one without a control box is closed after three seconds.
+    /// </summary>
+    static void ShowPrompt(object sender, EventArgs e)
+    {
+        Button button = (Button)sender;
+        Form prompt = (Form)button.Tag;
+        Timer timer = new Timer();
+        timer.Interval = 3000;
+        timer.Tag = prompt;
+        timer.Tick += ClosePrompt;
+        if (!prompt.ControlBox)
+        {
+            timer.Start();
+        }
+        Console.WriteLine(button.Text + ": " + prompt.ShowDialog());
+        timer.Dispose();
+    }
+
+    static void ClosePrompt(object sender, EventArgs e)
+    {
+        Timer timer = (Timer)sender;
+        timer.Stop();
+        ((Form)timer.Tag).Close();
     }
 }

@@ -89,13 +89,17 @@ namespace gui
         public event ShowHelpHandler ShowHelp;
 
         /// <summary>
-        /// Expects diagnostic to be set. It dereferences the field, then nulls it, so the panel
-        /// ignores later Start/Stop clicks and OtherTestFinished calls. Dispose(true) calls this
-        /// through AfterInitializeComponent.
+        /// Unhooks the events and nulls diagnostic, so the panel ignores later Start/Stop clicks
+        /// and OtherTestFinished calls; once it is null, nothing is left to unhook. Dispose(true)
+        /// calls this through AfterInitializeComponent.
         /// </summary>
         public void Clear()
         {
             this.Controls.Clear();
+            if (this.diagnostic == null)
+            {
+                return;
+            }
             this.diagnostic.Started -= new ToolboxFunction.StartedHandler(this.Started);
             this.diagnostic.Stopped -= new ToolboxFunction.StoppedHandler(this.Stopped);
             this.diagnostic.ReadScan_Started -= new ToolboxFunction.StartedHandler(this.ReadScan_Started);
@@ -232,8 +236,8 @@ namespace gui
         public delegate void ShowHelpHandler(string url);
 
         /// <summary>
-        /// Designer-only constructor. diagnostic stays null here, so InitializeGUI and Clear must
-        /// not be called on an instance built this way.
+        /// Designer-only constructor. diagnostic stays null here, so InitializeGUI must not be
+        /// called on an instance built this way.
         /// </summary>
         public FastDiagnosticPanel()
         {
@@ -537,11 +541,11 @@ namespace gui
         /// </summary>
         private void DataIntegrity_Started(object sender)
         {
-            if (this.image_data_integrity.InvokeRequired)
+            if (this.InvokeRequired)
             {
                 SetFunctionCallback method = new SetFunctionCallback(this.DataIntegrity_Started);
                 object[] args = new object[] { sender };
-                this.image_data_integrity.Invoke(method, args);
+                this.Invoke(method, args);
             }
             else
             {
@@ -595,11 +599,11 @@ namespace gui
         /// </summary>
         private void DataIntegrity_Stopped(object sender, [MarshalAs(UnmanagedType.U1)] bool is_passing, [MarshalAs(UnmanagedType.U1)] bool is_failing, [MarshalAs(UnmanagedType.U1)] bool is_dropped)
         {
-            if (this.image_data_integrity.InvokeRequired)
+            if (this.InvokeRequired)
             {
                 SetCompletionCallback method = new SetCompletionCallback(this.DataIntegrity_Stopped);
                 object[] args = new object[] { sender, is_passing, is_failing, is_dropped };
-                this.image_data_integrity.Invoke(method, args);
+                this.Invoke(method, args);
             }
             else
             {
@@ -614,11 +618,11 @@ namespace gui
 
         private void ReadScan_Started(object sender)
         {
-            if (this.image_read_scan.InvokeRequired)
+            if (this.InvokeRequired)
             {
                 SetFunctionCallback method = new SetFunctionCallback(this.ReadScan_Started);
                 object[] args = new object[] { sender };
-                this.image_read_scan.Invoke(method, args);
+                this.Invoke(method, args);
             }
             else
             {
@@ -663,11 +667,11 @@ namespace gui
 
         private void ReadScan_Stopped(object sender, [MarshalAs(UnmanagedType.U1)] bool is_passing, [MarshalAs(UnmanagedType.U1)] bool is_failing, [MarshalAs(UnmanagedType.U1)] bool is_dropped)
         {
-            if (this.image_read_scan.InvokeRequired)
+            if (this.InvokeRequired)
             {
                 SetCompletionCallback method = new SetCompletionCallback(this.ReadScan_Stopped);
                 object[] args = new object[] { sender, is_passing, is_failing, is_dropped };
-                this.image_read_scan.Invoke(method, args);
+                this.Invoke(method, args);
             }
             else
             {
@@ -694,11 +698,11 @@ namespace gui
         /// </summary>
         private void Started(object sender)
         {
-            if (this.image_read_scan.InvokeRequired)
+            if (this.InvokeRequired)
             {
                 SetFunctionCallback method = new SetFunctionCallback(this.Started);
                 object[] args = new object[] { sender };
-                this.image_read_scan.Invoke(method, args);
+                this.Invoke(method, args);
             }
             else
             {

@@ -269,13 +269,12 @@ namespace gui
         //START and END
         private void enabled(object sender)
         {
-            // Controls created by this panel share one UI thread, so checking any one of them is
-            // enough to decide whether to marshal. Invoke blocks the worker until the handler has
-            // run.
-            if (image_read_scan.InvokeRequired)
+            // Checked on the panel itself: a hidden child that was never drawn has no window and
+            // answers false on any thread. Invoke blocks the worker until the handler has run.
+            if (InvokeRequired)
             {
                 SetFunctionCallback d = new SetFunctionCallback(enabled);
-                image_read_scan.Invoke(d, new object[] { sender });
+                Invoke(d, new object[] { sender });
             }
             else
             {
@@ -313,10 +312,10 @@ namespace gui
         //READ SCAN
         private void function_enabled_ReadScan(object sender)
         {
-            if (image_read_scan.InvokeRequired)
+            if (InvokeRequired)
             {
                 SetFunctionCallback d = new SetFunctionCallback(function_enabled_ReadScan);
-                image_read_scan.Invoke(d, new object[] { sender });
+                Invoke(d, new object[] { sender });
             }
             else
             {
@@ -330,10 +329,10 @@ namespace gui
 
         private void function_completed_ReadScan(object sender, bool is_passing, bool is_failing, bool is_dropped)
         {
-            if (image_read_scan.InvokeRequired)
+            if (InvokeRequired)
             {
                 SetCompletionCallback d = new SetCompletionCallback(function_completed_ReadScan);
-                image_read_scan.Invoke(d, new object[] { sender, is_passing, is_failing, is_dropped });
+                Invoke(d, new object[] { sender, is_passing, is_failing, is_dropped });
             }
             else 
             {
@@ -346,10 +345,10 @@ namespace gui
         //DATA INTEGRITY TEST
         private void function_enabled_DataIntegrity(object sender)
         {
-            if (image_data_integrity.InvokeRequired)
+            if (InvokeRequired)
             {
                 SetFunctionCallback d = new SetFunctionCallback(function_enabled_DataIntegrity);
-                image_data_integrity.Invoke(d, new object[] { sender });
+                Invoke(d, new object[] { sender });
             }
             else
             {
@@ -362,10 +361,10 @@ namespace gui
 
         private void function_completed_DataIntegrity(object sender, bool is_passing, bool is_failing, bool is_dropped)
         {
-            if (image_data_integrity.InvokeRequired)
+            if (InvokeRequired)
             {
                 SetCompletionCallback d = new SetCompletionCallback(function_completed_DataIntegrity);
-                image_data_integrity.Invoke(d, new object[] { sender, is_passing, is_failing, is_dropped });
+                Invoke(d, new object[] { sender, is_passing, is_failing, is_dropped });
             }
             else
             {
