@@ -44,11 +44,9 @@ public class ATA : CommandSet
     /// </summary>
     private unsafe bool SendPassword(byte Command, String Password, Int32 Timeout)
     {
+        // stackalloc memory starts zeroed, as Send's task file does
         byte *block = stackalloc byte[512];
-        for (int i = 0; i < 512; i++)
-        {
-            block[i] = 0;
-        }
+
         for (int i = 0; i < Password.Length && i < 32; i++)
         {
             block[2 + i] = (byte)Password[i];
@@ -64,11 +62,6 @@ public class ATA : CommandSet
     public override unsafe bool RDMA(UInt64 LBA, UInt16 Sectors, byte *Data)
     {
         return Send(0x25, 0, LBA, Sectors, Data, DATA_IN | COMMAND_48BIT | USE_DMA, Sectors * 512UL, 30);
-    }
-
-    public override unsafe bool WDMA(UInt64 LBA, UInt16 Sectors, byte *Data)
-    {
-        return Send(0x35, 0, LBA, Sectors, Data, DATA_OUT | COMMAND_48BIT | USE_DMA, Sectors * 512UL, 30);
     }
 
     public override unsafe bool SMART(Byte Code, UInt16 Sectors, Byte *Data)
@@ -89,11 +82,6 @@ public class ATA : CommandSet
     public override bool EraseUnit(String Password)
     {
         return SendPassword(0xF4, Password, 7200);
-    }
-
-    public override bool SecurityUnlock(String Password)
-    {
-        return SendPassword(0xF2, Password, 10);
     }
 
     public override bool SecurityDisable(String Password)

@@ -17,7 +17,9 @@ public partial class DriveManager
         foreach (Drive drive in Drives)
         {
             if (drive.Info.IsRST || drive.Info.IsMSAHCI)
+            {
                 return true;
+            }
         }
         return false;
     }
@@ -29,8 +31,11 @@ public partial class DriveManager
     {
         foreach (Drive drive in Drives)
         {
+            // A missing value reads as 0
             if ((drive.Info.IsRST || drive.Info.IsMSAHCI) && Convert.ToInt32(Registry.GetValue(DIPMKey(drive.Info), "DIPM", 0)) == 0)
+            {
                 return false;
+            }
         }
         return IsDIPMSupported();
     }
@@ -40,7 +45,9 @@ public partial class DriveManager
         foreach (Drive drive in Drives)
         {
             if (drive.Info.IsRST || drive.Info.IsMSAHCI)
+            {
                 Registry.SetValue(DIPMKey(drive.Info), "DIPM", 1);
+            }
         }
         return IsDIPMEnabled();
     }
@@ -50,7 +57,9 @@ public partial class DriveManager
         foreach (Drive drive in Drives)
         {
             if (drive.Info.IsRST && drive.Info.IsRAIDVolume)
+            {
                 return true;
+            }
         }
         return false;
     }

@@ -24,11 +24,13 @@ public partial class DriveManager
     public string ToString(int index)
     {
         Drive drive = GetDrive(index);
+        DriveDescription info;
+
         if (drive == null)
         {
             return "";
         }
-        DriveDescription info = drive.Info;
+        info = drive.Info;
         return new DriveEntry(info.Letter[0], info.Number, info.SerialNumber, info.Firmware, info.ModelNumber, info.Bus,
             info.IsIntel, info.IsOS, info.IsConnectable, info.IsTrimmable, (Int32)info.Capacity).ToString();
     }
@@ -39,6 +41,7 @@ public partial class DriveManager
     public override string ToString()
     {
         List<string> rows = new List<string>();
+
         for (int i = 0; i < Drives.Count; i++)
         {
             rows.Add(ToString(i));
@@ -60,12 +63,12 @@ public partial class DriveManager
         BackgroundWorker worker = sender as BackgroundWorker;
         List<Drive> drives = new List<Drive>();
         List<PhysicalDiskInfo> disks = StorageStack.Disks();
+        CSMIInfo csmi;
 
         foreach (PhysicalDiskInfo disk in disks)
         {
             if (worker != null && worker.CancellationPending)
             {
-                e.Cancel = true;
                 break;
             }
             // Drives behind a CSMI controller are reached through the controller below.
@@ -88,11 +91,18 @@ public partial class DriveManager
         }
         foreach (int controller in StorageStack.CsmiControllers())
         {
-            CSMIInfo csmi = new CSMIInfo(controller);
-            for (int i = 0; csmi.Info.IsValid && i < csmi.Info.SASAddresses.Count && !(worker != null && worker.CancellationPending); i++)
+            csmi = new CSMIInfo(controller);
+            foreach (PhysicalDiskInfo disk in disks)
             {
-                long sas = csmi.Info.SASAddresses[i];
-                drives.Add(Describe(disks.Find(d => d.ControllerNumber == controller && d.SASAddress == sas), new CSMI_ATA(controller, sas), "CSMI"));
+                if (worker != null && worker.CancellationPending)
+                {
+                    break;
+                }
+                // The drives the controller reports
+                if (csmi.Info.IsValid && disk.ControllerNumber == controller && csmi.Info.SASAddresses.Contains(disk.SASAddress))
+                {
+                    drives.Add(Describe(disk, new CSMI_ATA(controller, disk.SASAddress), "CSMI"));
+                }
             }
         }
         if (worker != null && worker.CancellationPending)
@@ -108,6 +118,7 @@ public partial class DriveManager
     public static unsafe string AtaString(byte* identify, int word, int length)
     {
         char[] text = new char[length];
+
         for (int i = 0; i < length; i++)
         {
             text[i] = (char)identify[word * 2 + (i ^ 1)];
@@ -125,6 +136,7 @@ public partial class DriveManager
         Drive drive = new Drive(info, commandSet);
         FunctionsSupported functions = drive.SupportedFunctions;
         byte[] id = new byte[512];
+        ushort[] w = new ushort[256];
 
         info.Number = disk.Number;
         info.Letter = disk.Letter;
@@ -160,14 +172,20 @@ public partial class DriveManager
             info.IsConnectable = commandSet != null && commandSet.IdentifyDevice(p);
             if (info.IsConnectable)
             {
-                ushort[] w = new ushort[256];
                 Buffer.BlockCopy(id, 0, w, 0, 512);
                 info.CommandSet = "ATA";
                 info.ModelNumber = AtaString(p, 27, 40);
                 info.SerialNumber = AtaString(p, 10, 20);
                 info.Firmware = AtaString(p, 23, 8);
-                info.MaxLBA = (w[83] & 0x400) != 0 ? w[100] | (UInt64)w[101] << 16 | (UInt64)w[102] << 32 | (UInt64)w[103] << 48
-                                                   : w[60] | (UInt64)w[61] << 16;
+                // The 48-bit LBA count when 48-bit addressing is supported, else the 28-bit one
+                if ((w[83] & 0x400) != 0)
+                {
+                    info.MaxLBA = w[100] | (UInt64)w[101] << 16 | (UInt64)w[102] << 32 | (UInt64)w[103] << 48;
+                }
+                else
+                {
+                    info.MaxLBA = w[60] | (UInt64)w[61] << 16;
+                }
                 info.IsTrimmable = (w[169] & 1) != 0;
                 info.TrimSize = (UInt16)Math.Min(w[105] * 64, 65535);
                 info.IsSecurityFrozen = (w[128] & 8) != 0;
@@ -192,6 +210,15 @@ public partial class DriveManager
     /// </summary>
     public bool IsMultiDriveTypeSystem()
     {
-        return Drives.Exists(d => d.Info.IsHDD) && Drives.Exists(d => !d.Info.IsHDD);
+        int hdds = 0;
+
+        foreach (Drive drive in Drives)
+        {
+            if (drive.Info.IsHDD)
+            {
+                hdds++;
+            }
+        }
+        return hdds > 0 && hdds < Drives.Count;
     }
 }

@@ -7,11 +7,6 @@ public class Storage_SMARTPassthrough : ATA
 {
     Int32 PhysicalDrive = 0;
 
-    public override unsafe bool SendOpcode(byte *Data, byte *TaskFile, Int32 Flags, UInt64 Bytes, Int32 Timeout)
-    {
-        return StorageStack.AtaPassThrough(PhysicalDrive, TaskFile, TaskFile + 8, Data, (uint)Bytes, Flags);
-    }
-
     public Storage_SMARTPassthrough(Int32 PDrive)
     {
         bool constructed = false;

@@ -48,15 +48,19 @@ public static class Machine
     public static Dictionary<string, string> Read(string relativeFile)
     {
         Dictionary<string, string> values = new Dictionary<string, string>();
+        int eq;
+        string key;
+        string value;
+
         foreach (string line in Lines(relativeFile))
         {
-            int eq = line.IndexOf('=');
+            eq = line.IndexOf('=');
             if (eq < 0)
             {
                 continue;
             }
-            string key = line.Substring(0, eq).Trim().ToLowerInvariant();
-            string value = line.Substring(eq + 1).Trim();
+            key = line.Substring(0, eq).Trim().ToLowerInvariant();
+            value = line.Substring(eq + 1).Trim();
             values[key] = values.ContainsKey(key) ? values[key] + "\n" + value : value;
         }
         return values;
@@ -79,9 +83,11 @@ public static class Machine
         string path = PathOf(relativeFile);
         List<string> lines = new List<string>(File.Exists(path) ? File.ReadAllLines(path) : new string[0]);
         int at = -1;
+        int eq;
+
         for (int i = lines.Count - 1; i >= 0; i--)
         {
-            int eq = lines[i].IndexOf('=');
+            eq = lines[i].IndexOf('=');
             if (!lines[i].TrimStart().StartsWith("#") && eq > 0 && lines[i].Substring(0, eq).Trim().ToLowerInvariant() == key)
             {
                 lines.RemoveAt(i);

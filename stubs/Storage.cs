@@ -30,7 +30,7 @@ public class PhysicalDiskInfo
     public bool NoSeekPenalty;
 }
 
-public static unsafe partial class StorageStack
+public static unsafe class StorageStack
 {
     /// <summary>
     /// Numbers of the disks/&lt;n&gt;.txt descriptions, ascending.
@@ -39,11 +39,12 @@ public static unsafe partial class StorageStack
     {
         List<int> numbers = new List<int>();
         string folder = Machine.PathOf("disks");
+        int n;
+
         if (Directory.Exists(folder))
         {
             foreach (string file in Directory.GetFiles(folder, "*.txt"))
             {
-                int n;
                 if (int.TryParse(Path.GetFileNameWithoutExtension(file), out n))
                 {
                     numbers.Add(n);
@@ -71,10 +72,14 @@ public static unsafe partial class StorageStack
     public static List<PhysicalDiskInfo> Disks()
     {
         List<PhysicalDiskInfo> disks = new List<PhysicalDiskInfo>();
+        Dictionary<string, string> d;
+        PhysicalDiskInfo p;
+        string[] partition;
+
         foreach (int n in DiskNumbers())
         {
-            Dictionary<string, string> d = Machine.Read(DiskFile(n));
-            PhysicalDiskInfo p = new PhysicalDiskInfo();
+            d = Machine.Read(DiskFile(n));
+            p = new PhysicalDiskInfo();
             p.Number = n;
             p.BusType = Machine.Get(d, "bus", "SATA");
             p.Port = int.Parse(Machine.Get(d, "port", "0"));
@@ -82,7 +87,7 @@ public static unsafe partial class StorageStack
             p.ControllerNumber = int.Parse(Machine.Get(d, "csmi", "-1"));
             p.SASAddress = ParseLong(Machine.Get(d, "sas", "0"));
             p.RAIDVolume = Machine.Get(d, "raid", null);
-            string[] partition = Machine.Get(d, "partition", "").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            partition = Machine.Get(d, "partition", "").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             p.HasPartition = partition.Length == 2;
             if (p.HasPartition)
             {
@@ -104,32 +109,34 @@ public static unsafe partial class StorageStack
     }
 
     /// <summary>
-    /// IOCTL_ATA_PASS_THROUGH to \\.\PhysicalDrive&lt;n&gt;: only ATA/SATA drives visible to Windows
-    /// (not hidden behind a CSMI controller).
+    /// IOCTL_ATA_PASS_THROUGH to \\.\PhysicalDrive&lt;n&gt;: only ATA/SATA drives.
     /// </summary>
     public static bool AtaPassThrough(int physicalDrive, byte* previousTaskFile, byte* currentTaskFile, byte* data, uint dataBytes, int flags)
     {
-        Dictionary<string, string> d = Machine.Read(DiskFile(physicalDrive));
-        string bus = Machine.Get(d, "bus", "SATA");
-        if (d.ContainsKey("csmi") || (bus != "ATA" && bus != "SATA"))
+        string bus = Machine.Get(Machine.Read(DiskFile(physicalDrive)), "bus", "SATA");
+
+        // USB and 1394 drives take ATA commands through SCSI only
+        if (bus == "USB" || bus == "1394")
         {
             return false;
         }
-        return AtaDevice.Execute(physicalDrive, previousTaskFile, currentTaskFile, data, dataBytes, flags);
+        return ScsiAtaPassThrough(physicalDrive, previousTaskFile, currentTaskFile, data, dataBytes, flags);
     }
 
     /// <summary>
-    /// ATA through SCSI pass-through (SAT): ATA, SATA, USB and 1394 drives.
+    /// ATA through SCSI pass-through (SAT): ATA, SATA, USB and 1394 drives visible to Windows (not
+    /// hidden behind a CSMI controller).
     /// </summary>
     public static bool ScsiAtaPassThrough(int physicalDrive, byte* previousTaskFile, byte* currentTaskFile, byte* data, uint dataBytes, int flags)
     {
         Dictionary<string, string> d = Machine.Read(DiskFile(physicalDrive));
         string bus = Machine.Get(d, "bus", "SATA");
+
         if (d.ContainsKey("csmi") || (bus != "ATA" && bus != "SATA" && bus != "USB" && bus != "1394"))
         {
             return false;
         }
-        return AtaDevice.Execute(physicalDrive, previousTaskFile, currentTaskFile, data, dataBytes, flags);
+        return AtaDevice.Execute(physicalDrive, previousTaskFile, currentTaskFile, data, dataBytes);
     }
 
     public static List<int> CsmiControllers()
@@ -180,7 +187,7 @@ public static unsafe partial class StorageStack
         {
             if (p.ControllerNumber == controller && p.SASAddress == sasAddress)
             {
-                return AtaDevice.Execute(p.Number, previousTaskFile, currentTaskFile, data, dataBytes, flags);
+                return AtaDevice.Execute(p.Number, previousTaskFile, currentTaskFile, data, dataBytes);
             }
         }
         return false;
@@ -204,11 +211,13 @@ public static unsafe partial class StorageStack
     /// </summary>
     public static string VolumeRoot(string letter)
     {
+        string root;
+
         if (FindVolume(letter) == null)
         {
             return null;
         }
-        string root = Machine.PathOf(Path.Combine("volumes", letter.Trim().Substring(0, 1).ToUpperInvariant()));
+        root = Machine.PathOf(Path.Combine("volumes", letter.Trim().Substring(0, 1).ToUpperInvariant()));
         Directory.CreateDirectory(root);
         return root;
     }
@@ -218,7 +227,9 @@ public static unsafe partial class StorageStack
         long offset;
         int sectorsPerCluster;
         bool[] bitmap = GetVolumeBitmap(letter, out offset, out sectorsPerCluster);
-        totalBytes = freeBytes = 0;
+
+        totalBytes = 0;
+        freeBytes = 0;
         if (bitmap == null)
         {
             return false;
@@ -238,16 +249,22 @@ public static unsafe partial class StorageStack
     public static bool[] GetVolumeBitmap(string letter, out long partitionOffsetSectors, out int sectorsPerCluster)
     {
         PhysicalDiskInfo p = FindVolume(letter);
+        Dictionary<string, string> d;
+        bool[] bitmap;
+        long clusterBytes;
+        long next = 0;
+        long need;
+
         partitionOffsetSectors = 0;
         sectorsPerCluster = 8;
         if (p == null)
         {
             return null;
         }
-        Dictionary<string, string> d = Machine.Read(DiskFile(p.Number));
+        d = Machine.Read(DiskFile(p.Number));
         partitionOffsetSectors = p.PartitionOffset / 512;
         sectorsPerCluster = int.Parse(Machine.Get(d, "cluster", "8"));
-        bool[] bitmap = new bool[p.PartitionLength / 512 / sectorsPerCluster];
+        bitmap = new bool[p.PartitionLength / 512 / sectorsPerCluster];
         foreach (long[] range in Ranges(Machine.Get(d, "used", "")))
         {
             for (long c = range[0]; c <= range[1] && c < bitmap.LongLength; c++)
@@ -255,17 +272,19 @@ public static unsafe partial class StorageStack
                 bitmap[c] = true;
             }
         }
-        long clusterBytes = sectorsPerCluster * 512L;
-        long next = 0;
+        clusterBytes = sectorsPerCluster * 512L;
         foreach (string file in Directory.GetFiles(VolumeRoot(letter), "*", SearchOption.AllDirectories))
         {
-            for (long need = (new FileInfo(file).Length + clusterBytes - 1) / clusterBytes; need > 0 && next < bitmap.LongLength; next++)
+            // The file's clusters, rounded up, take the next free ones
+            need = (new FileInfo(file).Length + clusterBytes - 1) / clusterBytes;
+            while (need > 0 && next < bitmap.LongLength)
             {
                 if (!bitmap[next])
                 {
                     bitmap[next] = true;
                     need--;
                 }
+                next++;
             }
         }
         return bitmap;
@@ -277,9 +296,11 @@ public static unsafe partial class StorageStack
     internal static List<long[]> Ranges(string text)
     {
         List<long[]> ranges = new List<long[]>();
+        string[] ends;
+
         foreach (string part in text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
         {
-            string[] ends = part.Split('-');
+            ends = part.Split('-');
             ranges.Add(new long[] { ParseLong(ends[0]), ParseLong(ends[ends.Length - 1]) });
         }
         return ranges;

@@ -13,34 +13,30 @@ internal static unsafe class AtaDevice
     private static readonly List<int> prepared_ = new List<int>();
 
     /// <summary>
-    /// Runs one command given as the pass-through task files; writes status/error back into the current
-    /// task file ([0] error, [6] status) and returns false when the drive aborts it.
+    /// Runs one command given as the pass-through task files; false when the drive aborts it. LBA and
+    /// count are those of 48-bit commands: the previous task file holds their high bytes.
     /// </summary>
-    public static bool Execute(int number, byte* prev, byte* cur, byte* data, uint bytes, int flags)
-    {
-        bool wasPrepared = prepared_.Remove(number);
-        bool ok = Run(number, wasPrepared, prev, cur, data, bytes, flags);
-        cur[0] = (byte)(ok ? 0 : 0x04);
-        cur[6] = (byte)(ok ? 0x50 : 0x51);
-        return ok;
-    }
-
-    private static bool Run(int number, bool wasPrepared, byte* prev, byte* cur, byte* data, uint bytes, int flags)
+    public static bool Execute(int number, byte* prev, byte* cur, byte* data, uint bytes)
     {
         string file = StorageStack.DiskFile(number);
         Dictionary<string, string> d = Machine.Read(file);
+        string image = Machine.PathOf("disks/" + number + ".img");
+        bool wasPrepared = prepared_.Remove(number);
+        long lba;
+        int count;
+        long sectors;
+        ulong entry;
+        long start;
+        long length;
+        long size;
+
         if (d.Count == 0)
         {
             return false;
         }
-        bool ext = (flags & 8) != 0;
-        long lba = ext ? cur[2] | cur[3] << 8 | cur[4] << 16 | (long)prev[2] << 24 | (long)prev[3] << 32 | (long)prev[4] << 40
-                       : cur[2] | cur[3] << 8 | cur[4] << 16 | (long)(cur[5] & 0xF) << 24;
-        int count = ext ? prev[1] << 8 | cur[1] : cur[1];
-        count = count != 0 ? count : (ext ? 65536 : 256);
-        long sectors = StorageStack.ParseLong(Machine.Get(d, "sectors", "0"));
-        bool security = Flag(d, "security"), frozen = Flag(d, "frozen"), locked = Flag(d, "locked");
-        string image = Machine.PathOf("disks/" + Machine.Get(d, "image", number + ".img"));
+        lba = (long)cur[2] | (long)cur[3] << 8 | (long)cur[4] << 16 | (long)prev[2] << 24 | (long)prev[3] << 32 | (long)prev[4] << 40;
+        count = prev[1] << 8 | cur[1];
+        sectors = StorageStack.ParseLong(Machine.Get(d, "sectors", "0"));
         switch (cur[6])
         {
             case 0xEC: // IDENTIFY DEVICE
@@ -53,8 +49,7 @@ internal static unsafe class AtaDevice
             case 0xB0: // SMART
                 return Smart(d, cur, data, bytes);
             case 0x25: // READ DMA EXT
-            case 0xC8: // READ DMA
-                if (locked || lba + count > sectors || bytes < count * 512u)
+                if (lba + count > sectors || bytes < count * 512u)
                 {
                     return false;
                 }
@@ -65,48 +60,61 @@ internal static unsafe class AtaDevice
                         return false;
                     }
                 }
-                Wake(file, d);
+                // A read wakes the drive from standby
+                if (d.ContainsKey("standby"))
+                {
+                    Machine.Set(file, "standby", null);
+                }
                 ReadImage(image, lba * 512, data, count * 512);
                 return true;
-            case 0x35: // WRITE DMA EXT
-            case 0xCA: // WRITE DMA
-                if (locked || lba + count > sectors || bytes < count * 512u)
-                {
-                    return false;
-                }
-                Wake(file, d);
-                WriteImage(image, lba * 512, data, count * 512L);
-                return true;
             case 0x06: // DATA SET MANAGEMENT (TRIM): count 512-byte blocks of 8-byte range entries
-                if (locked || !Flag(d, "trim") || (cur[0] & 1) == 0 || bytes < count * 512u)
+                if (!Flag(d, "trim") || (cur[0] & 1) == 0 || bytes < count * 512u)
                 {
                     return false;
                 }
                 for (int i = 0; i < count * 64; i++)
                 {
-                    ulong entry = ((ulong*)data)[i];
-                    long start = (long)(entry & 0xFFFFFFFFFFFFUL), length = (long)(entry >> 48);
+                    // An entry: 48-bit starting LBA, 16-bit sector count (0 for an unused entry)
+                    entry = ((ulong*)data)[i];
+                    start = (long)(entry & 0xFFFFFFFFFFFFUL);
+                    length = (long)(entry >> 48);
                     if (length != 0 && start + length > sectors)
                     {
                         return false;
                     }
-                    long size = File.Exists(image) ? new FileInfo(image).Length : 0;
+                    // Sectors past the end of the image read as zeros already
+                    size = File.Exists(image) ? new FileInfo(image).Length : 0;
                     if (length != 0 && start * 512 < size)
                     {
-                        WriteImage(image, start * 512, null, Math.Min(length * 512, size - start * 512));
+                        ZeroImage(image, start * 512, Math.Min(length * 512, size - start * 512));
                     }
                 }
                 return true;
             case 0xE0: // STANDBY IMMEDIATE
                 Machine.Set(file, "standby", "1");
                 return true;
+            case 0xF1: // SECURITY SET PASSWORD
+            case 0xF3: // SECURITY ERASE PREPARE
+            case 0xF4: // SECURITY ERASE UNIT
+            case 0xF6: // SECURITY DISABLE PASSWORD
+                return Security(number, wasPrepared, file, d, cur[6], data, bytes, image);
         }
-        // SECURITY SET PASSWORD / UNLOCK / ERASE PREPARE / ERASE UNIT / DISABLE PASSWORD
-        if (!security || frozen || cur[6] < 0xF1 || cur[6] > 0xF6)
+        return false;
+    }
+
+    /// <summary>
+    /// The security commands, refused while frozen. All but ERASE PREPARE carry the user password at word 1.
+    /// </summary>
+    private static bool Security(int number, bool wasPrepared, string file, Dictionary<string, string> d, byte command, byte* data, uint bytes, string image)
+    {
+        string password;
+        bool match;
+
+        if (!Flag(d, "security") || Flag(d, "frozen"))
         {
             return false;
         }
-        if (cur[6] == 0xF3)
+        if (command == 0xF3)
         {
             prepared_.Add(number);
             return true;
@@ -115,63 +123,38 @@ internal static unsafe class AtaDevice
         {
             return false;
         }
-        string password = Encoding.ASCII.GetString(Bytes(data + 2, 32)).TrimEnd('\0');
-        bool match = password == Machine.Get(d, "password", null);
-        switch (cur[6])
+        password = new String((sbyte*)data, 2, 32, Encoding.ASCII).TrimEnd('\0');
+        match = password == Machine.Get(d, "password", null);
+        if (command == 0xF1)
         {
-            case 0xF1:
-                if (locked)
-                {
-                    return false;
-                }
-                Machine.Set(file, "password", password);
-                return true;
-            case 0xF2:
-                if (match)
-                {
-                    Machine.Set(file, "locked", null);
-                }
-                return match;
-            case 0xF4:
-                if (!wasPrepared || !match || !d.ContainsKey("password"))
-                {
-                    return false;
-                }
-                File.Delete(image);
-                foreach (string key in new string[] { "password", "locked", "partition", "letter", "fs", "used", "dynamic", "boot" })
-                {
-                    Machine.Set(file, key, null);
-                }
-                return true;
-            case 0xF6:
-                if (locked || !match)
-                {
-                    return false;
-                }
-                Machine.Set(file, "password", null);
-                return true;
+            Machine.Set(file, "password", password);
+            return true;
         }
-        return false;
+        if (!match)
+        {
+            return false;
+        }
+        if (command == 0xF4)
+        {
+            if (!wasPrepared)
+            {
+                return false;
+            }
+            File.Delete(image);
+            foreach (string key in new string[] { "password", "partition", "letter", "fs", "used", "dynamic", "boot" })
+            {
+                Machine.Set(file, key, null);
+            }
+            return true;
+        }
+        // DISABLE PASSWORD
+        Machine.Set(file, "password", null);
+        return true;
     }
 
     private static bool Flag(Dictionary<string, string> d, string key)
     {
         return Machine.Get(d, key, "0") == "1";
-    }
-
-    private static byte[] Bytes(byte* p, int n)
-    {
-        byte[] b = new byte[n];
-        Marshal.Copy((IntPtr)p, b, 0, n);
-        return b;
-    }
-
-    private static void Wake(string file, Dictionary<string, string> d)
-    {
-        if (d.ContainsKey("standby"))
-        {
-            Machine.Set(file, "standby", null);
-        }
     }
 
     /// <summary>
@@ -180,41 +163,42 @@ internal static unsafe class AtaDevice
     private static void ReadImage(string image, long offset, byte* data, int length)
     {
         byte[] buffer = new byte[length];
+        int done = 0;
+        int n;
+
         if (File.Exists(image))
         {
             using (FileStream fs = new FileStream(image, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                if (offset < fs.Length)
+                fs.Position = offset;
+                do
                 {
-                    fs.Position = offset;
-                    int done = 0, n;
-                    while (done < length && (n = fs.Read(buffer, done, length - done)) > 0)
-                    {
-                        done += n;
-                    }
+                    n = fs.Read(buffer, done, length - done);
+                    done += n;
                 }
+                while (n > 0 && done < length);
             }
         }
         Marshal.Copy(buffer, 0, (IntPtr)data, length);
     }
 
     /// <summary>
-    /// Writes data (zeros when null) into the image, which grows sparsely as needed.
+    /// Writes zeros into the image, in pieces of at most 1 MiB.
     /// </summary>
-    private static void WriteImage(string image, long offset, byte* data, long length)
+    private static void ZeroImage(string image, long offset, long length)
     {
-        using (FileStream fs = new FileStream(image, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite))
+        byte[] zeros = new byte[Math.Min(length, 1 << 20)];
+        long done = 0;
+        int n;
+
+        using (FileStream fs = new FileStream(image, FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
         {
             fs.Position = offset;
-            byte[] buffer = new byte[Math.Min(length, 1 << 20)];
-            for (long done = 0; done < length; done += buffer.Length)
+            while (done < length)
             {
-                int n = (int)Math.Min(buffer.Length, length - done);
-                if (data != null)
-                {
-                    Marshal.Copy((IntPtr)(data + done), buffer, 0, n);
-                }
-                fs.Write(buffer, 0, n);
+                n = (int)Math.Min(zeros.Length, length - done);
+                fs.Write(zeros, 0, n);
+                done += n;
             }
         }
     }
@@ -231,29 +215,54 @@ internal static unsafe class AtaDevice
         }
     }
 
+    /// <summary>
+    /// IDENTIFY DEVICE data from the description, with its signature and checksum in word 255.
+    /// </summary>
     private static byte[] Identify(Dictionary<string, string> d)
     {
         ushort[] w = new ushort[256];
         long sectors = StorageStack.ParseLong(Machine.Get(d, "sectors", "0"));
-        bool smart = Flag(d, "smart"), security = Flag(d, "security"), trim = Flag(d, "trim");
+        byte[] b = new byte[512];
+
         PutString(w, 10, 20, Machine.Get(d, "serial", ""));
         PutString(w, 23, 8, Machine.Get(d, "firmware", ""));
         PutString(w, 27, 40, Machine.Get(d, "model", ""));
         w[60] = (ushort)Math.Min(sectors, 0x0FFFFFFF);
         w[61] = (ushort)(Math.Min(sectors, 0x0FFFFFFF) >> 16);
-        w[82] = (ushort)((smart ? 1 : 0) | (security ? 2 : 0));
         w[83] = 0x4400;
-        w[85] = (ushort)((smart ? 1 : 0) | (d.ContainsKey("password") ? 2 : 0));
-        w[89] = (ushort)(security ? 1 : 0);
         for (int i = 0; i < 4; i++)
         {
             w[100 + i] = (ushort)(sectors >> (16 * i));
         }
-        w[105] = (ushort)(trim ? 8 : 0);
-        w[128] = (ushort)(security ? 1 | (d.ContainsKey("password") ? 2 : 0) | (Flag(d, "locked") ? 4 : 0) | (Flag(d, "frozen") ? 8 : 0) : 0);
-        w[169] = (ushort)(trim ? 1 : 0);
+        // SMART supported and enabled
+        if (Flag(d, "smart"))
+        {
+            w[82] |= 1;
+            w[85] |= 1;
+        }
+        // Security enabled: a user password is set
+        if (d.ContainsKey("password"))
+        {
+            w[85] |= 2;
+        }
+        // Security supported, its erase time, and its state: supported, enabled (as in word 85), frozen
+        if (Flag(d, "security"))
+        {
+            w[82] |= 2;
+            w[89] = 1;
+            w[128] = (ushort)(1 | (w[85] & 2));
+            if (Flag(d, "frozen"))
+            {
+                w[128] |= 8;
+            }
+        }
+        // TRIM supported, up to 8 blocks a DATA SET MANAGEMENT command
+        if (Flag(d, "trim"))
+        {
+            w[105] = 8;
+            w[169] = 1;
+        }
         w[217] = (ushort)(Flag(d, "ssd") ? 1 : int.Parse(Machine.Get(d, "rpm", "7200")));
-        byte[] b = new byte[512];
         Buffer.BlockCopy(w, 0, b, 0, 512);
         b[510] = 0xA5;
         Checksum(b);
@@ -263,6 +272,7 @@ internal static unsafe class AtaDevice
     private static void Checksum(byte[] b)
     {
         int sum = 0;
+
         for (int i = 0; i < 511; i++)
         {
             sum += b[i];
@@ -271,59 +281,47 @@ internal static unsafe class AtaDevice
     }
 
     /// <summary>
-    /// SMART (B0h, LBA mid/high 4Fh/C2h): D0 READ DATA, D1 READ THRESHOLDS, D8 ENABLE, DA RETURN STATUS.
+    /// SMART (B0h, LBA mid/high 4Fh/C2h): D0 READ DATA, D1 READ THRESHOLDS.
     /// attr= lines: id(hex) flags(hex) value worst threshold raw.
     /// </summary>
     private static bool Smart(Dictionary<string, string> d, byte* cur, byte* data, uint bytes)
     {
-        if (!Flag(d, "smart") || cur[3] != 0x4F || cur[4] != 0xC2)
+        byte[] table = new byte[512];
+        string[] attrs;
+        string[] f;
+        int at;
+        ushort attrFlags;
+        long raw;
+
+        if (!Flag(d, "smart") || cur[3] != 0x4F || cur[4] != 0xC2 || (cur[0] != 0xD0 && cur[0] != 0xD1) || bytes < 512)
         {
             return false;
         }
-        byte[] table = new byte[512];
-        bool exceeded = false;
-        string[] attrs = Machine.Get(d, "attr", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        attrs = Machine.Get(d, "attr", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < attrs.Length && i < 30; i++)
         {
-            string[] f = attrs[i].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-            int at = 2 + i * 12;
-            ushort attrFlags = Convert.ToUInt16(f[1], 16);
-            byte value = byte.Parse(f[2]), threshold = byte.Parse(f[4]);
-            long raw = StorageStack.ParseLong(f[5]);
-            exceeded |= threshold != 0 && value <= threshold;
+            f = attrs[i].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            at = 2 + i * 12;
             table[at] = Convert.ToByte(f[0], 16);
+            // A thresholds entry holds the id and the threshold only
             if (cur[0] == 0xD1)
             {
-                table[at + 1] = threshold;
+                table[at + 1] = byte.Parse(f[4]);
                 continue;
             }
+            attrFlags = Convert.ToUInt16(f[1], 16);
+            raw = StorageStack.ParseLong(f[5]);
             table[at + 1] = (byte)attrFlags;
             table[at + 2] = (byte)(attrFlags >> 8);
-            table[at + 3] = value;
+            table[at + 3] = byte.Parse(f[2]);
             table[at + 4] = byte.Parse(f[3]);
             for (int k = 0; k < 6; k++)
             {
                 table[at + 5 + k] = (byte)(raw >> (8 * k));
             }
         }
-        switch (cur[0])
-        {
-            case 0xD0:
-            case 0xD1:
-                if (bytes < 512)
-                {
-                    return false;
-                }
-                Checksum(table);
-                Marshal.Copy(table, 0, (IntPtr)data, 512);
-                return true;
-            case 0xD8:
-                return true;
-            case 0xDA:
-                cur[3] = (byte)(exceeded ? 0xF4 : 0x4F);
-                cur[4] = (byte)(exceeded ? 0x2C : 0xC2);
-                return true;
-        }
-        return false;
+        Checksum(table);
+        Marshal.Copy(table, 0, (IntPtr)data, 512);
+        return true;
     }
 }

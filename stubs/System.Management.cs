@@ -1,5 +1,4 @@
 // Stand-in for Windows Management Instrumentation (System.Management), which Mono does not implement: Win32_Service, Win32_OperatingSystem and Win32_Battery from the machine folder.
-using System.Collections;
 using System.Collections.Generic;
 using System.ServiceProcess;
 
@@ -17,11 +16,16 @@ namespace System.Management
         public object GetPropertyValue(string propertyName)
         {
             if (!Properties.ContainsKey(propertyName))
+            {
                 throw new ManagementException("Not found");
+            }
             return Properties[propertyName];
         }
 
-        public void SetPropertyValue(string propertyName, object propertyValue) { Properties[propertyName] = propertyValue; }
+        public void SetPropertyValue(string propertyName, object propertyValue)
+        {
+            Properties[propertyName] = propertyValue;
+        }
     }
 
     public class ManagementObject : ManagementBaseObject
@@ -36,26 +40,37 @@ namespace System.Management
         public ManagementObject(ManagementPath path)
         {
             string[] parts = path.RelativePath.Split(new char[] { '.', '=' }, 3);
+
             if (parts[0] != "Win32_Service" || !parts[1].Equals("Name", StringComparison.OrdinalIgnoreCase))
+            {
                 throw new ManagementException("Invalid object path");
+            }
             service = ServiceTable.Find(parts[2].Trim('\'', '"'));
             ManagementClass.FillService(this, service);
         }
 
-        public ManagementBaseObject GetMethodParameters(string methodName) { return new ManagementBaseObject(); }
+        public ManagementBaseObject GetMethodParameters(string methodName)
+        {
+            return new ManagementBaseObject();
+        }
 
         /// <summary>
         /// Win32_Service.ChangeStartMode: writes the new start mode to services.txt.
         /// </summary>
         public ManagementBaseObject InvokeMethod(string methodName, ManagementBaseObject inParameters, object options)
         {
+            string mode;
+            ManagementBaseObject result = new ManagementBaseObject();
+
             if (methodName != "ChangeStartMode" || service == null)
+            {
                 throw new ManagementException("Method not found");
-            string mode = (string)inParameters.GetPropertyValue("StartMode");
+            }
+            mode = (string)inParameters.GetPropertyValue("StartMode");
+            // Win32_Service reports the start mode Automatic as Auto
             service[1] = (mode == "Automatic") ? "Auto" : mode;
             ServiceTable.Save(service);
             ManagementClass.FillService(this, service);
-            ManagementBaseObject result = new ManagementBaseObject();
             result.SetPropertyValue("ReturnValue", 0u);
             return result;
         }
@@ -72,40 +87,48 @@ namespace System.Management
     {
         private string className;
 
-        public ManagementClass(string path) { className = path.Substring(path.LastIndexOf(':') + 1); }
+        public ManagementClass(string path)
+        {
+            className = path.Substring(path.LastIndexOf(':') + 1);
+        }
 
         public ManagementObjectCollection GetInstances()
         {
             ManagementObjectCollection instances = new ManagementObjectCollection();
-            Dictionary<string, string> machine = (className == "Win32_Service") ? null : Machine.Read("machine.txt");
+            Dictionary<string, string> machine = Machine.Read("machine.txt");
+            ManagementObject instance;
+            int batteries;
+
             if (className == "Win32_Service")
             {
                 foreach (string[] service in ServiceTable.All())
                 {
-                    ManagementObject instance = new ManagementObject();
+                    instance = new ManagementObject();
                     FillService(instance, service);
-                    instances.Items.Add(instance);
+                    instances.Add(instance);
                 }
             }
             else if (className == "Win32_OperatingSystem")
             {
-                ManagementObject os = new ManagementObject();
-                os.SetPropertyValue("Version", OSVersion(machine["os"]));
-                os.SetPropertyValue("ProductType", UInt32.Parse(Machine.Get(machine, "producttype", "1")));
-                instances.Items.Add(os);
+                instance = new ManagementObject();
+                instance.SetPropertyValue("Version", OSVersion(machine["os"]));
+                instance.SetPropertyValue("ProductType", UInt32.Parse(Machine.Get(machine, "producttype", "1")));
+                instances.Add(instance);
             }
             else if (className == "Win32_Battery")
             {
-                int batteries = Int32.Parse(Machine.Get(machine, "batteries", "0"));
+                batteries = Int32.Parse(Machine.Get(machine, "batteries", "0"));
                 for (int i = 0; i < batteries; i++)
                 {
-                    ManagementObject battery = new ManagementObject();
-                    battery.SetPropertyValue("DeviceID", "Battery " + i);
-                    instances.Items.Add(battery);
+                    instance = new ManagementObject();
+                    instance.SetPropertyValue("DeviceID", "Battery " + i);
+                    instances.Add(instance);
                 }
             }
             else
+            {
                 throw new ManagementException("Invalid class");
+            }
             return instances;
         }
 
@@ -130,30 +153,40 @@ namespace System.Management
         {
             instance.SetPropertyValue("Name", service[0]);
             instance.SetPropertyValue("StartMode", service[1]);
-            instance.SetPropertyValue("State", service[2]);
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    /// <summary>
+    /// The instances of a class, in a list; GetEnumerator gives WMI's enumerator type.
+    /// </summary>
+    public class ManagementObjectCollection : List<ManagementBaseObject>
     {
-        internal List<ManagementBaseObject> Items = new List<ManagementBaseObject>();
-
-        public int Count { get { return Items.Count; } }
-
-        public ManagementObjectEnumerator GetEnumerator() { return new ManagementObjectEnumerator(Items); }
-
-        IEnumerator IEnumerable.GetEnumerator() { return Items.GetEnumerator(); }
+        public new ManagementObjectEnumerator GetEnumerator()
+        {
+            return new ManagementObjectEnumerator(this);
+        }
 
         public class ManagementObjectEnumerator
         {
-            private List<ManagementBaseObject> items;
-            private int index = -1;
+            private List<ManagementBaseObject>.Enumerator items;
 
-            internal ManagementObjectEnumerator(List<ManagementBaseObject> items) { this.items = items; }
+            internal ManagementObjectEnumerator(List<ManagementBaseObject> list)
+            {
+                items = list.GetEnumerator();
+            }
 
-            public bool MoveNext() { return ++index < items.Count; }
+            public bool MoveNext()
+            {
+                return items.MoveNext();
+            }
 
-            public ManagementBaseObject Current { get { return items[index]; } }
+            public ManagementBaseObject Current
+            {
+                get
+                {
+                    return items.Current;
+                }
+            }
         }
     }
 }

@@ -10,16 +10,23 @@ namespace System.ServiceProcess
     {
         private string name;
 
-        public ServiceController(string name) { this.name = name; }
+        public ServiceController(string name)
+        {
+            this.name = name;
+        }
 
         public ServiceControllerStatus Status
         {
-            get { return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), ServiceTable.Find(name)[2], true); }
+            get
+            {
+                return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), ServiceTable.Find(name)[2], true);
+            }
         }
 
         public void Stop()
         {
             string[] service = ServiceTable.Find(name);
+
             service[2] = "Stopped";
             ServiceTable.Save(service);
         }
@@ -33,25 +40,37 @@ namespace System.ServiceProcess
         internal static List<string[]> All()
         {
             List<string[]> services = new List<string[]>();
+
             foreach (string line in Machine.Lines("services.txt"))
+            {
                 services.Add(line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+            }
             return services;
         }
 
         internal static string[] Find(string name)
         {
             foreach (string[] service in All())
+            {
                 if (service[0].Equals(name, StringComparison.OrdinalIgnoreCase))
+                {
                     return service;
+                }
+            }
             throw new InvalidOperationException("Service " + name + " was not found on computer '.'.");
         }
 
         internal static void Save(string[] service)
         {
             string[] lines = File.ReadAllLines(Machine.PathOf("services.txt"));
+
             for (int i = 0; i < lines.Length; i++)
+            {
                 if (lines[i].Trim().Split(' ', '\t')[0].Equals(service[0], StringComparison.OrdinalIgnoreCase))
+                {
                     lines[i] = string.Join(" ", service);
+                }
+            }
             File.WriteAllLines(Machine.PathOf("services.txt"), lines);
         }
     }

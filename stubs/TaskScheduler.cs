@@ -17,18 +17,26 @@ namespace TaskScheduler
     {
         public void Connect(object serverName, object user, object domain, object password) { }
 
-        public ITaskFolder GetFolder(string path) { return new TaskFolder(path.TrimEnd('\\')); }
+        public ITaskFolder GetFolder(string path)
+        {
+            return new TaskFolder(path.TrimEnd('\\'));
+        }
 
         private class TaskFolder : ITaskFolder
         {
             private string path;
 
-            public TaskFolder(string path) { this.path = path; }
+            public TaskFolder(string path)
+            {
+                this.path = path;
+            }
 
             public IRegisteredTask GetTask(string name)
             {
                 if (path + "\\" + name != DefragTask.TaskPath || !Machine.Read("machine.txt").ContainsKey("defrag"))
+                {
                     throw new FileNotFoundException("The system cannot find the file specified.", name);
+                }
                 return new DefragTask();
             }
         }
@@ -39,8 +47,14 @@ namespace TaskScheduler
 
             public bool Enabled
             {
-                get { return Machine.Read("machine.txt")["defrag"] == "enabled"; }
-                set { Machine.Set("machine.txt", "defrag", value ? "enabled" : "disabled"); }
+                get
+                {
+                    return Machine.Read("machine.txt")["defrag"] == "enabled";
+                }
+                set
+                {
+                    Machine.Set("machine.txt", "defrag", value ? "enabled" : "disabled");
+                }
             }
         }
     }
