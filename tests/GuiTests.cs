@@ -27,7 +27,13 @@ public class GuiTests
             form.Show();
             All(panel).OfType<controls.Button_Activity>().First(b => b.Text == "Start").PerformClick();
             Pump(() => All(panel).OfType<RichTextBox>().Count(r => r.Text == "Passed" && r.ForeColor == System.Drawing.Color.Green) == 2);
-            Assert.All(All(panel).OfType<controls.CustomProgressBar>(), bar => Assert.Equal(100, bar.Percent));
+            // The bars were made on the UI thread, so they still redraw.
+            Assert.All(All(panel).OfType<controls.CustomProgressBar>(), bar => Assert.True(bar.Percent == 100 && !bar.InvokeRequired));
+            // The panel may be cleared before the form disposes it.
+            if (panelType.GetMethod("Clear") != null)
+            {
+                panelType.GetMethod("Clear").Invoke(panel, null);
+            }
         }
     }
 
