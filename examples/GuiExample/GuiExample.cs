@@ -14,7 +14,15 @@ static class GuiExample
     {
         DriveManager manager = new DriveManager();
         manager.CreateDriveCollection();
-        int index = manager.Drives.FindIndex(d => d.Info.IsIntel);
+        int index = -1;
+        // The first IsIntel drive: the last one found counting down
+        for (int i = manager.Drives.Count - 1; i >= 0; i--)
+        {
+            if (manager.Drives[i].Info.IsIntel)
+            {
+                index = i;
+            }
+        }
         if (index < 0)
         {
             Console.WriteLine("No IsIntel drive in the machine folder.");
