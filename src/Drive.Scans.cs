@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 
 public unsafe partial class Drive
 {
@@ -10,19 +11,29 @@ public unsafe partial class Drive
     public DiagnosticStatus ReadScan(bool full)
     {
         const ushort chunk = 2048;
-        stop_ = false;
         ulong total = Info.MaxLBA;
-        ulong step = full ? chunk : Math.Max(chunk, total / 100);
+        ulong step = chunk;
+        ushort sectors;
         byte[] buffer = new byte[chunk * 512];
+
+        stop_ = false;
+        if (!full)
+        {
+            step = Math.Max(chunk, total / 100);
+        }
         fixed (byte* data = buffer)
         {
             for (ulong lba = 0; lba < total; lba += step)
             {
                 if (stop_)
+                {
                     return DiagnosticStatus.STOPPED;
-                ushort sectors = (ushort)Math.Min(chunk, total - lba);
+                }
+                sectors = (ushort)Math.Min(chunk, total - lba);
                 if (!commandSet_.RDMA(lba, sectors, data))
+                {
                     return DiagnosticStatus.ERROR_FAILED;
+                }
                 OnUpdateProgress((int)((lba + sectors) * 100 / total));
             }
         }
@@ -36,30 +47,53 @@ public unsafe partial class Drive
     public DiagnosticStatus DataIntegrityScan(bool full)
     {
         const int block = 64 * 1024;
-        ulong totalBytes, freeBytes;
+        ulong totalBytes;
+        ulong freeBytes;
+        long blocks;
+        string path;
+        byte[] pattern = new byte[block];
+        byte[] readBack = new byte[block];
+
         stop_ = false;
         if (!StorageStack.GetDiskFreeSpace(Info.Letter, out totalBytes, out freeBytes) || freeBytes < block)
+        {
             return DiagnosticStatus.ERROR_NO_FREE_SPACE;
-        long blocks = (long)(full ? freeBytes / 10 * 9 : Math.Min(freeBytes / 2, 8UL << 20)) / block;
-        string path = Path.Combine(StorageStack.VolumeRoot(Info.Letter), "DataIntegrityScan.tmp");
-        byte[] pattern = new byte[block], readBack = new byte[block];
+        }
+        if (full)
+        {
+            blocks = (long)(freeBytes / 10 * 9) / block;
+        }
+        else
+        {
+            blocks = (long)Math.Min(freeBytes / 2, 8UL << 20) / block;
+        }
+        path = Path.Combine(StorageStack.VolumeRoot(Info.Letter), "DataIntegrityScan.tmp");
         try
         {
             using (FileStream file = new FileStream(path, FileMode.Create, FileAccess.ReadWrite, FileShare.None, block, FileOptions.WriteThrough))
             {
+                // Pass 0 writes the blocks, pass 1 reads them back and compares.
                 for (int pass = 0; pass < 2; pass++)
                 {
                     file.Position = 0;
                     for (long i = 0; i < blocks; i++)
                     {
                         if (stop_)
+                        {
                             return DiagnosticStatus.STOPPED;
+                        }
                         for (int j = 0; j < block; j++)
+                        {
                             pattern[j] = (byte)(j ^ (i * 37));
+                        }
                         if (pass == 0)
+                        {
                             file.Write(pattern, 0, block);
-                        else if (file.Read(readBack, 0, block) != block || !Same(pattern, readBack))
+                        }
+                        else if (file.Read(readBack, 0, block) != block || !pattern.SequenceEqual(readBack))
+                        {
                             return DiagnosticStatus.ERROR_FAILED;
+                        }
                         OnUpdateProgress((int)(pass * 50 + (i + 1) * 50 / blocks));
                     }
                     file.Flush(true);
@@ -75,13 +109,5 @@ public unsafe partial class Drive
             File.Delete(path);
         }
         return DiagnosticStatus.PASSED;
-    }
-
-    private static bool Same(byte[] a, byte[] b)
-    {
-        for (int i = 0; i < a.Length; i++)
-            if (a[i] != b[i])
-                return false;
-        return true;
     }
 }

@@ -11,6 +11,7 @@ public unsafe partial class Drive
     {
         byte[] data = new byte[512];
         byte[] thresholds = new byte[512];
+        SmartAttribute attribute;
 
         fixed (byte* pData = data, pThresholds = thresholds)
         {
@@ -28,7 +29,7 @@ public unsafe partial class Drive
                 continue;
             }
 
-            SmartAttribute attribute = new SmartAttribute();
+            attribute = new SmartAttribute();
             attribute.Name = data[i].ToString("X2");
             attribute.Status = BitConverter.ToUInt16(data, i + 1);
             attribute.Value = data[i + 3];

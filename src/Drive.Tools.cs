@@ -16,6 +16,11 @@ public unsafe partial class Drive
     {
         long partitionOffset;
         int sectorsPerCluster;
+        bool[] bitmap;
+        List<_TRIM_PAIR> ranges;
+        _TRIM_PAIR[] batch;
+        // A drive that does not report its batch size takes one 512-byte block (64 entries).
+        int size = 64;
 
         stop_ = false;
         if (!forceRAID && RAIDCheck() == DiagnosticStatus.RAID)
@@ -30,21 +35,23 @@ public unsafe partial class Drive
         {
             return DiagnosticStatus.ERROR_VSS_DATA_FOUND_SERVER2003;
         }
-        bool[] bitmap = StorageStack.GetVolumeBitmap(Info.Letter, out partitionOffset, out sectorsPerCluster);
+        bitmap = StorageStack.GetVolumeBitmap(Info.Letter, out partitionOffset, out sectorsPerCluster);
         if (bitmap == null)
         {
             return DiagnosticStatus.ERROR_FAILED;
         }
-        List<_TRIM_PAIR> ranges = FreeRanges(bitmap, partitionOffset, sectorsPerCluster);
+        ranges = FreeRanges(bitmap, partitionOffset, sectorsPerCluster);
         if (ranges.Count == 0)
         {
             return DiagnosticStatus.ERROR_NO_FREE_SPACE;
         }
-        // A drive that does not report its batch size takes one 512-byte block (64 entries).
-        int size = (Info.TrimSize > 0) ? Info.TrimSize : 64;
+        if (Info.TrimSize > 0)
+        {
+            size = Info.TrimSize;
+        }
         for (int i = 0; i < ranges.Count && !stop_; i += size)
         {
-            _TRIM_PAIR[] batch = ranges.GetRange(i, Math.Min(size, ranges.Count - i)).ToArray();
+            batch = ranges.GetRange(i, Math.Min(size, ranges.Count - i)).ToArray();
             fixed (_TRIM_PAIR* pairs = batch)
             {
                 if (!commandSet_.Trim(pairs, (UInt16)batch.Length, (UInt32)Info.SectorSize, Info.MaxLBA))
@@ -54,7 +61,11 @@ public unsafe partial class Drive
             }
             OnUpdateProgress((i + batch.Length) * 100 / ranges.Count);
         }
-        return stop_ ? DiagnosticStatus.STOPPED : DiagnosticStatus.PASSED;
+        if (stop_)
+        {
+            return DiagnosticStatus.STOPPED;
+        }
+        return DiagnosticStatus.PASSED;
     }
 
     /// <summary>
@@ -64,23 +75,33 @@ public unsafe partial class Drive
     public static List<_TRIM_PAIR> FreeRanges(bool[] bitmap, long partitionOffset, int sectorsPerCluster)
     {
         List<_TRIM_PAIR> ranges = new List<_TRIM_PAIR>();
-        for (int start = 0, end; start < bitmap.Length; start = end)
+        int start = 0;
+        int end;
+        UInt64 lba;
+        UInt64 left;
+        UInt64 count;
+
+        while (start < bitmap.Length)
         {
+            // The run of clusters in the same state as the first one
             end = start;
             while (end < bitmap.Length && bitmap[end] == bitmap[start])
             {
                 end++;
             }
-            if (bitmap[start])
+            if (!bitmap[start])
             {
-                continue;
+                lba = (UInt64)(partitionOffset + (long)start * sectorsPerCluster);
+                left = (UInt64)(end - start) * (UInt64)sectorsPerCluster;
+                while (left > 0)
+                {
+                    count = Math.Min(left, 0xFFFF);
+                    ranges.Add(new _TRIM_PAIR(lba, (UInt16)count));
+                    left -= count;
+                    lba += count;
+                }
             }
-            UInt64 lba = (UInt64)(partitionOffset + (long)start * sectorsPerCluster);
-            for (UInt64 left = (UInt64)(end - start) * (UInt64)sectorsPerCluster, count; left > 0; left -= count, lba += count)
-            {
-                count = Math.Min(left, 0xFFFF);
-                ranges.Add(new _TRIM_PAIR(lba, (UInt16)count));
-            }
+            start = end;
         }
         return ranges;
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// One drive of the system: its description, what it supports, and the operations of the tools,

@@ -19,13 +19,21 @@ public static partial class Module1
         }
 
         if (version.StartsWith("5.1."))
+        {
             return "XP";
+        }
         if (version.StartsWith("5.2."))
+        {
             return (productType == 1) ? "XPx64" : "SERVER2003";
+        }
         if (version.StartsWith("6.0."))
+        {
             return (productType == 1) ? "VISTA" : "SERVER2008";
+        }
         if (version.StartsWith("6.1."))
+        {
             return (productType == 1) ? "WIN7" : "SERVER2008";
+        }
         return "";
     }
 

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -19,15 +18,21 @@ public static partial class Module1
     public static List<ScheduledTask> GetTasks()
     {
         if (!File.Exists(TasksFile()))
+        {
             return new List<ScheduledTask>();
+        }
         using (FileStream stream = File.OpenRead(TasksFile()))
+        {
             return (List<ScheduledTask>)new XmlSerializer(typeof(List<ScheduledTask>)).Deserialize(stream);
+        }
     }
 
     private static void SaveTasks(List<ScheduledTask> tasks)
     {
         using (FileStream stream = File.Create(TasksFile()))
+        {
             new XmlSerializer(typeof(List<ScheduledTask>)).Serialize(stream, tasks);
+        }
     }
 
     /// <summary>
@@ -36,6 +41,8 @@ public static partial class Module1
     private static void AddTask(string SerialNumber, string DriveLetter, bool IsVSSEnabled, int IntervalType, int Hour, int Minute, byte Days, int Week)
     {
         ScheduledTask task = new ScheduledTask();
+        List<ScheduledTask> tasks = GetTasks();
+
         task.SerialNumber = SerialNumber;
         task.DriveLetter = DriveLetter;
         task.IsVSSEnabled = IsVSSEnabled;
@@ -44,7 +51,6 @@ public static partial class Module1
         task.Minute = Minute;
         task.Day = Days;
         task.Week = Week;
-        List<ScheduledTask> tasks = GetTasks();
         tasks.Add(task);
         SaveTasks(tasks);
     }
@@ -70,12 +76,16 @@ public static partial class Module1
     public static void RemoveTask(ScheduledTask task)
     {
         List<ScheduledTask> tasks = GetTasks();
-        int i = tasks.FindIndex(t => t.SerialNumber == task.SerialNumber && t.DriveLetter == task.DriveLetter && t.IntervalType == task.IntervalType
-            && t.Hour == task.Hour && t.Minute == task.Minute && t.Day == task.Day && t.Week == task.Week);
-        if (i >= 0)
+
+        foreach (ScheduledTask t in tasks)
         {
-            tasks.RemoveAt(i);
-            SaveTasks(tasks);
+            if (t.SerialNumber == task.SerialNumber && t.DriveLetter == task.DriveLetter && t.IntervalType == task.IntervalType
+                && t.Hour == task.Hour && t.Minute == task.Minute && t.Day == task.Day && t.Week == task.Week)
+            {
+                tasks.Remove(t);
+                SaveTasks(tasks);
+                return;
+            }
         }
     }
 }

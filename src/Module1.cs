@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Module-level helpers shared by the tools.
 /// </summary>

@@ -1,8 +1,7 @@
-using System;
 using System.Threading;
 
 /// <summary>
-/// A function of the gui screens: raises Started when it begins and Stopped when it ends.
+/// The events of the gui screens' functions: started, stopped, progress and status.
 /// </summary>
 public class ToolboxFunction
 {
@@ -10,32 +9,21 @@ public class ToolboxFunction
     public delegate void StoppedHandler(object sender, bool is_passing, bool is_failing, bool is_dropped);
     public delegate void ProgressHandler(int progress);
     public delegate void StatusHandler(int status, int result);
-
-    public event StartedHandler Started;
-    public event StoppedHandler Stopped;
-
-    protected void OnStarted()
-    {
-        StartedHandler handler = Started;
-        if (handler != null)
-            handler(this);
-    }
-
-    protected void OnStopped(bool is_passing, bool is_failing, bool is_dropped)
-    {
-        StoppedHandler handler = Stopped;
-        if (handler != null)
-            handler(this, is_passing, is_failing, is_dropped);
-    }
 }
 
 /// <summary>
 /// The read scan and then the data-integrity scan of one drive, run on a worker thread through
-/// ToolboxFunctions; only the sub-tests that can be enabled run. Events come from that thread.
-/// Sub-test 0 is the read scan, 1 the data-integrity scan.
+/// ToolboxFunctions; only the sub-tests that can be enabled run. Events come from that thread:
+/// Started when the run begins, Stopped when it ends. Sub-test 0 is the read scan, 1 the
+/// data-integrity scan. T is the kind of diagnostic: each kind has its own static progress events.
 /// </summary>
-public abstract class ToolboxFunction_Diagnostic : ToolboxFunction, Interfaces.IDiagnosticScan
+public abstract class ToolboxFunction_Diagnostic<T> : ToolboxFunction, Interfaces.IDiagnosticScan
 {
+    public static event ProgressHandler ReadScan_Progress;
+    public static event ProgressHandler DataIntegrity_Progress;
+
+    public event StartedHandler Started;
+    public event StoppedHandler Stopped;
     public event StartedHandler ReadScan_Started;
     public event StoppedHandler ReadScan_Stopped;
     public event StatusHandler ReadScan_Status;
@@ -58,21 +46,22 @@ public abstract class ToolboxFunction_Diagnostic : ToolboxFunction, Interfaces.I
     private bool[] stopped_ = new bool[2];
 
     /// <summary>
-    /// A sub-test that cannot be enabled shows ERROR_TOOL_NOT_SUPPORTED.
+    /// A sub-test that cannot be enabled shows ERROR_TOOL_NOT_SUPPORTED, the others NONE.
     /// </summary>
     protected ToolboxFunction_Diagnostic(DriveManager manager, int driveIndex, bool full)
     {
         drive_ = manager.GetDrive(driveIndex);
         driveIndex_ = driveIndex;
         full_ = full;
-        status_[0] = CanEnable_ReadScan() ? DiagnosticStatus.NONE : DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED;
-        status_[1] = CanEnable_DataIntegrity() ? DiagnosticStatus.NONE : DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED;
+        if (!CanEnable_ReadScan())
+        {
+            status_[0] = DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED;
+        }
+        if (!CanEnable_DataIntegrity())
+        {
+            status_[1] = DiagnosticStatus.ERROR_TOOL_NOT_SUPPORTED;
+        }
     }
-
-    /// <summary>
-    /// Raises the type's static progress event of the sub-test.
-    /// </summary>
-    protected abstract void OnProgress(int test, int progress);
 
     // The same conditions under which ToolboxFunctions runs the scans.
     public bool CanEnable_ReadScan()
@@ -110,7 +99,9 @@ public abstract class ToolboxFunction_Diagnostic : ToolboxFunction, Interfaces.I
     public void Execute()
     {
         if (worker_ != null)
+        {
             return;
+        }
         stop_ = false;
         complete_ = false;
         worker_ = new Thread(Run);
@@ -130,7 +121,10 @@ public abstract class ToolboxFunction_Diagnostic : ToolboxFunction, Interfaces.I
     {
         bool passing = true;
         bool[] enabled = { CanEnable_ReadScan(), CanEnable_DataIntegrity() };
-        OnStarted();
+        DiagnosticStatus result;
+        bool passed;
+
+        Raise(Started);
         ToolboxFunctions.ScanProgress += ScanProgress;
         for (int test = 0; test < 2; test++)
         {
@@ -145,75 +139,101 @@ public abstract class ToolboxFunction_Diagnostic : ToolboxFunction, Interfaces.I
         for (int test = 0; test < 2; test++)
         {
             if (!enabled[test])
+            {
                 continue;
+            }
             current_ = test;
             running_[test] = true;
             status_[test] = DiagnosticStatus.RUNNING;
-            RaiseStarted(test);
+            Raise(test == 0 ? ReadScan_Started : DataIntegrity_Started);
             RaiseStatus(test);
-            DiagnosticStatus result = DiagnosticStatus.STOPPED;
-            try
+            result = DiagnosticStatus.STOPPED;
+            if (!stop_ && test == 0)
             {
-                if (!stop_)
-                    result = test == 0 ? ToolboxFunctions.RunDriveReadScan(driveIndex_, full_) : ToolboxFunctions.RunDriveDataIntegrityScan(driveIndex_, full_);
+                result = ToolboxFunctions.RunDriveReadScan(driveIndex_, full_);
             }
-            catch (Exception)
+            else if (!stop_)
             {
-                result = DiagnosticStatus.ERROR_PROGRAM_ERROR;
+                result = ToolboxFunctions.RunDriveDataIntegrityScan(driveIndex_, full_);
             }
+            // A scan that Stop ended reads STOPPED, whatever error it ended with.
             if (stop_ && result != DiagnosticStatus.PASSED)
+            {
                 result = DiagnosticStatus.STOPPED;
-            passing &= result == DiagnosticStatus.PASSED;
+            }
+            passed = result == DiagnosticStatus.PASSED;
+            passing &= passed;
             running_[test] = false;
             stopped_[test] = true;
             status_[test] = result;
             RaiseStatus(test);
-            RaiseStopped(test, result == DiagnosticStatus.PASSED, result != DiagnosticStatus.PASSED && !stop_, stop_);
+            Raise(test == 0 ? ReadScan_Stopped : DataIntegrity_Stopped, passed, !passed && !stop_, stop_);
         }
         ToolboxFunctions.ScanProgress -= ScanProgress;
         complete_ = true;
         worker_ = null;
-        OnStopped(passing, !passing && !stop_, stop_);
+        Raise(Stopped, passing, !passing && !stop_, stop_);
     }
 
     // Scans of other diagnostics report too; only those on this run's thread are this run's.
     private void ScanProgress(object sender, int progress)
     {
         if (Thread.CurrentThread != worker_)
+        {
             return;
+        }
         if (stop_)
+        {
             ((Drive)sender).Stop();
+        }
         RaiseProgress(current_, progress);
     }
 
+    // The sub-test's progress event of this run, then the static one of its kind.
     private void RaiseProgress(int test, int progress)
     {
+        ProgressHandler handler = ReadScanProgress;
+        ProgressHandler kindHandler = ReadScan_Progress;
+
         progress_[test] = progress;
-        ProgressHandler handler = test == 0 ? ReadScanProgress : DataIntegrityProgress;
+        if (test == 1)
+        {
+            handler = DataIntegrityProgress;
+            kindHandler = DataIntegrity_Progress;
+        }
         if (handler != null)
+        {
             handler(progress);
-        OnProgress(test, progress);
+        }
+        if (kindHandler != null)
+        {
+            kindHandler(progress);
+        }
     }
 
     private void RaiseStatus(int test)
     {
         StatusHandler handler = test == 0 ? ReadScan_Status : DataIntegrity_Status;
         if (handler != null)
+        {
             handler((int)status_[test], Result(status_[test]));
+        }
     }
 
-    private void RaiseStarted(int test)
+    private void Raise(StartedHandler handler)
     {
-        StartedHandler handler = test == 0 ? ReadScan_Started : DataIntegrity_Started;
         if (handler != null)
+        {
             handler(this);
+        }
     }
 
-    private void RaiseStopped(int test, bool is_passing, bool is_failing, bool is_dropped)
+    private void Raise(StoppedHandler handler, bool is_passing, bool is_failing, bool is_dropped)
     {
-        StoppedHandler handler = test == 0 ? ReadScan_Stopped : DataIntegrity_Stopped;
         if (handler != null)
+        {
             handler(this, is_passing, is_failing, is_dropped);
+        }
     }
 
     /// <summary>
@@ -222,9 +242,13 @@ public abstract class ToolboxFunction_Diagnostic : ToolboxFunction, Interfaces.I
     private static int Result(DiagnosticStatus status)
     {
         if (status == DiagnosticStatus.PASSED)
+        {
             return 0;
+        }
         if (status == DiagnosticStatus.NONE || status == DiagnosticStatus.PENDING || status == DiagnosticStatus.RUNNING)
+        {
             return 2;
+        }
         return 1;
     }
 }
@@ -232,39 +256,19 @@ public abstract class ToolboxFunction_Diagnostic : ToolboxFunction, Interfaces.I
 /// <summary>
 /// The quick diagnostic: the scans over a sample of the drive.
 /// </summary>
-public class ToolboxFunction_Diagnostic_Fast : ToolboxFunction_Diagnostic
+public class ToolboxFunction_Diagnostic_Fast : ToolboxFunction_Diagnostic<ToolboxFunction_Diagnostic_Fast>
 {
-    public static event ProgressHandler ReadScan_Progress;
-    public static event ProgressHandler DataIntegrity_Progress;
-
     public ToolboxFunction_Diagnostic_Fast(DriveManager manager, int driveIndex) : base(manager, driveIndex, false)
     {
-    }
-
-    protected override void OnProgress(int test, int progress)
-    {
-        ProgressHandler handler = test == 0 ? ReadScan_Progress : DataIntegrity_Progress;
-        if (handler != null)
-            handler(progress);
     }
 }
 
 /// <summary>
 /// The full diagnostic: the scans over the whole drive and its free space.
 /// </summary>
-public class ToolboxFunction_Diagnostic_Full : ToolboxFunction_Diagnostic
+public class ToolboxFunction_Diagnostic_Full : ToolboxFunction_Diagnostic<ToolboxFunction_Diagnostic_Full>
 {
-    public static event ProgressHandler ReadScan_Progress;
-    public static event ProgressHandler DataIntegrity_Progress;
-
     public ToolboxFunction_Diagnostic_Full(DriveManager manager, int driveIndex) : base(manager, driveIndex, true)
     {
-    }
-
-    protected override void OnProgress(int test, int progress)
-    {
-        ProgressHandler handler = test == 0 ? ReadScan_Progress : DataIntegrity_Progress;
-        if (handler != null)
-            handler(progress);
     }
 }

@@ -517,7 +517,6 @@ internal unsafe class ToolboxFunctions
         [MarshalAs(UnmanagedType.U1)]bool forceRAID)
     {
         Drive driveObject = null;
-        DiagnosticStatus opStatus;
         DriveManager myDriveMgr = null;
 
         driveObject = null;
@@ -593,7 +592,6 @@ internal unsafe class ToolboxFunctions
     public static DiagnosticStatus RunSecureErase(Int32 driveIndex)
     {
         Drive driveObject = null;
-        DiagnosticStatus opStatus;
         DriveManager myDriveMgr = null;
 
         driveObject = null;
