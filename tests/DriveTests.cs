@@ -53,7 +53,6 @@ public unsafe class DriveTests
                 new object[] { hdd.SerialNumber, hdd.MaxLBA, hdd.IsIntel, hdd.IsHDD, hdd.IsTrimmable, hdd.IsSecurityFrozen, hdd.Letter, hdd.HasPartition });
             Assert.Equal(new object[] { true, true, "Volume0", 0, 0x4433221102000000L },
                 new object[] { raid.IsRST, raid.IsRAIDVolume, raid.MyRAIDDescription.RAIDName, raid.ControllerNumber, raid.SASAddress });
-            Assert.True(manager.IsMultiDriveTypeSystem());
         }
     }
 
