@@ -75,7 +75,10 @@ public class ColorDriveComboBox : ListBox
             // leaving room for the size column.
             RectangleF BoxTextRect = new RectangleF(e.Bounds.Left + Rect.Width, e.Bounds.Top, (float)(e.Bounds.Width / 2.0), e.Bounds.Height);
 
-            e.Graphics.DrawString(Item, Font, new SolidBrush(TextColor), BoxTextRect);
+            using (SolidBrush TextBrush = new SolidBrush(TextColor))
+            {
+                e.Graphics.DrawString(Item, Font, TextBrush, BoxTextRect);
+            }
             // object size
 
             Text = "";
@@ -109,7 +112,10 @@ public class ColorDriveComboBox : ListBox
                 // wide, so long size strings are clipped.
                 RectangleF ObjSizeRect = new RectangleF(e.Bounds.Left + Rect.Width + 230, e.Bounds.Top, 60, e.Bounds.Height);
 
-                e.Graphics.DrawString(Text, Font, new SolidBrush(TextColor), ObjSizeRect);
+                using (SolidBrush TextBrush = new SolidBrush(TextColor))
+                {
+                    e.Graphics.DrawString(Text, Font, TextBrush, ObjSizeRect);
+                }
             }
 
             e.DrawFocusRectangle();

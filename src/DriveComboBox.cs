@@ -34,6 +34,7 @@ public class DriveComboBox : ColorDriveComboBox
             this.BorderStyle = BorderStyle.Fixed3D;
             this.Manager = new DriveManager();
             this.DriveScanner = new BackgroundWorker();
+            this.DriveScanner.WorkerSupportsCancellation = true;
             // The scan itself runs on the worker thread inside Manager; this control only adds
             // items once the worker finishes.
             this.DriveScanner.DoWork += new DoWorkEventHandler(this.Manager.CreateDriveCollection);
@@ -74,6 +75,13 @@ public class DriveComboBox : ColorDriveComboBox
 
         DriveDescription Box = null;
 
+        // A scan that failed lists nothing and shows its error.
+        if (e.Error != null)
+        {
+            MessageBox.Show(e.Error.Message);
+            this.raise_RefreshDriveScan(this);
+            return;
+        }
         // Items hold the drive index itself, which the draw handler passes back to Manager.
         for (d = 0; d < Manager.Drives.Count; d++)
         {

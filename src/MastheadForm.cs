@@ -49,6 +49,10 @@ public class MastheadForm : DropShadowForm
         {
             components.Dispose();
         }
+        if (disposing && timer != null)
+        {
+            timer.Dispose();
+        }
     }
 
     protected void InitializeComponent()
@@ -355,11 +359,12 @@ public class MastheadForm : DropShadowForm
     public void StartClosingTimer()
     {
         // The timer is created only once and is reused on later calls. The tick count is reset
-        // only on that first creation.
+        // only on that first creation. Its ticks run on the form's thread, which closes the form.
         if (timer == null)
         {
             TimerCount = 0;
             timer = new System.Timers.Timer();
+            timer.SynchronizingObject = this;
             timer.Elapsed += new ElapsedEventHandler(this.CloseToolbox);
             timer.Interval = 10;
         }

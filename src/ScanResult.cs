@@ -24,6 +24,7 @@ public unsafe class ScanResult : IDisposable
 			global::DeviceManagement.DEVICE_CHANGES* intPtr = ptr;
 			Module1.avb(intPtr);
 			Module1.delete((void*)intPtr);
+			deviceChanges = null;
 		}
 	}
 
@@ -40,6 +41,7 @@ public unsafe class ScanResult : IDisposable
 				global::DeviceManagement.DEVICE_CHANGES* intPtr = ptr;
 				Module1.avb(intPtr);
 				Module1.delete((void*)intPtr);
+				deviceChanges = null;
 			}
 		}
 	}

@@ -71,6 +71,9 @@ class WindowsService
                 service = null;
             }
         }
+        enumerator.Dispose();
+        mc.Dispose();
+        mClass.Dispose();
 
         return service;
     }
@@ -238,12 +241,19 @@ class WindowsService
 
         myService = new ServiceController(this.serviceName);
 
-        // Stop is skipped when already stopped or stopping, since calling Stop in those states
-        // raises an error.
-        if ((myService.Status != ServiceControllerStatus.Stopped) &&
-            (myService.Status != ServiceControllerStatus.StopPending))
+        try
         {
-            myService.Stop();
+            // Stop is skipped when already stopped or stopping, since calling Stop in those states
+            // raises an error.
+            if ((myService.Status != ServiceControllerStatus.Stopped) &&
+                (myService.Status != ServiceControllerStatus.StopPending))
+            {
+                myService.Stop();
+            }
+        }
+        finally
+        {
+            myService.Dispose();
         }
     }
 

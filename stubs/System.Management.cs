@@ -92,6 +92,13 @@ namespace System.Management
             className = path.Substring(path.LastIndexOf(':') + 1);
         }
 
+        /// <summary>
+        /// Nothing is held open here.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
         public ManagementObjectCollection GetInstances()
         {
             ManagementObjectCollection instances = new ManagementObjectCollection();
@@ -166,6 +173,13 @@ namespace System.Management
             return new ManagementObjectEnumerator(this);
         }
 
+        /// <summary>
+        /// Nothing is held open here.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
         public class ManagementObjectEnumerator
         {
             private List<ManagementBaseObject>.Enumerator items;
@@ -178,6 +192,11 @@ namespace System.Management
             public bool MoveNext()
             {
                 return items.MoveNext();
+            }
+
+            public void Dispose()
+            {
+                items.Dispose();
             }
 
             public ManagementBaseObject Current

@@ -30,6 +30,13 @@ namespace System.ServiceProcess
             service[2] = "Stopped";
             ServiceTable.Save(service);
         }
+
+        /// <summary>
+        /// No service handle is held here.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>

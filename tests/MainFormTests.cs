@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using static TestMachine;
@@ -90,6 +91,15 @@ public class MainFormTests
             Assert.True(indicator);
             Assert.False(form.progressIndicator.Visible);
             Assert.Equal("No Partition : INTEL SAMPLE SSD 040", form.Manager.ToString(3));
+
+            // A scan that fails shows its error and lists no drives from the scan before.
+            m.SetDisk(4, "port", "x");
+            Assert.Equal(1, Answer(delegate
+            {
+                ClickAt(Centre(form.btnRefresh));
+                Pump(() => form.btnRefresh.Visible);
+            }, delegate(Form box) { box.Close(); }));
+            Assert.Empty(form.cbDrive.Items);
         }
     }
 
@@ -180,7 +190,7 @@ public class MainFormTests
     [Fact]
     public void ExitClosesAndTheCloseIconWaitsForTheDiagnostics()
     {
-        using (new TestMachine())
+        using (TestMachine m = new TestMachine())
         {
             MainForm form = Open(-100, -150);
             ClickAt(Centre(FindButton(form.pnlMain, ApplicationResources.btnExit_Text)));
@@ -188,13 +198,30 @@ public class MainFormTests
             Assert.True(form.IsDisposed);
 
             form = Open(-100, 0);
+            int tickedOn = 0;
             form.DiagnosticsRunning = true;
             ClickAt(Centre(form.imgClose));
+            // The closing ticks, which close the window, run on the window's thread.
+            form.timer.Elapsed += delegate { tickedOn = Thread.CurrentThread.ManagedThreadId; };
             Pump(300);
             Assert.False(form.Visible || form.IsDisposed);
             form.DiagnosticsRunning = false;
             Pump(300);
             Assert.True(form.IsDisposed);
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, tickedOn);
+
+            // Closing while the drives are scanned stops the scan before all 204 are described.
+            form = Open(-100, 0);
+            for (int n = 4; n < 204; n++)
+            {
+                m.WriteDisk(n, "bus=SAS\nmodel=SAMPLE SAS\n");
+            }
+            bool ended = false;
+            form.cbDrive.RefreshDriveScan += delegate { ended = true; };
+            form.cbDrive.ReadDrives();
+            form.imgClose_Click(form.imgClose, EventArgs.Empty);
+            Pump(() => ended && form.IsDisposed);
+            Assert.True(form.Manager.Drives.Count < 204);
         }
     }
 

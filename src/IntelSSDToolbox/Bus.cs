@@ -28,8 +28,8 @@ namespace IntelSSDToolbox
         }
 
         /// <summary>
-        /// Deletes the buffer but leaves RCB pointing at it, so calling this twice, or calling it
-        /// before Dispose, would release the same pointer again.
+        /// Deletes the buffer and sets RCB to null, so a second call, or Dispose after it, deletes
+        /// nothing.
         /// </summary>
         private void FreeRCB()
         {
@@ -38,6 +38,7 @@ namespace IntelSSDToolbox
             if (pByte0 != null)
             {
                 Module1.delete(pByte0);
+                RCB = null;
             }
             return;
 
@@ -162,6 +163,7 @@ namespace IntelSSDToolbox
                 if (pByte0 != null)
                 {
                     Module1.delete(pByte0);
+                    RCB = null;
                 }
             }
             return;

@@ -527,8 +527,8 @@ namespace gui
         }
 
         /// <summary>
-        /// Raised from a static event and not marshalled to the UI thread here. Percent is set on
-        /// whatever thread raises the event.
+        /// Raised from a static event and not marshalled to the UI thread here; the bar's Percent
+        /// hands itself to the UI thread.
         /// </summary>
         private void DataIntegrity_Progress(int progress)
         {

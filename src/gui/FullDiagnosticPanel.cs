@@ -36,8 +36,8 @@ namespace gui
             // Necessary for Windows Forms Designer support
             //
             bool constructed = false;
-            // If anything below throws, the finally block disposes the half-built control.
-            // Subscriptions made before the failure are not removed there.
+            // If anything below throws, the finally block disposes the half-built control, which
+            // removes the subscriptions made before the failure.
             try
             {
                 InitializeComponent();
@@ -95,7 +95,7 @@ namespace gui
             finally
             {
                 if (!constructed)
-                    base.Dispose(true);
+                    Dispose(true);
             }
         }
 
@@ -378,9 +378,7 @@ namespace gui
         //READ SCAN
         private void progress_ReadScan(int progress)
         {
-            // No InvokeRequired check is made here, so this handler must run on the UI thread.
-            // Setting Percent from the thread that raises the static progress event is only valid
-            // if that thread is the UI thread.
+            // No InvokeRequired check is made here: the bar's Percent hands itself to the UI thread.
             progressBar_ReadScan.Percent = progress;
         }
 
