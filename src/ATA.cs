@@ -11,8 +11,7 @@ public class ATA : CommandSet
 
     public virtual unsafe bool SendOpcode(byte *Data, byte *TaskFile, Int32 Flags, UInt64 Bytes, Int32 Timeout)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     // Task-file flags of ATA pass-through (TaskFile is 16 bytes: previous registers, then current:

@@ -58,7 +58,6 @@ public class ATA_SCSIPassthrough_Undocumented : ATA
     /// </summary>
     private unsafe bool SendOpcode48(void* DriveHandle, Byte *TF, Byte *Data, Int32 Flags, UInt64 Bytes, Int32 Timeout)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 }

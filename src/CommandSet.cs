@@ -12,80 +12,67 @@ public abstract unsafe class  CommandSet : IDisposable
 
     public virtual bool IdentifyDevice(byte *Data)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool RDMA(UInt64 LBA, UInt16 Sectors, byte *Data)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool WDMA(UInt64 LBA, UInt16 Sectors, byte *Data)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool SMART(Byte Code, UInt16 Sectors, Byte *Data)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool DownloadMicrocode(Byte *Data, UInt64 Bytes)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool SecurityEnable(String Password)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool ErasePrepare()
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool EraseUnit(String Password)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool SecurityUnlock(String Password)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool SecurityDisable(String Password)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool VendorRead(UInt64 LBA, UInt16 Sectors, Byte *Data)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool Trim(_TRIM_PAIR * trimPair, UInt16 TrimSize, UInt32 BytesPerSector, UInt64 MaxLBA)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public virtual bool StandbyImmediate()
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     /// <summary>

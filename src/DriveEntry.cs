@@ -120,7 +120,7 @@ public class DriveEntry
         isTrimmable_ = isTrimmable;
         // A drive with no letter should be passed a space, since ToString checks for a space, not
         // for '\0'.
-        capacity_ = (int)capacity;
+        capacity_ = capacity;
     }
 
     /// <summary>
@@ -151,14 +151,12 @@ public class DriveEntry
                     break;
             default:
                 {
-                    char driveLetter = driveLetter_;
-
                     // A space letter marks a drive with no partition, so the row reads "No
                     // Partition : " plus the trimmed description.
-                    if (driveLetter != ' ')
-                        toReturn = String.Format("{0} : {1}", (char)driveLetter, (string)driveDescription_.Trim());
+                    if (driveLetter_ != ' ')
+                        toReturn = String.Format("{0} : {1}", driveLetter_, driveDescription_.Trim());
                     else
-                        toReturn = String.Format("No Partition : {0}", (string)driveDescription_.Trim());
+                        toReturn = String.Format("No Partition : {0}", driveDescription_.Trim());
                 }
                 break;
         }

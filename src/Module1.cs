@@ -10,7 +10,7 @@ public static unsafe partial class Module1
     {
     }
 
-    public static void avb(DeviceManagement.DEVICE_CHANGES* p)
+    public static void DestroyDeviceChanges(DeviceManagement.DEVICE_CHANGES* p)
     {
     }
 }

@@ -11,8 +11,7 @@ public class SCSI : CommandSet
 
     public virtual unsafe bool SendOpcode(byte *Data, byte *TaskFile, int Flags, UInt64 Bytes, Int32 Timeout)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     protected override void Dispose(bool mgd)

@@ -18,12 +18,10 @@ public unsafe class ScanResult : IDisposable
 
 	private unsafe void ReleaseDeviceChanges()
 	{
-		global::DeviceManagement.DEVICE_CHANGES* ptr = deviceChanges;
-		if (ptr != null)
+		if (deviceChanges != null)
 		{
-			global::DeviceManagement.DEVICE_CHANGES* intPtr = ptr;
-			Module1.avb(intPtr);
-			Module1.delete((void*)intPtr);
+			Module1.DestroyDeviceChanges(deviceChanges);
+			Module1.delete(deviceChanges);
 			deviceChanges = null;
 		}
 	}
@@ -35,12 +33,10 @@ public unsafe class ScanResult : IDisposable
 	{
 		if (disposing)
 		{
-			global::DeviceManagement.DEVICE_CHANGES* ptr = deviceChanges;
-			if (ptr != null)
+			if (deviceChanges != null)
 			{
-				global::DeviceManagement.DEVICE_CHANGES* intPtr = ptr;
-				Module1.avb(intPtr);
-				Module1.delete((void*)intPtr);
+				Module1.DestroyDeviceChanges(deviceChanges);
+				Module1.delete(deviceChanges);
 				deviceChanges = null;
 			}
 		}

@@ -34,10 +34,9 @@ namespace IntelSSDToolbox
         private void FreeRCB()
         {
 
-            byte* pByte0 = RCB;
-            if (pByte0 != null)
+            if (RCB != null)
             {
-                Module1.delete(pByte0);
+                Module1.delete(RCB);
                 RCB = null;
             }
             return;
@@ -159,10 +158,9 @@ namespace IntelSSDToolbox
         {
             if (disposing)
             {
-                byte* pByte0 = RCB;
-                if (pByte0 != null)
+                if (RCB != null)
                 {
-                    Module1.delete(pByte0);
+                    Module1.delete(RCB);
                     RCB = null;
                 }
             }
