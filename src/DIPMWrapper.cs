@@ -20,19 +20,15 @@ class DIPMWrapper : SystemConfigurationsWrapper
     /// </returns>
     public override string optimizeSetting()
     {
-        string state;
-        bool fSuccess = true;
-
         // Enable DIPM if it is not enabled yet
         if ((Manager != null) && (Manager.IsDIPMEnabled() == false))   
-            fSuccess = Manager.EnableDIPM();
+            Manager.EnableDIPM();
 
         updateState();
 
-        state = State;
         // The returned value is the localized state text set by updateState, not the raw Enabled
         // or Disabled key.
-        return state;
+        return State;
     }
 
     /// <summary>

@@ -56,8 +56,7 @@ public class DropShadowForm : Form
                 cp.ClassStyle |= CS_DROPSHADOW;
             }
 
-            CreateParams ret_obj = cp;
-            return ret_obj;
+            return cp;
         }
     }
 }

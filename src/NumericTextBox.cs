@@ -8,9 +8,6 @@ public class NumericTextBox : TextBox
 {
     protected override void OnKeyPress(KeyPressEventArgs e)
     {
-        string s = null;
-        s = e.KeyChar.ToString();
-
         // Allow digits and backspace only.
         if (Char.IsDigit(e.KeyChar))
         {

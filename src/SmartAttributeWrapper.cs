@@ -31,8 +31,7 @@ public class SmartAttributeWrapper
     {
         get
         {
-            string ret_obj = name_;
-            return ret_obj;
+            return name_;
         }
     }
 
@@ -40,8 +39,7 @@ public class SmartAttributeWrapper
     {
         get
         {
-            string ret_obj = description_;
-            return ret_obj;
+            return description_;
         }
     }
 
@@ -49,8 +47,7 @@ public class SmartAttributeWrapper
     {
         get
         {
-            string ret_obj = status_.ToString("X4");
-            return ret_obj;
+            return status_.ToString("X4");
         }
     }
 
@@ -58,8 +55,7 @@ public class SmartAttributeWrapper
     {
         get
         {
-            string ret_obj = value_;
-            return ret_obj;
+            return value_;
         }
     }
 
@@ -67,8 +63,7 @@ public class SmartAttributeWrapper
     {
         get
         {
-            string ret_obj = threshold_;
-            return ret_obj;
+            return threshold_;
         }
     }
 
@@ -76,8 +71,7 @@ public class SmartAttributeWrapper
     {
         get
         {
-            string ret_obj = worst_;
-            return ret_obj;
+            return worst_;
         }
     }
 
@@ -85,8 +79,7 @@ public class SmartAttributeWrapper
     {
         get
         {
-            string ret_obj = raw_;
-            return ret_obj;
+            return raw_;
         }
     }
 }

@@ -8,8 +8,7 @@ public class StyledButton80 : StyledButton
         try
         {
             // Fixed 80x25 size matching the button80 background images.
-            System.Drawing.Size Button80Size = new System.Drawing.Size(80, 25);            
-            this.Size = Button80Size;
+            this.Size = new System.Drawing.Size(80, 25);
             this.BackgroundImage = ApplicationResources.button80_normal;  
             this.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             // These handlers swap the background image and run alongside any description handlers

@@ -16,8 +16,7 @@ public class StyledDisplayBox : Label
         try
         {
             this.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            Color clr = Color.White;
-            this.BackColor = clr;
+            this.BackColor = Color.White;
             this.BorderStyle = BorderStyle.None;
             this.Cursor = Cursors.Arrow;
             this.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));

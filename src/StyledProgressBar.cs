@@ -76,8 +76,7 @@ public class StyledProgressBar : ProgressBar
             // Draw the preliminary background that makes the progress-bar look like something
             if (Application.RenderWithVisualStyles)
             {
-                Rectangle e2 = new Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, this.ClientRectangle.Width, this.ClientRectangle.Height);
-                ProgressBarRenderer.DrawHorizontalBar(gfx, e2);
+                ProgressBarRenderer.DrawHorizontalBar(gfx, this.ClientRectangle);
             }
 
             // Draw the rectangle for the bar

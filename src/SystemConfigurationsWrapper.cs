@@ -37,8 +37,7 @@ public class SystemConfigurationsWrapper
     { 
         get
         {
-            string ret_obj = setting_;
-            return ret_obj;
+            return setting_;
         }
         set
         {
@@ -53,8 +52,7 @@ public class SystemConfigurationsWrapper
     { 
         get
         {
-            string ret_obj = actionLink_;
-            return ret_obj;
+            return actionLink_;
         }
         set
         {
@@ -69,8 +67,7 @@ public class SystemConfigurationsWrapper
     { 
         get
         {
-            DiagnosticStatus ret_obj = status_;
-            return ret_obj;
+            return status_;
         }
         set
         {
@@ -85,8 +82,7 @@ public class SystemConfigurationsWrapper
     { 
         get
         {
-            string ret_obj = state_;
-            return ret_obj;
+            return state_;
         }
         set
         {
@@ -101,8 +97,7 @@ public class SystemConfigurationsWrapper
     { 
         get
         {
-            string ret_obj = recommendedAction_;
-            return ret_obj;
+            return recommendedAction_;
         }
         set
         {
@@ -117,8 +112,7 @@ public class SystemConfigurationsWrapper
     { 
         get
         {
-            DriveManager ret_obj = manager_;
-            return ret_obj;
+            return manager_;
         }
         set
         {
@@ -157,8 +151,7 @@ public class SystemConfigurationsWrapper
     public virtual string optimizeSetting()
     {
         // Subclasses override this; the base class changes nothing and returns "Unknown".
-        string ret_obj = "Unknown";
-        return ret_obj;
+        return "Unknown";
     }
 
     /// <summary>

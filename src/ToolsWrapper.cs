@@ -16,8 +16,7 @@ public class ToolsWrapper : DiagnosticWrapper
         // Read-only; the description can only be set through the constructor or a subclass.
         get
         {
-            string ret_obj = description_;
-            return ret_obj;
+            return description_;
         }
     }
 

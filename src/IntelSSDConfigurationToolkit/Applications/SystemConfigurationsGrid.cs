@@ -130,8 +130,7 @@ namespace IntelSSDConfigurationToolkit.Applications {
             }
             // Selection keeps the same text colour as the normal state, so a selected row still
             // shows green, red or black instead of the default highlight colour.
-            Color colorFromGrid = e.CellStyle.ForeColor;
-            e.CellStyle.SelectionForeColor = colorFromGrid;
+            e.CellStyle.SelectionForeColor = e.CellStyle.ForeColor;
         }
         #endregion
 

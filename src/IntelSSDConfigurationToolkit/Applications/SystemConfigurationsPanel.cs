@@ -49,16 +49,14 @@ namespace IntelSSDConfigurationToolkit.Applications {
         protected void lnkOptimize_Click(
            object sender, DataGridViewCellEventArgs e) {
             SystemConfigurationsWrapper wrapper = null;
-            String check = null;
             // Column 3 is the action link column, by its position in the column list the grid
             // builds; reordering those columns breaks this check.
             if (e.ColumnIndex == 3) {
                   wrapper = (SystemConfigurationsWrapper)
                                gridConfig.Rows[e.RowIndex].DataBoundItem;
-                  check = wrapper.ActionLink;
                   // A click only acts when the link text is the Optimize text, so empty or other
                   // links do nothing. A null ActionLink would throw here.
-                  if (check.Equals(ApplicationResources.SysConfig_Optimize)) {
+                  if (wrapper.ActionLink.Equals(ApplicationResources.SysConfig_Optimize)) {
                         // The state is refreshed before the change is applied, and the grid is
                         // repainted afterwards so the new status colour shows.
                         wrapper.updateState();
