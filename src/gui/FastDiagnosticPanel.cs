@@ -53,8 +53,7 @@ namespace gui
                 ((System.IDisposable)shared_text).Dispose();
             }
 
-            Size size = new Size(width, top_height + bottom_height);
-            base.Size = size;
+            base.Size = new Size(width, top_height + bottom_height);
 
             this.activityHeader.panel_bottom.Height = bottom_height;
             this.activityHeader.panel_top.Height = top_height;
@@ -91,7 +90,7 @@ namespace gui
         /// <summary>
         /// Unhooks the events and nulls diagnostic, so the panel ignores later Start/Stop clicks
         /// and OtherTestFinished calls; once it is null, nothing is left to unhook. Dispose(true)
-        /// calls this through AfterInitializeComponent.
+        /// calls this through DisposeControls.
         /// </summary>
         public void Clear()
         {
@@ -121,8 +120,7 @@ namespace gui
         /// </summary>
         public void InitializeGUI(bool running)
         {
-            ToolboxFunction_Diagnostic_Fast diagnostic = this.diagnostic;
-            if (diagnostic.CanEnable_ReadScan() || diagnostic.CanEnable_DataIntegrity())
+            if (this.diagnostic.CanEnable_ReadScan() || this.diagnostic.CanEnable_DataIntegrity())
             {
                 // Start is offered only if at least one sub-test can be enabled and no other test
                 // is active. Stop stays off until this test runs.
@@ -146,18 +144,17 @@ namespace gui
                 this.text_DataIntegrity.Visible = true;
                 this.label_data_integrity_status.Visible = true;
             }
-            ToolboxFunction_Diagnostic_Fast diagnostic2 = this.diagnostic;
             // The notice about another test is shown only when this test is idle, another one is
             // running, and this test would otherwise be startable. BringToFront is needed because
             // it overlaps the other controls in panel_activity.
-            if (diagnostic2.IsRunning())
+            if (this.diagnostic.IsRunning())
             {
                 this.button_start.Enabled = false;
                 this.button_stop.Enabled = true;
                 this.text_other_running.Visible = false;
                 this.text_other_running.SendToBack();
             }
-            else if (running && (diagnostic2.CanEnable_ReadScan() || diagnostic2.CanEnable_DataIntegrity()))
+            else if (running && (this.diagnostic.CanEnable_ReadScan() || this.diagnostic.CanEnable_DataIntegrity()))
             {
                 this.text_other_running.BringToFront();
                 this.text_other_running.Visible = true;
@@ -167,8 +164,7 @@ namespace gui
                 this.text_other_running.Visible = false;
                 this.text_other_running.SendToBack();
             }
-            ToolboxFunction_Diagnostic_Fast diagnostic3 = this.diagnostic;
-            if (diagnostic3.IsComplete())
+            if (this.diagnostic.IsComplete())
             {
                 this.button_start.Enabled = !running;
                 this.button_stop.Enabled = false;
@@ -193,7 +189,7 @@ namespace gui
             {
                 // While the overall test is not complete, a sub-test shows its row once it has
                 // started. Its icon appears only after it has stopped.
-                if (diagnostic3.IsRunning_ReadScan() || diagnostic3.IsStopped_ReadScan())
+                if (this.diagnostic.IsRunning_ReadScan() || this.diagnostic.IsStopped_ReadScan())
                 {
                     this.text_ReadScan.Visible = true;
                     this.label_read_scan_status.Visible = true;
@@ -203,8 +199,7 @@ namespace gui
                         this.image_read_scan.Visible = true;
                     }
                 }
-                diagnostic3 = this.diagnostic;
-                if (diagnostic3.IsRunning_DataIntegrity() || diagnostic3.IsStopped_DataIntegrity())
+                if (this.diagnostic.IsRunning_DataIntegrity() || this.diagnostic.IsStopped_DataIntegrity())
                 {
                     this.text_DataIntegrity.Visible = true;
                     this.label_data_integrity_status.Visible = true;
@@ -215,9 +210,9 @@ namespace gui
                     }
                 }
             }
-            if (diagnostic != null)
+            if (this.diagnostic != null)
             {
-                diagnostic.Update();
+                this.diagnostic.Update();
             }
         }
 
@@ -401,7 +396,7 @@ namespace gui
             {
                 try
                 {
-                    this.AfterInitializeComponent();
+                    this.DisposeControls();
                 }
                 finally
                 {
@@ -423,7 +418,7 @@ namespace gui
             this.raise_ShowHelp("Quick_Diagnostic.htm");
         }
 
-        private void AfterInitializeComponent()
+        private void DisposeControls()
         {
             this.Clear();
             if (this.image_read_scan != null)
@@ -574,21 +569,18 @@ namespace gui
                 {
                     this.image_data_integrity.Visible = true;
                     this.image_data_integrity.Passed = false;
-                    Color red = Color.Red;
-                    this.label_data_integrity_status.ForeColor = red;
+                    this.label_data_integrity_status.ForeColor = Color.Red;
                 }
                 else if (result == 0)
                 {
                     this.image_data_integrity.Visible = true;
                     this.image_data_integrity.Passed = true;
-                    Color green = Color.Green;
-                    this.label_data_integrity_status.ForeColor = green;
+                    this.label_data_integrity_status.ForeColor = Color.Green;
                 }
                 else
                 {
                     this.image_data_integrity.Visible = false;
-                    Color blue = Color.Blue;
-                    this.label_data_integrity_status.ForeColor = blue;
+                    this.label_data_integrity_status.ForeColor = Color.Blue;
                 }
             }
         }
@@ -646,21 +638,18 @@ namespace gui
                 {
                     this.image_read_scan.Visible = true;
                     this.image_read_scan.Passed = false;
-                    Color red = Color.Red;
-                    this.label_read_scan_status.ForeColor = red;
+                    this.label_read_scan_status.ForeColor = Color.Red;
                 }
                 else if (result == 0)
                 {
                     this.image_read_scan.Visible = true;
                     this.image_read_scan.Passed = true;
-                    Color green = Color.Green;
-                    this.label_read_scan_status.ForeColor = green;
+                    this.label_read_scan_status.ForeColor = Color.Green;
                 }
                 else
                 {
                     this.image_read_scan.Visible = false;
-                    Color blue = Color.Blue;
-                    this.label_read_scan_status.ForeColor = blue;
+                    this.label_read_scan_status.ForeColor = Color.Blue;
                 }
             }
         }
@@ -683,12 +672,12 @@ namespace gui
         /// The handler list is copied to a local first, so a concurrent unsubscribe between the
         /// null check and the call cannot null it out.
         /// </summary>
-        protected void raise_ShowHelp(string value0)
+        protected void raise_ShowHelp(string url)
         {
-            ShowHelpHandler shows = this.ShowHelp;
-            if (shows != null)
+            ShowHelpHandler handler = this.ShowHelp;
+            if (handler != null)
             {
-                shows(value0);
+                handler(url);
             }
         }
 

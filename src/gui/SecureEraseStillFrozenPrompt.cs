@@ -113,10 +113,9 @@ namespace gui
 
 		private void DisposeComponents()
 		{
-			Container container = this.components;
-			if (container != null)
+			if (this.components != null)
 			{
-				container.Dispose();
+				this.components.Dispose();
 			}
 		}
 	}
