@@ -14,10 +14,10 @@ public class ColorDriveComboBox : ListBox
     {
         double TempGB;        
         Color TextColor;
-        string Text;
+        string SizeText;
         DriveDescription Box = null;
         string Item = null;
-        Text = null;
+        SizeText = null;
 
         // Index is -1 when the list is empty or being redrawn without an item; nothing is painted
         // then.
@@ -81,7 +81,7 @@ public class ColorDriveComboBox : ListBox
             }
             // object size
 
-            Text = "";
+            SizeText = "";
             
             TempGB = Box.Capacity;
             
@@ -92,7 +92,7 @@ public class ColorDriveComboBox : ListBox
                 // GB", 2048 as "2 TB", 1572864 as "1.5 PB".
                 if (TempGB < 1024)
                 {
-                    Text = String.Format("{0:0.#}" + " " + ApplicationResources.ColorDriveComboBox_Text_Gigabyte, TempGB);
+                    SizeText = String.Format("{0:0.#}" + " " + ApplicationResources.ColorDriveComboBox_Text_Gigabyte, TempGB);
                 }
                 else
                 {
@@ -100,11 +100,11 @@ public class ColorDriveComboBox : ListBox
                     if (TempGB >= 1024)
                     {
                         TempGB = TempGB / 1024;
-                        Text = String.Format("{0:0.#}" + " " + ApplicationResources.ColorDriveComboBox_Text_Petabyte, TempGB);
+                        SizeText = String.Format("{0:0.#}" + " " + ApplicationResources.ColorDriveComboBox_Text_Petabyte, TempGB);
                     }
                     else
                     {
-                        Text = String.Format("{0:0.#}" + " " + ApplicationResources.ColorDriveComboBox_Text_Terabyte, TempGB);
+                        SizeText = String.Format("{0:0.#}" + " " + ApplicationResources.ColorDriveComboBox_Text_Terabyte, TempGB);
                     }
                 }
 
@@ -114,7 +114,7 @@ public class ColorDriveComboBox : ListBox
 
                 using (SolidBrush TextBrush = new SolidBrush(TextColor))
                 {
-                    e.Graphics.DrawString(Text, Font, TextBrush, ObjSizeRect);
+                    e.Graphics.DrawString(SizeText, Font, TextBrush, ObjSizeRect);
                 }
             }
 

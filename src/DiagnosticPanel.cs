@@ -332,10 +332,8 @@ public abstract class DiagnosticPanel : MainFormPanel
     {
         // True when at least one diagnostic in the grid can run; false for an empty grid.
         bool bRet = false;
-        DiagnosticWrapper iter;
         foreach (DiagnosticWrapper d in Diagnostics) {
-            iter = d;
-            if (iter.CanRun()) {
+            if (d.CanRun()) {
                 bRet = true;
             }
         }
@@ -347,8 +345,7 @@ public abstract class DiagnosticPanel : MainFormPanel
     {
         get
         {
-            IList<DiagnosticWrapper> ret_obj = diagnosticGrid.Diagnostics;
-            return ret_obj;
+            return diagnosticGrid.Diagnostics;
         }
     }
 
@@ -357,8 +354,7 @@ public abstract class DiagnosticPanel : MainFormPanel
         get
         {
             // Windows NT major version 6 or higher, for example 6.1 is true and 5.1 is false.
-            bool ret_obj = (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6); 
-            return ret_obj;
+            return (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6);
         }
     }
 

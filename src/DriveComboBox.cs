@@ -137,7 +137,7 @@ public class DriveComboBox : ColorDriveComboBox
     //     Repopulates the list from the current drive collection and keeps the selection.
     public void RefreshCurrentDrives()
     {
-        int e;
+        int d;
         int ItemIndex;
 
         // The selection is kept by position, so if drives are added or removed earlier in the list
@@ -145,9 +145,9 @@ public class DriveComboBox : ColorDriveComboBox
         ItemIndex = SelectedIndex;
         SelectedIndex = -1;
         Items.Clear();
-        for (e = 0; e < Manager.Drives.Count; e++)
+        for (d = 0; d < Manager.Drives.Count; d++)
         {
-            Items.Add(e);
+            Items.Add(d);
         }
         // A previous index beyond the new count, or no prior selection, leaves nothing selected.
         if ((ItemIndex < Items.Count) && (ItemIndex >= 0))
@@ -157,7 +157,7 @@ public class DriveComboBox : ColorDriveComboBox
     }
 
     #region Event helper functions
-    protected void raise_BeginDriveScan(object value0)
+    protected void raise_BeginDriveScan(object sender)
     {
         BeginDriveScanHandler handler = null;
         // Copies the delegate first so a handler removed between the null check and the call
@@ -165,18 +165,18 @@ public class DriveComboBox : ColorDriveComboBox
         handler = this.BeginDriveScan;
         if (handler != null)
         {
-            handler(value0);
+            handler(sender);
         }
 
     }
 
-    protected void raise_RefreshDriveScan(object value0)
+    protected void raise_RefreshDriveScan(object sender)
     {
-        RefreshDriveScanHandler handler2 = null;
-        handler2 = this.RefreshDriveScan;
-        if (handler2 != null)
+        RefreshDriveScanHandler handler = null;
+        handler = this.RefreshDriveScan;
+        if (handler != null)
         {
-            handler2(value0);
+            handler(sender);
         }
 
     }

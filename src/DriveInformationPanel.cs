@@ -62,9 +62,9 @@ public unsafe class DriveInformationPanel : MainFormPanel
 
         this.driveInformationGrid.Rows.Clear();
 
-        if (((ListBox)ParentForm.cbDrive).SelectedIndex > -1)
+        if (ParentForm.cbDrive.SelectedIndex > -1)
         {
-            Drive SelectedDrive = ParentForm.Manager.GetDrive(((ListBox)ParentForm.cbDrive).SelectedIndex);
+            Drive SelectedDrive = ParentForm.Manager.GetDrive(ParentForm.cbDrive.SelectedIndex);
 
             fixed (byte* data = identify)
             {

@@ -313,7 +313,7 @@ public class MastheadForm : DropShadowForm
     public MastheadForm()
     {
         ToolTip ToolTip1 = null;
-        bool flag = false;
+        bool success = false;
         try
         {
             InitializeComponent();
@@ -323,14 +323,14 @@ public class MastheadForm : DropShadowForm
             ToolTip1.ReshowDelay = 500;
             ToolTip1.SetToolTip(btnRefresh, ApplicationResources.imgRefresh_Tooltip);
             DiagnosticsRunning = false;
-            flag = true;
+            success = true;
             return;
         }
         finally
         {
             // If InitializeComponent or the tooltip setup throws, the partly built form is
             // disposed before the exception propagates.
-            if (!flag)
+            if (!success)
                 base.Dispose(true);
         }
     }
@@ -376,8 +376,7 @@ public class MastheadForm : DropShadowForm
         get
         {
             System.Security.Principal.WindowsPrincipal windowsPrincipal = new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent());
-            bool flag = windowsPrincipal.IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
-            return flag;
+            return windowsPrincipal.IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
         }
     }
 

@@ -334,7 +334,6 @@ public class ToolsPanel : MainFormPanel
     /// </summary>
     protected void UpdateTools()
     {
-        ToolsWrapper diag = null;
         DriveDescription driveInfo = null;
 
         if (ParentForm.cbDrive.SelectedIndex > -1)
@@ -351,10 +350,8 @@ public class ToolsPanel : MainFormPanel
             }
         }
 
-        foreach (var iterator in Diagnostics)
+        foreach (ToolsWrapper diag in Diagnostics)
         {
-            diag = iterator as ToolsWrapper;
-
             currentDiagnostic_ = diag;
             diag.DiagnosticStatus = DiagnosticStatus.Ready;
 
@@ -586,10 +583,9 @@ public class ToolsPanel : MainFormPanel
     /// </summary>
     protected void panelVisibleChanged(Object sender, EventArgs e)
     {
-        bool showing = true;
         Drive drive = null;
 
-        if (this.Visible == showing)
+        if (this.Visible)
         {
             foreach (DataGridViewRow dgvr in diagnosticGrid.SelectedRows)
             {

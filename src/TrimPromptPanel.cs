@@ -10,11 +10,11 @@ public class TrimPromptPanel : MainFormPanel
 {
     #region Private Members
     // TRIM option details
-    RichTextBox txtLicense;
-    StyledDisplayBox txtBeforeLicense;
-    StyledDisplayBox txtAfterLicense;
+    RichTextBox txtInside;
+    StyledDisplayBox txtAbove;
+    StyledDisplayBox txtBelow;
 
-    // License agreements buttons
+    // OK and Cancel buttons
     StyledButton btnContinue;
     StyledButton btnCancel;
 
@@ -34,51 +34,51 @@ public class TrimPromptPanel : MainFormPanel
         this.ClientSize = new System.Drawing.Size(620, 300);
 
         //
-        // txtBeforeLicense (StyledDisplayBox)
+        // txtAbove (StyledDisplayBox)
         //
         // uses drive information to display the proper disk information
-        txtBeforeLicense = new StyledDisplayBox();
-        this.txtBeforeLicense.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+        txtAbove = new StyledDisplayBox();
+        this.txtAbove.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right);
-        this.txtBeforeLicense.Font = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
-        this.txtBeforeLicense.Location = new System.Drawing.Point(20, 24);
-        this.txtBeforeLicense.Size = new System.Drawing.Size(600, 20);
+        this.txtAbove.Font = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
+        this.txtAbove.Location = new System.Drawing.Point(20, 24);
+        this.txtAbove.Size = new System.Drawing.Size(600, 20);
         if (drive != null)
-            this.txtBeforeLicense.Text = "Warning for Drive Letter: " + drive.DriveLetter + ", Model String: " + drive.DriveDescription;
-        this.Controls.Add(this.txtBeforeLicense);
+            this.txtAbove.Text = "Warning for Drive Letter: " + drive.DriveLetter + ", Model String: " + drive.DriveDescription;
+        this.Controls.Add(this.txtAbove);
 
         //
-        // txtAfterLicense (StyledDisplayBox)
+        // txtBelow (StyledDisplayBox)
         //
-        txtAfterLicense = new StyledDisplayBox();
-        this.txtAfterLicense.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
+        txtBelow = new StyledDisplayBox();
+        this.txtBelow.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right);
-        this.txtAfterLicense.Font = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
-        this.txtAfterLicense.Location = new System.Drawing.Point(20, 250);
-        this.txtAfterLicense.Size = new System.Drawing.Size(600, 20);
-        this.txtAfterLicense.Text = ApplicationResources.TrimPrompt_txtBelow;
-        this.Controls.Add(this.txtAfterLicense);
+        this.txtBelow.Font = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
+        this.txtBelow.Location = new System.Drawing.Point(20, 250);
+        this.txtBelow.Size = new System.Drawing.Size(600, 20);
+        this.txtBelow.Text = ApplicationResources.TrimPrompt_txtBelow;
+        this.Controls.Add(this.txtBelow);
 
         //
-        // txtLicense (RichTextBox)
+        // txtInside (RichTextBox)
         //
-        txtLicense = new RichTextBox();
-        this.txtLicense.DetectUrls = false;
-        this.txtLicense.WordWrap = true;
-        this.txtLicense.Multiline = true;
-        this.txtLicense.ScrollBars = RichTextBoxScrollBars.Vertical;
-        this.txtLicense.Font = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
-        this.txtLicense.Location = new System.Drawing.Point(20, 48);
-        this.txtLicense.Size = new System.Drawing.Size(580, 200);
-        this.txtLicense.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+        txtInside = new RichTextBox();
+        this.txtInside.DetectUrls = false;
+        this.txtInside.WordWrap = true;
+        this.txtInside.Multiline = true;
+        this.txtInside.ScrollBars = RichTextBoxScrollBars.Vertical;
+        this.txtInside.Font = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
+        this.txtInside.Location = new System.Drawing.Point(20, 48);
+        this.txtInside.Size = new System.Drawing.Size(580, 200);
+        this.txtInside.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
-        this.txtLicense.Text = ApplicationResources.TrimPrompt_txtInside;
-        this.txtLicense.ReadOnly = true;
-        this.txtLicense.BackColor = Color.White;
-        this.txtLicense.SelectionStart = 0;
-        this.txtLicense.ScrollToCaret();
-        this.txtLicense.Select();  // set initial focus at start of License Agreement
-        this.Controls.Add(this.txtLicense);
+        this.txtInside.Text = ApplicationResources.TrimPrompt_txtInside;
+        this.txtInside.ReadOnly = true;
+        this.txtInside.BackColor = Color.White;
+        this.txtInside.SelectionStart = 0;
+        this.txtInside.ScrollToCaret();
+        this.txtInside.Select();  // set initial focus at start of the text
+        this.Controls.Add(this.txtInside);
 
         //
         // btnContinue (StyledButton)
@@ -133,9 +133,9 @@ public class TrimPromptPanel : MainFormPanel
     public TrimPromptPanel(string above, string inside, string below, string yesText, string noText)
         : this((DriveEntry)null)
     {
-        txtBeforeLicense.Text = above;
-        txtLicense.Text = inside;
-        txtAfterLicense.Text = below;
+        txtAbove.Text = above;
+        txtInside.Text = inside;
+        txtBelow.Text = below;
         btnContinue.Text = yesText;
         btnCancel.Text = noText;
     }

@@ -81,23 +81,23 @@ class WindowsService
     private bool IsSuperFetchRegistryEnabled()
     {
         bool isRegistryEnabled;
-        Int32 isEnabled;
-        Int32 isEnabled64 = 0;
+        Int32 enableSuperfetch;
+        Int32 enablePrefetcher = 0;
         string regPath = null;
 
         regPath = @"HKEY_LOCAL_MACHINE\System\CurrentControlSet\Control\Session Manager\Memory Management\PrefetchParameters";
         // A missing value reads as 0. Int16.Parse throws for a stored value outside the 16-bit
         // range.
-        isEnabled = (Int16.Parse(Registry.GetValue(regPath,
+        enableSuperfetch = (Int16.Parse(Registry.GetValue(regPath,
             "EnableSuperfetch", 0).ToString()));
-        isEnabled64 = (Int16.Parse(Registry.GetValue(regPath,
+        enablePrefetcher = (Int16.Parse(Registry.GetValue(regPath,
             "EnablePrefetcher", 0).ToString()));
 
         // On VISTA, WIN7 and SERVER2008 either value counts as enabled; on other OS strings only
         // EnablePrefetcher does.
         if (Module1.getOS() == "VISTA" || Module1.getOS() == "WIN7" || Module1.getOS() == "SERVER2008")
         {
-            if (isEnabled != 0 || isEnabled64 != 0)
+            if (enableSuperfetch != 0 || enablePrefetcher != 0)
             {
                 isRegistryEnabled = true;
             }
@@ -108,7 +108,7 @@ class WindowsService
         }
         else
         {
-            if (isEnabled64 != 0)
+            if (enablePrefetcher != 0)
             {
                 isRegistryEnabled = true;
             }
@@ -178,14 +178,14 @@ class WindowsService
         string status;
         bool isRegistryEnabled;
         ManagementBaseObject service = null;
-        string stateService;
+        string startMode;
 
         status = null;
         service = getBaseService();
         status = null;
         isRegistryEnabled = false;
 
-        stateService = null;
+        startMode = null;
 
         // For SysMain a nonzero prefetch registry value reports "Enabled" whatever the start mode
         // says.
@@ -211,13 +211,13 @@ class WindowsService
 
         if (null != service)
         {
-            stateService = (string)service.GetPropertyValue("startmode");
+            startMode = (string)service.GetPropertyValue("startmode");
 
             if (isRegistryEnabled)
             {
                 status = "Enabled";
             }
-            else if (stateService.ToLower().Equals("disabled"))
+            else if (startMode.ToLower().Equals("disabled"))
             {
                 status = "Disabled";
             }

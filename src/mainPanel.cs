@@ -157,12 +157,12 @@ public class MainPanel : MainFormPanel
 
     private void StyledButton_MouseEnter(object sender, EventArgs e)
     {
-        StyledButton parentControl = null;
+        StyledButton button = null;
         
-        parentControl = (StyledButton)sender;
+        button = (StyledButton)sender;
         
         // The shared description box is moved beside whichever button is hovered.
-        this.txtButtonDescription.Location = new Point(parentControl.Right + 10, parentControl.Top);
+        this.txtButtonDescription.Location = new Point(button.Right + 10, button.Top);
         
         this.txtButtonDescription.Visible = true;
         this.txtMainDescription.Visible = false;
@@ -205,9 +205,9 @@ public class MainPanel : MainFormPanel
     {
         Drive SelectedDrive = null;
         
-        if(((ListBox)ParentForm.cbDrive).SelectedIndex > -1)
+        if(ParentForm.cbDrive.SelectedIndex > -1)
         {
-            SelectedDrive = ParentForm.Manager.GetDrive(((ListBox)ParentForm.cbDrive).SelectedIndex);
+            SelectedDrive = ParentForm.Manager.GetDrive(ParentForm.cbDrive.SelectedIndex);
             
             if (SelectedDrive.SupportedFunctions.ID)
             {
@@ -303,7 +303,7 @@ public class MainPanel : MainFormPanel
     /// </summary>
     public void OutputGridsToFile(string filename)
     {
-        DataGridView gridTest = null;
+        DataGridView grid = null;
         
         if (!filename.EndsWith(".csv", StringComparison.OrdinalIgnoreCase))
             filename += ".csv";
@@ -312,16 +312,16 @@ public class MainPanel : MainFormPanel
         System.IO.StreamWriter file = System.IO.File.CreateText(@filename);
             
         //need to output Drive Information, Smart Attributes
-        gridTest = ((DriveInformationPanel)ParentForm.pnlDriveInformation).driveInformationGrid;
+        grid = ((DriveInformationPanel)ParentForm.pnlDriveInformation).driveInformationGrid;
         String hdr = "", result = "";
-        for (int j = 0; j < gridTest.ColumnCount; j++)
-            hdr = hdr + "'" + gridTest.Columns[j].HeaderText + "'" + ", ";
+        for (int j = 0; j < grid.ColumnCount; j++)
+            hdr = hdr + "'" + grid.Columns[j].HeaderText + "'" + ", ";
         result = result + hdr + "\r\n";
-        for (int i = 0; i < gridTest.RowCount; i++)
+        for (int i = 0; i < grid.RowCount; i++)
         {
             String row = "";
-            for (int j = 0; j < gridTest.Rows[i].Cells.Count; j++)
-                row = row + Convert.ToString(gridTest.Rows[i].Cells[j].Value) + ", ";
+            for (int j = 0; j < grid.Rows[i].Cells.Count; j++)
+                row = row + Convert.ToString(grid.Rows[i].Cells[j].Value) + ", ";
             result = result + row + "\r\n";
         }
         
@@ -330,16 +330,16 @@ public class MainPanel : MainFormPanel
         file.WriteLine("");
         file.WriteLine("");
         
-        gridTest = ((SmartAttributesPanel)ParentForm.pnlSmartAttributes).smartAttributesGrid;
+        grid = ((SmartAttributesPanel)ParentForm.pnlSmartAttributes).smartAttributesGrid;
         hdr = ""; result = "";
-        for (int j = 0; j < gridTest.ColumnCount; j++)
-            hdr = hdr + "'" + gridTest.Columns[j].HeaderText + "'" + ", ";
+        for (int j = 0; j < grid.ColumnCount; j++)
+            hdr = hdr + "'" + grid.Columns[j].HeaderText + "'" + ", ";
         result = result + hdr + "\r\n";
-        for (int i = 0; i < gridTest.RowCount; i++)
+        for (int i = 0; i < grid.RowCount; i++)
         {
             String row = "";
-            for (int j = 0; j < gridTest.Rows[i].Cells.Count; j++)
-                row = row + Convert.ToString(gridTest.Rows[i].Cells[j].Value) + ", ";
+            for (int j = 0; j < grid.Rows[i].Cells.Count; j++)
+                row = row + Convert.ToString(grid.Rows[i].Cells[j].Value) + ", ";
             result = result + row + "\r\n";
         }
 

@@ -86,16 +86,14 @@ public class SmartAttributesPanel : MainFormPanel
     
     private void ReadSmartAttributes()
     {
-        double smartSMARTValue;
-        SmartAttribute attribute = null;
-        string attrPercentage = null;
-        IDisposable dispose;
+        double writeTotal;
+        string rawText = null;
         
         //Remove curent grid
         Size GridSize = this.smartAttributesGrid.Size;
-        if ((dispose = this.smartAttributesGrid as IDisposable) != null)
+        if (this.smartAttributesGrid != null)
         {
-            dispose.Dispose();
+            this.smartAttributesGrid.Dispose();
         }
         
         // A fresh grid is built on each read, so a column removed below for an earlier drive comes
@@ -106,9 +104,9 @@ public class SmartAttributesPanel : MainFormPanel
         this.smartAttributesGrid.Size = GridSize;
         this.Controls.Add(this.smartAttributesGrid);
         
-        if (((ListBox)ParentForm.cbDrive).SelectedIndex > -1)
+        if (ParentForm.cbDrive.SelectedIndex > -1)
         {
-            Drive SelectedDrive = ParentForm.Manager.GetDrive(((ListBox)ParentForm.cbDrive).SelectedIndex);
+            Drive SelectedDrive = ParentForm.Manager.GetDrive(ParentForm.cbDrive.SelectedIndex);
             
             if (SelectedDrive.SupportedFunctions.Smart)
             {
@@ -123,46 +121,45 @@ public class SmartAttributesPanel : MainFormPanel
                     // enabled again by a drive change, which goes through RefreshAttributes.
                     if (SelectedDrive.SMARTGetAttributes(attributeList))
                     {
-                        foreach (SmartAttribute tempsAttribute in attributeList)
+                        foreach (SmartAttribute attribute in attributeList)
                         {
-                            attribute = tempsAttribute;
-                            attrPercentage = attribute.Raw + "";
+                            rawText = attribute.Raw + "";
                             
                             // Raw values of E1, F1 and F2 are shown as write totals. Raw / 1024 /
                             // 1024 * 512 * 65536 simplifies to Raw * 32 megabytes. For example, a
                             // raw value of 100 gives 3200 MB, which is shown as "3.13" gigabytes.
                             if (attribute.Name == "E1" || attribute.Name == "F1" || attribute.Name == "F2")
                             {
-                                smartSMARTValue = attribute.Raw / 1024.0 / 1024.0;
-                                smartSMARTValue = smartSMARTValue * 512.0 * 65536.0;
+                                writeTotal = attribute.Raw / 1024.0 / 1024.0;
+                                writeTotal = writeTotal * 512.0 * 65536.0;
                                 
                                 // Each step divides by 1024 but is triggered at 1000. A value
                                 // between 1000 and 1023 therefore moves up a unit and shows as
                                 // less than one, for example 1010 MB shows as 0.99 GB.
-                                if (smartSMARTValue >= 1000.0)
+                                if (writeTotal >= 1000.0)
                                 {
-                                    smartSMARTValue = smartSMARTValue / 1024.0;
-                                    if (smartSMARTValue >= 1000.0)
+                                    writeTotal = writeTotal / 1024.0;
+                                    if (writeTotal >= 1000.0)
                                     {
-                                        smartSMARTValue = smartSMARTValue / 1024.0;
-                                        if (smartSMARTValue >= 1000.0)
+                                        writeTotal = writeTotal / 1024.0;
+                                        if (writeTotal >= 1000.0)
                                         {
-                                            smartSMARTValue = smartSMARTValue / 1024.0;
-                                            attrPercentage = string.Format("{0:f}", smartSMARTValue) + " " + ApplicationResources.ColorDriveComboBox_Text_Petabyte;
+                                            writeTotal = writeTotal / 1024.0;
+                                            rawText = string.Format("{0:f}", writeTotal) + " " + ApplicationResources.ColorDriveComboBox_Text_Petabyte;
                                         }
                                         else
                                         {
-                                            attrPercentage = string.Format("{0:f}", smartSMARTValue) + " " + ApplicationResources.ColorDriveComboBox_Text_Terabyte;
+                                            rawText = string.Format("{0:f}", writeTotal) + " " + ApplicationResources.ColorDriveComboBox_Text_Terabyte;
                                         }
                                     }
                                     else
                                     {
-                                        attrPercentage = string.Format("{0:f}", smartSMARTValue) + " " + ApplicationResources.ColorDriveComboBox_Text_Gigabyte;
+                                        rawText = string.Format("{0:f}", writeTotal) + " " + ApplicationResources.ColorDriveComboBox_Text_Gigabyte;
                                     }
                                 }
                                 else
                                 {
-                                    attrPercentage = string.Format("{0:f}", smartSMARTValue) + " " + ApplicationResources.ColorDriveComboBox_Text_Megabyte;
+                                    rawText = string.Format("{0:f}", writeTotal) + " " + ApplicationResources.ColorDriveComboBox_Text_Megabyte;
                                 }
                             }
                             
@@ -171,7 +168,7 @@ public class SmartAttributesPanel : MainFormPanel
                             // the drive returned them.
                             if((attribute.Name != "E2") && (attribute.Name != "E3") && (attribute.Name != "E4")) //Hide NAND ECC 1-3
                             {
-                                this.smartAttributesGrid.Add(new SmartAttributeWrapper(attribute.Name, GetSmartDescription(attribute.Name), attribute.Status, attribute.Value + "", attribute.Threshold + "", attribute.Worst + "", attrPercentage, SelectedDrive.Info.IsIntel));
+                                this.smartAttributesGrid.Add(new SmartAttributeWrapper(attribute.Name, GetSmartDescription(attribute.Name), attribute.Status, attribute.Value + "", attribute.Threshold + "", attribute.Worst + "", rawText, SelectedDrive.Info.IsIntel));
                             }
                         }
 
@@ -213,12 +210,12 @@ public class SmartAttributesPanel : MainFormPanel
         // is visible.
         this.smartAttributesGrid.Clear();
         
-        if (((ListBox)ParentForm.cbDrive).SelectedIndex > -1)
+        if (ParentForm.cbDrive.SelectedIndex > -1)
         {
             btnRefresh.Enabled = true;
             btnExport.Enabled = true;
         
-            SelectedDrive = ParentForm.Manager.GetDrive(((ListBox)ParentForm.cbDrive).SelectedIndex);
+            SelectedDrive = ParentForm.Manager.GetDrive(ParentForm.cbDrive.SelectedIndex);
             if (!SelectedDrive.SupportedFunctions.Smart)
             {
                 if(ParentForm.pnlSmartAttributes.Visible)
