@@ -116,14 +116,14 @@ public partial class TrimSchedulerPanel : MainFormPanel
 	/// </summary>
 	protected void AddTrim_Clicked(object sender, EventArgs e)
 	{
-		Form form = null;
+		Form allDrivesPrompt = null;
 		Drive drive = null;
-		// form, form2, form3 and form4 each hold one prompt dialog; every one is disposed right
-		// after ShowDialog returns, so none of them outlives its branch.
-		Form form2 = null;
+		// Each prompt dialog is disposed right after ShowDialog returns, so none of them outlives
+		// its branch.
+		Form allDrivesRaidPrompt = null;
 		int i;
-		Form form3 = null;
-		Form form4 = null;
+		Form raidPrompt = null;
+		Form schedulePrompt = null;
 
 		if(txtHour.Text != "" && txtMinute.Text != "")
 		{
@@ -147,13 +147,13 @@ public partial class TrimSchedulerPanel : MainFormPanel
 								if (drive.Info.Letter != " " && drive.Info.IsNTFS == true)
 								{
 									// Prompt for scheduling Trim
-                                    form4 = new PromptForm(ApplicationResources.TrimPrompt_Text_Above, ApplicationResources.TrimPrompt_Text_Inside_Scheduler, ApplicationResources.TrimPrompt_Text_Below_Scheduler, ApplicationResources.TrimPrompt_Text_Schedule, ApplicationResources.TrimPrompt_Text_NoSchedule);
-									DialogResult result4 = form4.ShowDialog(ParentForm);
+                                    schedulePrompt = new PromptForm(ApplicationResources.TrimPrompt_Text_Above, ApplicationResources.TrimPrompt_Text_Inside_Scheduler, ApplicationResources.TrimPrompt_Text_Below_Scheduler, ApplicationResources.TrimPrompt_Text_Schedule, ApplicationResources.TrimPrompt_Text_NoSchedule);
+									DialogResult scheduleResult = schedulePrompt.ShowDialog(ParentForm);
 									// Repaints the main form straight away, so the area the closed
 									// dialog covered is redrawn before slower work begins.
 									ParentForm.Refresh();
-									form4.Dispose();
-									if(result4 == DialogResult.OK)
+									schedulePrompt.Dispose();
+									if(scheduleResult == DialogResult.OK)
 									{
                                         // Returning here ends the whole handler, so the
                                         // UpdateTrimSchedule call at the bottom is skipped.
@@ -172,11 +172,11 @@ public partial class TrimSchedulerPanel : MainFormPanel
 										}
 										else if(RAIDstatus == DiagnosticStatus.RAID)
 										{
-											form3 = new PromptForm(ApplicationResources.TrimRAIDPrompt_Text_Above_DriveLetter + drive.Info.Letter + ApplicationResources.TrimRAIDPrompt_Text_Above_Model + drive.Info.ModelNumber, ApplicationResources.TrimRAIDPrompt_Text_Inside, ApplicationResources.TrimRAIDPrompt_Text_Below, ApplicationResources.TrimRAIDPrompt_Text_Yes, ApplicationResources.TrimRAIDPrompt_Text_No);
-											DialogResult result3 = form3.ShowDialog(ParentForm);
+											raidPrompt = new PromptForm(ApplicationResources.TrimRAIDPrompt_Text_Above_DriveLetter + drive.Info.Letter + ApplicationResources.TrimRAIDPrompt_Text_Above_Model + drive.Info.ModelNumber, ApplicationResources.TrimRAIDPrompt_Text_Inside, ApplicationResources.TrimRAIDPrompt_Text_Below, ApplicationResources.TrimRAIDPrompt_Text_Yes, ApplicationResources.TrimRAIDPrompt_Text_No);
+											DialogResult raidResult = raidPrompt.ShowDialog(ParentForm);
 											ParentForm.Refresh();
-											form3.Dispose();
-											if(result3 == DialogResult.OK)
+											raidPrompt.Dispose();
+											if(raidResult == DialogResult.OK)
 											{
 												ScheduleTrim(drive.Info.SerialNumber, drive.Info.Letter, Module1.IsVSSEnabled());
 												UpdateTrimSchedule();
@@ -190,11 +190,11 @@ public partial class TrimSchedulerPanel : MainFormPanel
 					else if(btnAllDrives.Checked)
 					{
 						// Prompt for scheduling Trim
-						form = new PromptForm(ApplicationResources.TrimPrompt_Text_Above, ApplicationResources.TrimPrompt_Text_Inside_Scheduler, ApplicationResources.TrimPrompt_Text_Below_Scheduler, ApplicationResources.TrimPrompt_Text_Schedule, ApplicationResources.TrimPrompt_Text_NoSchedule);
-						DialogResult result = form.ShowDialog(ParentForm);
+						allDrivesPrompt = new PromptForm(ApplicationResources.TrimPrompt_Text_Above, ApplicationResources.TrimPrompt_Text_Inside_Scheduler, ApplicationResources.TrimPrompt_Text_Below_Scheduler, ApplicationResources.TrimPrompt_Text_Schedule, ApplicationResources.TrimPrompt_Text_NoSchedule);
+						DialogResult allDrivesResult = allDrivesPrompt.ShowDialog(ParentForm);
 						ParentForm.Refresh();
-						form.Dispose();
-						if(result == DialogResult.OK)
+						allDrivesPrompt.Dispose();
+						if(allDrivesResult == DialogResult.OK)
 						{
                             // Indexes in the drive combo box are assumed to match the indexes used
                             // by Manager.GetDrive.
@@ -220,11 +220,11 @@ public partial class TrimSchedulerPanel : MainFormPanel
 										}
 										else if(RAIDstatus == DiagnosticStatus.RAID)
 										{
-											form2 = new PromptForm(ApplicationResources.TrimRAIDPrompt_Text_Above_DriveLetter + drive.Info.Letter + ApplicationResources.TrimRAIDPrompt_Text_Above_Model + drive.Info.ModelNumber, ApplicationResources.TrimRAIDPrompt_Text_Inside, ApplicationResources.TrimRAIDPrompt_Text_Below, ApplicationResources.TrimRAIDPrompt_Text_Yes, ApplicationResources.TrimRAIDPrompt_Text_No);
-											DialogResult result2 = form2.ShowDialog(ParentForm);
+											allDrivesRaidPrompt = new PromptForm(ApplicationResources.TrimRAIDPrompt_Text_Above_DriveLetter + drive.Info.Letter + ApplicationResources.TrimRAIDPrompt_Text_Above_Model + drive.Info.ModelNumber, ApplicationResources.TrimRAIDPrompt_Text_Inside, ApplicationResources.TrimRAIDPrompt_Text_Below, ApplicationResources.TrimRAIDPrompt_Text_Yes, ApplicationResources.TrimRAIDPrompt_Text_No);
+											DialogResult allDrivesRaidResult = allDrivesRaidPrompt.ShowDialog(ParentForm);
 											ParentForm.Refresh();
-											form2.Dispose();
-											if(result2 == DialogResult.OK)
+											allDrivesRaidPrompt.Dispose();
+											if(allDrivesRaidResult == DialogResult.OK)
 											{
 												ScheduleTrim(drive.Info.SerialNumber, drive.Info.Letter, Module1.IsVSSEnabled());
 												UpdateTrimSchedule();
